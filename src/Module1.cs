@@ -1,0 +1,4667 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Runtime.ConstrainedExecution;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Threading;
+using System.Windows.Forms;
+using ModuleLifecycle;
+using PACManager;
+using DirectX;
+
+internal unsafe partial class Module1
+{
+	/// <summary>
+	/// FixedAddressValueType keeps each of these statics at one address for its lifetime, so native
+	/// code can hold pointers to them.
+	/// </summary>
+	[FixedAddressValueType]
+	internal static Progress InitProgress;
+
+	[FixedAddressValueType]
+	internal static int UnloadGuard;
+
+	[FixedAddressValueType]
+	internal static Progress ExitProgress;
+
+	[FixedAddressValueType]
+	internal static int ExitCount;
+
+	[FixedAddressValueType]
+	internal static Progress UnloadProgress;
+
+	[FixedAddressValueType]
+	internal static bool IsInitialized;
+
+	[FixedAddressValueType]
+	internal static Progress ShutdownProgress;
+
+	[FixedAddressValueType]
+	internal static delegate*<void>* __onexitend_app_domain;
+
+	[FixedAddressValueType]
+	internal static void* StateHandle;
+
+	[FixedAddressValueType]
+	internal static int StartupDepth;
+
+	[FixedAddressValueType]
+	internal static uint __exit_list_size_app_domain;
+
+	[FixedAddressValueType]
+	internal static delegate*<void>* __onexitbegin_app_domain;
+
+	[DllImport("KERNEL32.dll", EntryPoint = "DecodePointer")]
+	[SuppressUnmanagedCodeSecurity]
+	[SecurityCritical]
+	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	public static extern void* DecodePointer(void* _Ptr);
+
+	[DllImport("KERNEL32.dll", EntryPoint = "EncodePointer")]
+	[SuppressUnmanagedCodeSecurity]
+	[SecurityCritical]
+	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	public static extern void* EncodePointer(void* _Ptr);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern uint GetLocaleFacetCount(std.locale.LocaleId* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static extern bool IsNoConversionCodecvt(std.codecvt_base* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static extern bool IsIosStreamFlagSet(std.ios_base* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int GetIosState(std.ios_base* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern long IosWidth(std.ios_base* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern long IosWidth(std.ios_base* p0, long p1);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void ResetCharTraits(std.CharTraits* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.StreamBuffer* AppendChars(std.StreamBuffer* p0, sbyte* p1, long p2);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.StreamBuffer* InsertNumber(std.StreamBuffer* p0, float p1);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.StreamBuffer* InsertNumber(std.StreamBuffer* p0, uint p1);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.StreamBuffer* InsertNumber(std.StreamBuffer* p0, int p1);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void ClearStreamBuffer(std.StreamBuffer* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void ResetStreamBufferRef(std.StreamBufferBase* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void DestroyStreamBufferWrapper(std.StreamBufferWrapper* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int ConvertCharsToWide(std.CodeConverter* p0, _Mbstatet* p1, sbyte* p2, sbyte* p3, sbyte** p4, sbyte* p5, sbyte* p6, sbyte** p7);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int ConvertWideToChars(std.CodeConverter* p0, _Mbstatet* p1, sbyte* p2, sbyte* p3, sbyte** p4, sbyte* p5, sbyte* p6, sbyte** p7);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.CharTraits* CopyStreamBuffer(std.CharTraits* p0, std.StreamBufferBase* p1, int p2);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.StreamBuffer* WriteStreamBuffer(std.StreamBuffer* p0, std.StreamBufferBase* p1, [MarshalAs(UnmanagedType.U1)] bool p2, int p3);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern sbyte* GetStreamNextPointer(std.StreamBufferBase* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void SetPutPointers(std.StreamBufferBase* p0, sbyte* p1, sbyte* p2, sbyte* p3);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void SetPutPointers(std.StreamBufferBase* p0, sbyte* p1, sbyte* p2);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void SetStreamFlags(std.StreamBufferBase* p0, int p1);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern sbyte* GetStreamBufferEnd(std.StreamBufferBase* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern sbyte* AdvanceStreamBuffer(std.StreamBufferBase* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern sbyte* GetPutCurrent(std.StreamBufferBase* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void SetStreamPointers(std.StreamBufferBase* p0, sbyte* p1, sbyte* p2, sbyte* p3);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void SetStreamMode(std.StreamBufferBase* p0, int p1);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern sbyte* GetReadEnd(std.StreamBufferBase* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern sbyte* GetStreamPutEnd(std.StreamBufferBase* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern sbyte* GetPutBase(std.StreamBufferBase* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern sbyte* GetStreamBufferCurrent(std.StreamBufferBase* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern sbyte* GetStreamBufferNext(std.StreamBufferBase* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern long ReadChars(std.StreamBufferBase* p0, sbyte* p1, long p2);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.StreamBufferWrapper* ConstructStreamBufferWrapper(std.StreamBufferWrapper* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern sbyte GetFillChar(std.StreamBufferWrapper* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.StreamBufferBase* GetStreamBuffer(std.StreamBufferWrapper* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void SetStreamState(std.StreamBufferWrapper* p0, int p1, [MarshalAs(UnmanagedType.U1)] bool p2);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void ClearStreamState(std.StreamBufferWrapper* p0, int p1, [MarshalAs(UnmanagedType.U1)] bool p2);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int ConvertPartialChars(std.CodeConverter* p0, _Mbstatet* p1, sbyte* p2, sbyte* p3, sbyte** p4);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.StreamBuffer* CopyStreamBufferValue(std.StreamBuffer* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void ReleaseStreamBufferValue(std.StreamBuffer* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void InitStreamBuffer(std.StreamBufferBase* p0, sbyte** p1, sbyte** p2, int* p3, sbyte** p4, sbyte** p5, int* p6);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void InitStreamBuffer(std.StreamBufferBase* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.locale* SwapLocale(std.StreamBufferBase* p0, std.locale* p1);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.StreamBufferBase* GetStreamBufferBase(std.StreamBufferBase* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.StreamBuffer* GetWrapperStream(std.StreamBufferWrapper* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int PutChar(std.StreamBufferBase* p0, sbyte p1);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern uint GetLocaleFacetIndex(std.locale.facet** p0, std.locale* p1);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int _get_stream_buffer_pointers(_iobuf* p0, sbyte*** p1, sbyte*** p2, int** p3);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void _invalid_parameter_noinfo_noreturn();
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int SeekFile64(_iobuf* p0, long p1, int p2);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int fsetpos(_iobuf* p0, long* p1);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int ungetc(int p0, _iobuf* p1);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void FreeMemory(void* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int __CxxQueryExceptionSize();
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void _CxxThrowException(void* p0, _s__ThrowInfo* p1);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int SetFileBuffer(_iobuf* p0, sbyte* p1, int p2, uint p3);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int fgetpos(_iobuf* p0, long* p1);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int __CxxDetectRethrow(void* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void __CxxUnregisterExceptionObject(void* p0, int p1);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int* _errno();
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int __CxxExceptionFilter(void* p0, void* p1, int p2, void* p3);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern uint fwrite(void* p0, uint p1, uint p2, _iobuf* p3);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void _lock_file(_iobuf* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void _unlock_file(_iobuf* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void __ExceptionPtrDestroy(void* p0);
+
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	internal static extern void delete(void* p0, uint p1);
+
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	internal static extern void delete(void* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void _invalid_parameter_noinfo();
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int fgetc(_iobuf* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void __std_exception_copy(__std_exception_data* p0, __std_exception_data* p1);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void FreeRawString(sbyte* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern _iobuf* AllocateFileBuffer(sbyte* p0, int p1, int p2);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void FreeStringBuffer(sbyte* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void TerminateProcess();
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static extern bool IsStartupComplete();
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.locale._Locimp* GetLocaleImp();
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void ExitWithCode(int p0);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void AbortProcess(int p0);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void __ExceptionPtrCopy(void* p0, void* p1);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int fclose(_iobuf* p0);
+
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	internal static extern void* @new(uint p0);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int fflush(_iobuf* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int __CxxRegisterExceptionObject(void* p0, void* p1);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void* memmove(void* p0, void* p1, uint p2);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void* calloc(uint p0, uint p1);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int WriteFileByte(int p0, _iobuf* p1);
+
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	internal static extern void DeleteArray(void* p0, uint p1);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void __std_exception_destroy(__std_exception_data* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static extern bool IsIosFailbit(std.ios_base* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.StreamPosition* ReadFromStreamPosition(std.StreamSource* p0, std.StreamPosition* p1);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.StreamSource* SeekStreamSource(std.StreamSource* p0, std.StreamPosition p1);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.StreamSource* WriteStreamSource(std.StreamSource* p0, sbyte* p1, long p2);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void ResetStreamSource(std.StreamSource* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern std.StreamSource* ExtendStreamSource(std.StreamSource* p0, std.StreamBufferBase* p1, [MarshalAs(UnmanagedType.U1)] bool p2, int p3);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void* malloc(uint p0);
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int MessageBoxW(WindowHandle* p0, char* p1, char* p2, uint p3);
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int CoInitializeEx(void* p0, uint p1);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int @remove(sbyte* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int CoCreateInstance(_GUID* p0, IUnknown* p1, uint p2, _GUID* p3, void** p4);
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void CoUninitialize();
+
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	internal static extern void DeleteArray(void* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void ExitProgram(int p0);
+
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	internal static extern void* NewNoThrow(uint p0, std.nothrow_t* p1);
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int GetOverlappedResult(void* p0, _OVERLAPPED* p1, uint* p2, int p3);
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int CloseHandle(void* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern uint WaitForSingleObjectEx(void* p0, uint p1, int p2);
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern uint GetLastError();
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void* CreateFileW(char* p0, uint p1, uint p2, _SECURITY_ATTRIBUTES* p3, uint p4, uint p5, void* p6);
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern uint WaitForSingleObject(void* p0, uint p1);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int strncpy_s(sbyte* p0, uint p1, sbyte* p2, uint p3);
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void* CreateEventExW(_SECURITY_ATTRIBUTES* p0, char* p1, uint p2, uint p3);
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int ReadFile(void* p0, void* p1, uint p2, uint* p3, _OVERLAPPED* p4);
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int GetFileInformationByHandleEx(void* p0, _FILE_INFO_BY_HANDLE_CLASS p1, void* p2, uint p3);
+
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	internal static extern void* _getFiberPtrId();
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void _cexit();
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void Sleep(uint p0);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void abort();
+
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	internal static extern void __security_init_cookie();
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
+
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static extern void terminate();
+
+	internal static void ReleaseExceptionPtr(std.exception_ptr* e)
+	{
+		__ExceptionPtrDestroy((void*)e);
+	}
+
+	[SpecialName]
+	internal static std.exception_ptr* CopyExceptionPtr(std.exception_ptr* e, std.exception_ptr* _Rhs)
+	{
+		__ExceptionPtrCopy((void*)e, (void*)_Rhs);
+		return e;
+	}
+
+	internal static void* @new(uint _Size, void* _Where)
+	{
+		return (void*)_Where;
+	}
+
+	/// <summary>
+	/// Counts bytes before the first zero. For example, "abc" gives 3. The pointer must be non-null
+	/// and terminated.
+	/// </summary>
+	internal static uint StrLength(sbyte* _First)
+	{
+		uint _Count;
+		if (*_First == 0)
+		{
+			_Count = 0u;
+		}
+		else
+		{
+			sbyte* tmp = _First;
+			do
+			{
+				tmp = (sbyte*)((nint)tmp + 1);
+			}
+			while (*tmp != 0);
+			_Count = (uint)((nint)tmp - (nint)_First);
+		}
+		return _Count;
+	}
+
+	/// <summary>
+	/// A zero count returns the destination without calling memmove. memmove allows the ranges to
+	/// overlap.
+	/// </summary>
+	internal static sbyte* CopyChars(sbyte* _First1, sbyte* _First2, uint _Count)
+	{
+		sbyte* result;
+		if (_Count == 0)
+		{
+			result = _First1;
+		}
+		else
+		{
+			result = (sbyte*)memmove((void*)_First1, (void*)_First2, _Count);
+		}
+		return result;
+	}
+
+	internal static void AssignChar(sbyte* _Left, sbyte* _Right)
+	{
+		*_Left = *_Right;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool EqualChars(sbyte* _Left, sbyte* _Right)
+	{
+		return ((int)(*_Left) == (int)(*_Right)) ? true : false;
+	}
+
+	internal static sbyte ToNarrowChar(int* _Meta)
+	{
+		return (sbyte)(*_Meta);
+	}
+
+	/// <summary>
+	/// Widening through byte keeps 0xFF at 255 instead of -1, so a real byte never equals the
+	/// end-of-file value.
+	/// </summary>
+	internal static int ToUnsignedChar(sbyte* _Ch)
+	{
+		return (byte)(*_Ch);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool EqualMeta(int* _Left, int* _Right)
+	{
+		return (*_Left == *_Right) ? true : false;
+	}
+
+	/// <summary>
+	/// Maps the end-of-file value -1 to 0 and passes every other value through.
+	/// </summary>
+	internal static int MetaToInt(int* _Meta)
+	{
+		int _Ch = *_Meta;
+		int result;
+		if (_Ch == -1)
+		{
+			result = 0;
+		}
+		else
+		{
+			result = _Ch;
+		}
+		return result;
+	}
+
+	internal static int EofValue()
+	{
+		return -1;
+	}
+
+	internal static void OrphanIterator(std._Iterator_base0* e, void* A_0)
+	{
+	}
+
+	[SpecialName]
+	internal static std._Container_base12* AssignContainer(std._Container_base12* e, std._Container_base12* A_0)
+	{
+		*(int*)e = 0;
+		return e;
+	}
+
+	internal static void AdoptIterator(std._Iterator_base12* e, std._Container_base12* _Parent)
+	{
+		if (_Parent != null)
+		{
+			*(int*)e = *(int*)_Parent;
+		}
+	}
+
+	/// <summary>
+	/// Returns raw storage for _Count items of _Sz bytes. A zero count gives null without
+	/// allocating. A product that cannot fit in 32 bits ends the process instead of wrapping to a
+	/// small size. _Sz must be non-zero, because it is used as a divisor. Every caller here passes
+	/// 1, 32 or 44.
+	/// </summary>
+	internal static void* AllocateAligned(uint _Count, uint _Sz, [MarshalAs(UnmanagedType.U1)] bool _Try_aligned_allocation)
+	{
+		if (_Count == 0)
+		{
+			return null;
+		}
+		if (uint.MaxValue / _Sz < _Count)
+		{
+			TerminateProcess();
+		}
+		uint num = _Count * _Sz;
+		void* poff;
+		// Blocks of 4096 bytes or more get 35 extra bytes. The returned address is rounded up to a
+		// 32-byte boundary, and the raw address is stored in the 4 bytes just below it.
+		// FreeAligned reads it back from there.
+		if (_Try_aligned_allocation && num >= 4096u)
+		{
+			uint num2 = num + 35u;
+			// The size is unsigned, so a request within 35 bytes of the limit wraps. A sum that is
+			// not larger than the original is treated as overflow.
+			if (num2 <= num)
+			{
+				TerminateProcess();
+			}
+			// The pointer is handled as a 32-bit integer here. As elsewhere in this file, the
+			// layout assumes 4-byte pointers.
+			uint num3 = (uint)@new(num2);
+			if (num3 == 0)
+			{
+				_invalid_parameter_noinfo_noreturn();
+			}
+			// The mask clears the low 5 bits. For example, raw 0x1004 + 35 = 0x1027 rounds down to
+			// 0x1020, and the raw value goes to 0x101C. The gap from the raw address is always
+			// between 4 and 35 bytes, which is the range FreeAligned accepts.
+			poff = (void*)((num3 + 35u) & 4294967264u);
+			((int*)poff)[-1] = (int)num3;
+		}
+		else
+		{
+			poff = @new(num);
+			if (poff == null)
+			{
+				_invalid_parameter_noinfo_noreturn();
+			}
+		}
+		return poff;
+	}
+
+	/// <summary>
+	/// Must receive the same _Count and _Sz used for the allocation. Otherwise the 4096-byte
+	/// threshold can pick the wrong branch and free an address the allocator never returned.
+	/// </summary>
+	internal static void FreeAligned(void* _Ptr, uint _Count, uint _Sz)
+	{
+		if (_Count > uint.MaxValue / _Sz)
+		{
+			_invalid_parameter_noinfo_noreturn();
+		}
+		// Large blocks are checked the same way AllocateAligned built them. The pointer must be
+		// 32-byte aligned, the stored raw address must lie below it, and the gap must be 4 to 35
+		// bytes. Any other value is rejected before anything is freed.
+		if (_Count * _Sz >= 4096u)
+		{
+			if (((uint)_Ptr & 31u) != 0)
+			{
+				_invalid_parameter_noinfo_noreturn();
+			}
+			uint addrTest = (uint)(((int*)_Ptr)[-1]);
+			if (addrTest >= (nuint)_Ptr)
+			{
+				_invalid_parameter_noinfo_noreturn();
+			}
+			uint diff = (uint)((nint)_Ptr - (nint)addrTest);
+			if (diff < 4u)
+			{
+				_invalid_parameter_noinfo_noreturn();
+			}
+			if (diff > 35u)
+			{
+				_invalid_parameter_noinfo_noreturn();
+			}
+			// The raw address from the allocator, not the aligned one, is what gets deleted.
+			_Ptr = (void*)addrTest;
+		}
+		delete(_Ptr);
+	}
+
+	[SpecialName]
+	internal static std.bj* CopyLocale(std.bj* e, std.bj* A_0)
+	{
+		return (std.bj*)e;
+	}
+
+	/// <summary>
+	/// On end of file, false is returned and *_Byte is left unchanged.
+	/// </summary>
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool ReadByte(sbyte* _Byte, _iobuf* _File)
+	{
+		int num = fgetc(_File);
+		if (num == -1)
+		{
+			return false;
+		}
+		*_Byte = (sbyte)num;
+		return true;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool WriteByte(sbyte _Byte, _iobuf* _File)
+	{
+		int num;
+		if (WriteFileByte((int)_Byte, _File) == -1)
+		{
+			num = 0;
+		}
+		else
+		{
+			num = 1;
+		}
+		return num != 0;
+	}
+
+	/// <summary>
+	/// The cast to byte keeps a stored 0xFF from becoming -1, which ungetc would read as end of
+	/// file.
+	/// </summary>
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool UngetByte(sbyte* _Byte, _iobuf* _File)
+	{
+		int num;
+		if (ungetc((byte)(*_Byte), _File) == -1)
+		{
+			num = 0;
+		}
+		else
+		{
+			num = 1;
+		}
+		return num != 0;
+	}
+
+	/// <summary>
+	/// Bit 0 of A_0 decides whether the 56-byte object is freed after teardown. Without it, only
+	/// the teardown runs.
+	/// </summary>
+	internal static void* DestroyPacFile(pacfile* e, uint A_0)
+	{
+		zq(e);
+		if ((A_0 & 1u) != 0)
+		{
+			delete((void*)e, 56u);
+		}
+		return (void*)e;
+	}
+
+	internal static void ResetStreamBuffer(std.bv* e)
+	{
+		std.bv* ptr = (std.bv*)((nint)e + 104);
+		vk(ptr);
+		DestroyStreamBufferWrapper((std.StreamBufferWrapper*)ptr);
+	}
+
+	internal static void ResetStreamBufferD(std.bw* e)
+	{
+		std.bw* ptr = (std.bw*)((nint)e + 104);
+		uv(ptr);
+		DestroyStreamBufferWrapper((std.StreamBufferWrapper*)ptr);
+	}
+
+	/// <summary>
+	/// Windows Forms dialogs need a single-threaded apartment. Both Application settings must be
+	/// applied before the first window is created. ShowDialog blocks until the dialog closes.
+	/// </summary>
+	[STAThread]
+	internal static void winMain(string[] args)
+	{
+		Application.EnableVisualStyles();
+		Application.SetCompatibleTextRenderingDefault(false);
+		new PACManagerDialog().ShowDialog();
+	}
+
+	/// <summary>
+	/// A converter that does no conversion is stored as null, so the stream takes the plain FILE
+	/// paths, such as ungetc in PutStreamChar.
+	/// </summary>
+	internal static void SetCodecvt(std.OutputStream* e, std.locale* _Loc)
+	{
+		std.CodeConverter* ptr = ys(_Loc);
+		if (IsNoConversionCodecvt((std.codecvt_base*)ptr))
+		{
+			*(int*)((nint)e + 56) = 0;
+		}
+		else
+		{
+			*(int*)((nint)e + 56) = (int)ptr;
+			InitStreamBuffer((std.StreamBufferBase*)e);
+		}
+	}
+
+	/// <summary>
+	/// A null buffer with a zero count picks mode 4, and any other input picks mode 0. On success
+	/// the stream is re-initialised on the same FILE. A stream with no FILE, or a failed call,
+	/// returns null.
+	/// </summary>
+	internal static std.StreamBufferBase* SetStreamBuffer(std.OutputStream* e, sbyte* _Buffer, long _Count)
+	{
+		uint ptr = *(uint*)((nint)e + 76);
+		if (ptr != 0u)
+		{
+			int num;
+			if (_Buffer == null && _Count == 0L)
+			{
+				num = 4;
+			}
+			else
+			{
+				num = 0;
+			}
+			if (SetFileBuffer((_iobuf*)ptr, _Buffer, num, (uint)_Count) == 0)
+			{
+				wu(e, (_iobuf*)(*(int*)((nint)e + 76)), std.OutputStream._Initfl._Openfl);
+				return (std.StreamBufferBase*)e;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// First tries to step back over a matching byte already in the buffer. Otherwise, a stream
+	/// without a converter pushes the byte back onto the FILE. A stream with one stores it in the
+	/// one-byte area at +60.
+	/// </summary>
+	internal static int PutStreamChar(std.OutputStream* e, int _Meta)
+	{
+		if (GetStreamBufferCurrent((std.StreamBufferBase*)e) != null && (nuint)(nint)GetStreamBufferNext((std.StreamBufferBase*)e) < (nuint)(nint)GetStreamBufferCurrent((std.StreamBufferBase*)e))
+		{
+			if (-1 == _Meta || (byte)(*(sbyte*)((nint)GetStreamBufferCurrent((std.StreamBufferBase*)e) - 1)) == _Meta)
+			{
+				AdvanceStreamBuffer((std.StreamBufferBase*)e);
+				int result;
+				if (_Meta == -1)
+				{
+					result = 0;
+				}
+				else
+				{
+					result = _Meta;
+				}
+				return result;
+			}
+		}
+		uint ptr = *(uint*)((nint)e + 76);
+		if (ptr != 0u && -1 != _Meta)
+		{
+			if (*(int*)((nint)e + 56) == 0)
+			{
+				_iobuf* ptr2 = (_iobuf*)ptr;
+				int num;
+				if (ungetc((byte)_Meta, ptr2) == -1)
+				{
+					num = 0;
+				}
+				else
+				{
+					num = 1;
+				}
+				if (num != 0)
+				{
+					return _Meta;
+				}
+			}
+			std.OutputStream* ptr3 = (std.OutputStream*)((nint)e + 60);
+			if ((nint)GetStreamBufferCurrent((std.StreamBufferBase*)e) != (nint)ptr3)
+			{
+				*(sbyte*)ptr3 = (sbyte)_Meta;
+				SetupPutArea(e);
+				return _Meta;
+			}
+		}
+		return -1;
+	}
+
+	/// <summary>
+	/// No-op when the stream has no FILE at +76. LockFile follows the same rule and must be paired
+	/// with this call.
+	/// </summary>
+	internal static void UnlockFile(std.OutputStream* e)
+	{
+		uint ptr = *(uint*)((nint)e + 76);
+		if (ptr != 0u)
+		{
+			_unlock_file((_iobuf*)ptr);
+		}
+	}
+
+	internal static void LockFile(std.OutputStream* e)
+	{
+		uint ptr = *(uint*)((nint)e + 76);
+		if (ptr != 0u)
+		{
+			_lock_file((_iobuf*)ptr);
+		}
+	}
+
+	internal static void AssignStringBuffer(std.bv* e, std.StringBlock* _Newstr)
+	{
+		AssignStreamString((std.InputStream*)((nint)e + 24), _Newstr);
+	}
+
+	/// <summary>
+	/// When the read pointer has reached the read end, the readable range is extended up to the
+	/// high-water mark at +56. This happens only if flag bit 4 is clear and a put area exists. The
+	/// mark is first raised to the put end if that is further along.
+	/// </summary>
+	internal static int GetStreamChar(std.InputStream* e)
+	{
+		if (GetStreamBufferCurrent((std.StreamBufferBase*)e) == null)
+		{
+			return -1;
+		}
+		if ((nuint)(nint)GetStreamBufferCurrent((std.StreamBufferBase*)e) < (nuint)(nint)GetReadEnd((std.StreamBufferBase*)e))
+		{
+			return (byte)(*GetStreamBufferCurrent((std.StreamBufferBase*)e));
+		}
+		if ((*(int*)((nint)e + 60) & 4) == 0 && GetStreamPutEnd((std.StreamBufferBase*)e) != null)
+		{
+			if ((nuint)(nint)GetStreamPutEnd((std.StreamBufferBase*)e) > (nuint)(nint)GetStreamBufferCurrent((std.StreamBufferBase*)e) || !((uint)(*(int*)((nint)e + 56)) <= (nuint)(nint)GetStreamBufferCurrent((std.StreamBufferBase*)e)))
+			{
+				if (!((uint)(*(int*)((nint)e + 56)) >= (nuint)(nint)GetStreamPutEnd((std.StreamBufferBase*)e)))
+				{
+					*(int*)((nint)e + 56) = (int)GetStreamPutEnd((std.StreamBufferBase*)e);
+				}
+				SetStreamPointers((std.StreamBufferBase*)e, GetStreamBufferNext((std.StreamBufferBase*)e), GetStreamBufferCurrent((std.StreamBufferBase*)e), (sbyte*)(*(int*)((nint)e + 56)));
+				return (byte)(*GetStreamBufferCurrent((std.StreamBufferBase*)e));
+			}
+		}
+		return -1;
+	}
+
+	/// <summary>
+	/// Steps the read pointer back one byte. A -1 argument steps back without writing, and returns
+	/// 0 so the result cannot be mistaken for end of file. When flag bit 2 is set, a different byte
+	/// is refused with -1.
+	/// </summary>
+	internal static int PutBackStreamChar(std.InputStream* e, int _Meta)
+	{
+		if (GetStreamBufferCurrent((std.StreamBufferBase*)e) != null && (nuint)(nint)GetStreamBufferCurrent((std.StreamBufferBase*)e) > (nuint)(nint)GetStreamBufferNext((std.StreamBufferBase*)e))
+		{
+			if (-1 != _Meta)
+			{
+				sbyte* previous = (sbyte*)((nint)GetStreamBufferCurrent((std.StreamBufferBase*)e) - 1);
+				if ((sbyte)_Meta != *previous && (*(int*)((nint)e + 60) & 2) != 0)
+				{
+					return -1;
+				}
+			}
+			SetStreamMode((std.StreamBufferBase*)e, -1);
+			if (-1 != _Meta)
+			{
+				*GetStreamBufferCurrent((std.StreamBufferBase*)e) = (sbyte)_Meta;
+			}
+			int result;
+			if (_Meta == -1)
+			{
+				result = 0;
+			}
+			else
+			{
+				result = _Meta;
+			}
+			return result;
+		}
+		return -1;
+	}
+
+	internal static void DestroyStringValue(std.de* e)
+	{
+	}
+
+	internal static void DestroyStringStorage(std.di* e)
+	{
+	}
+
+	internal static void DestroyStringData(std.dm* e)
+	{
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool IsSentryOk(std.StreamBuffer.sentry* e)
+	{
+		return (*(byte*)((nint)e + 4) != 0) ? true : false;
+	}
+
+	internal static void DestroyStringBox(std.dm._Bxty* e)
+	{
+	}
+
+	internal static sbyte* GetIteratorPointer(std.dn* e)
+	{
+		return (sbyte*)(*(int*)e);
+	}
+
+	internal static std.dp* SelectAllocator(std.dp* e, std.dp* h, std._Nil A_0)
+	{
+		return h;
+	}
+
+	internal static uint* GetStringSizeRef(std.de* e)
+	{
+		return (uint*)((nint)e + 16);
+	}
+
+	internal static std.dp* GetStringAllocator(std.de* e)
+	{
+		return (std.dp*)(e);
+	}
+
+	internal static std.dp* GetStringAllocatorConst(std.de* e)
+	{
+		return (std.dp*)(e);
+	}
+
+	internal static uint GetStringLength(std.StringBlock* e)
+	{
+		return (uint)(*(int*)((nint)e + 16));
+	}
+
+	/// <summary>
+	/// Strings shorter than 16 bytes live inline in the first 16 bytes. Once the capacity at +20
+	/// reaches 16, those bytes hold a heap pointer instead. The size is at +16.
+	/// </summary>
+	internal static std.dn* GetStringBegin(std.StringBlock* e, std.dn* h)
+	{
+		sbyte* ptr;
+		if (((uint)(*(int*)((nint)e + 20))) >= 16u)
+		{
+			ptr = (sbyte*)(*(int*)(e));
+		}
+		else
+		{
+			ptr = (sbyte*)(e);
+		}
+		*(int*)(h) = (int)ptr;
+		return h;
+	}
+
+	/// <summary>
+	/// For short sources, size+1 bytes (including the terminator) are copied inline. For long
+	/// sources, the heap pointer is taken and the source's pointer cleared so the buffer is not
+	/// freed twice. Size and capacity are copied in both cases before the source is reset by wj.
+	/// </summary>
+	internal static void MoveString(std.StringBlock* e, std.StringBlock* _Right)
+	{
+		if ((uint)(*(int*)((nint)_Right + 20)) < 16u)
+		{
+			uint tmp = (uint)(*(int*)((nint)_Right + 16)) + 1;
+			if (tmp != 0u)
+			{
+				memmove((void*)e, (void*)_Right, tmp);
+			}
+		}
+		else
+		{
+			if (e != null)
+			{
+				*(int*)e = *(int*)_Right;
+			}
+			*(int*)_Right = 0;
+		}
+		*(int*)((nint)e + 16) = *(int*)((nint)_Right + 16);
+		*(int*)((nint)e + 20) = *(int*)((nint)_Right + 20);
+		wj(_Right, false, 0u);
+	}
+
+	/// <summary>
+	/// The current pointers are saved to +80 and +84 only when the one-byte area at +60 is not
+	/// already active. Saving at that point would overwrite the real buffer pointers with the spare
+	/// ones.
+	/// </summary>
+	internal static void SetupPutArea(std.OutputStream* e)
+	{
+		std.OutputStream* ptr = (std.OutputStream*)((nint)e + 60);
+		if ((nint)GetStreamBufferNext((std.StreamBufferBase*)e) != (nint)ptr)
+		{
+			*(int*)((nint)e + 80) = (int)GetStreamBufferNext((std.StreamBufferBase*)e);
+			*(int*)((nint)e + 84) = (int)GetReadEnd((std.StreamBufferBase*)e);
+		}
+		SetStreamPointers((std.StreamBufferBase*)e, (sbyte*)ptr, (sbyte*)ptr, (sbyte*)((nint)e + 61));
+	}
+
+	/// <summary>
+	/// Restores the pointers saved by SetupPutArea. It only acts while the one-byte area is in use.
+	/// </summary>
+	internal static void RestorePutArea(std.OutputStream* e)
+	{
+		if ((nint)GetStreamBufferNext((std.StreamBufferBase*)e) == (nint)e + 60)
+		{
+			int tmp = *(int*)((nint)e + 80);
+			SetStreamPointers((std.StreamBufferBase*)e, (sbyte*)tmp, (sbyte*)tmp, (sbyte*)(*(int*)((nint)e + 84)));
+		}
+	}
+
+	internal static void ResetCodecvt(std.OutputStream* e, std.CodeConverter* _Newpcvt)
+	{
+		if (IsNoConversionCodecvt((std.codecvt_base*)_Newpcvt))
+		{
+			*(int*)((nint)e + 56) = 0;
+		}
+		else
+		{
+			*(int*)((nint)e + 56) = (int)_Newpcvt;
+			InitStreamBuffer((std.StreamBufferBase*)e);
+		}
+	}
+
+	/// <summary>
+	/// The buffer is freed only when flag bit 0 marks it as owned by this stream. Its length is
+	/// measured to the put pointer if there is a put area, otherwise to the read end. Pointers, the
+	/// high-water mark at +56 and bit 0 are then cleared.
+	/// </summary>
+	internal static void ResetInputStream(std.InputStream* e)
+	{
+		if ((*(int*)((nint)e + 60) & 1) != 0)
+		{
+			sbyte* ptr;
+			if (GetStreamPutEnd((std.StreamBufferBase*)e) != null)
+			{
+				ptr = GetPutCurrent((std.StreamBufferBase*)e);
+			}
+			else
+			{
+				ptr = GetReadEnd((std.StreamBufferBase*)e);
+			}
+			uint ptr2 = (uint)((nint)ptr - (nint)GetStreamBufferNext((std.StreamBufferBase*)e));
+			FreeAligned((void*)GetStreamBufferNext((std.StreamBufferBase*)e), ptr2, 1u);
+		}
+		SetStreamPointers((std.StreamBufferBase*)e, null, null, null);
+		SetPutPointers((std.StreamBufferBase*)e, null, null);
+		*(int*)((nint)e + 56) = 0;
+		*(int*)((nint)e + 60) = *(int*)((nint)e + 60) & -2;
+	}
+
+	/// <summary>
+	/// The old buffer is released before the new contents are installed. The source pointer is
+	/// picked by the same inline/heap rule as GetStringBegin.
+	/// </summary>
+	internal static void AssignStreamString(std.InputStream* e, std.StringBlock* _Newstr)
+	{
+		ResetInputStream(e);
+		uint ptr = (uint)(*(int*)((nint)_Newstr + 16));
+		sbyte* ptr2;
+		if (((uint)(*(int*)((nint)_Newstr + 20))) >= 16u)
+		{
+			ptr2 = (sbyte*)(*(int*)(_Newstr));
+		}
+		else
+		{
+			ptr2 = (sbyte*)(_Newstr);
+		}
+		yb(e, ptr2, ptr, *(int*)((nint)e + 60));
+	}
+
+	internal static sbyte* AllocateCharBuffer(std.dt* e, uint _Count)
+	{
+		return (sbyte*)AllocateAligned(_Count, 1u, true);
+	}
+
+	internal static void FreeCharBuffer(std.dt* e, sbyte* _Ptr, uint _Count)
+	{
+		FreeAligned((void*)_Ptr, _Count, 1u);
+	}
+
+	internal static long StreamEndPosition(std.StreamPosition* e)
+	{
+		return *(long*)((nint)e + 8) + (*(long*)e);
+	}
+
+	internal static long StreamCurrentOffset(std.StreamPosition* e)
+	{
+		return *(long*)((nint)e + 8);
+	}
+
+	internal static std.dp* GetStringValueAllocator(std.di* e)
+	{
+		return (std.dp*)(e);
+	}
+
+	internal static std.dp* GetStringValueAllocatorConst(std.di* e)
+	{
+		return (std.dp*)(e);
+	}
+
+	internal static sbyte* GetConstIteratorPointer(std.ea* e)
+	{
+		return (sbyte*)(*(int*)(e));
+	}
+
+	internal static std.dn* InitStringIterator(std.dn* e, sbyte* _Parg, std._Container_base0* _Pstring)
+	{
+		*(int*)(e) = (int)_Parg;
+		return e;
+	}
+
+	internal static std.dt* CopyCharAllocator(std.dt* e, std.dt* _Al)
+	{
+		return e;
+	}
+
+	internal static void DeallocateChars(std.dp* e, sbyte* _Ptr, uint _Count)
+	{
+		FreeAligned((void*)_Ptr, _Count, 1u);
+	}
+
+	internal static sbyte* IdentityChar(std.dp* e, sbyte* _Val)
+	{
+		return _Val;
+	}
+
+	internal static uint* GetStringCapacityRef(std.de* e)
+	{
+		return (uint*)((nint)e + 20);
+	}
+
+	internal static uint* GetStringSizeRefConst(std.de* e)
+	{
+		return (uint*)((nint)e + 16);
+	}
+
+	internal static std.dm._Bxty* GetStringBox(std.de* e)
+	{
+		return (std.dm._Bxty*)(e);
+	}
+
+	internal static std.dm* GetStringData(std.de* e)
+	{
+		return (std.dm*)(e);
+	}
+
+	internal static std.dm* GetStringDataConst(std.de* e)
+	{
+		return (std.dm*)(e);
+	}
+
+	/// <summary>
+	/// True only for a non-null pointer in the half-open range [begin, begin+size). The terminator
+	/// position does not count.
+	/// </summary>
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool IsInsideString(std.StringBlock* e, sbyte* _Ptr)
+	{
+		if (_Ptr != null)
+		{
+			sbyte* ptr;
+			uint tmp = (uint)(*(int*)((nint)e + 20));
+			if (16u <= tmp)
+			{
+				ptr = (sbyte*)(*(int*)(e));
+			}
+			else
+			{
+				ptr = (sbyte*)(e);
+			}
+			if ((nuint)(nint)_Ptr >= (nuint)(nint)ptr)
+			{
+				sbyte* tmp2;
+				if (16u <= tmp)
+				{
+					tmp2 = (sbyte*)(*(int*)(e));
+				}
+				else
+				{
+					tmp2 = (sbyte*)(e);
+				}
+				if ((nuint)(*(int*)((nint)e + 16) + (nint)tmp2) > (nuint)(nint)_Ptr)
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Returns min(_Size, size - _Off). For example, size 10, offset 4 and request 100 give 6. _Off
+	/// must not exceed the size, or the unsigned subtraction wraps.
+	/// </summary>
+	internal static uint ClampStringSize(std.StringBlock* e, uint _Off, uint _Size)
+	{
+		uint num = (uint)(*(int*)((nint)e + 16)) - _Off;
+		uint result;
+		if (_Size > num)
+		{
+			result = num;
+		}
+		else
+		{
+			result = _Size;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Builds a flag mask from an open mode. A missing bit 1 adds 4, a missing bit 2 adds 2, bit 8
+	/// adds 8, and bit 4 adds 16. For example, mode 1 gives 2.
+	/// </summary>
+	internal static int ToOpenMode(std.InputStream* e, int _Mode)
+	{
+		int _Mask = 0;
+		int num;
+		if ((_Mode & 1) != 0)
+		{
+			num = _Mask;
+		}
+		else
+		{
+			num = 4;
+		}
+		_Mask = num;
+		if ((_Mode & 2) == 0)
+		{
+			_Mask |= 2;
+		}
+		if ((_Mode & 8) != 0)
+		{
+			_Mask |= 8;
+		}
+		if ((_Mode & 4) != 0)
+		{
+			_Mask |= 16;
+		}
+		return _Mask;
+	}
+
+	internal static std.dt* GetCharAllocator(std.dt* e)
+	{
+		return e;
+	}
+
+	internal static sbyte* ForwardChars(sbyte* _Val)
+	{
+		return _Val;
+	}
+
+	internal static std.dm* GetStringValueData(std.di* e)
+	{
+		return (std.dm*)(e);
+	}
+
+	internal static std.dm* GetStringValueDataConst(std.di* e)
+	{
+		return (std.dm*)(e);
+	}
+
+	internal static std.ea* InitConstStringIterator(std.ea* e, sbyte* _Parg, std._Container_base0* _Pstring)
+	{
+		*(int*)(e) = (int)_Parg;
+		return e;
+	}
+
+	/// <summary>
+	/// The largest size reported is uint.MaxValue - 1.
+	/// </summary>
+	internal static uint GetStringMaxSize(std.StringBlock* e)
+	{
+		return 4294967294u;
+	}
+
+	[SpecialName]
+	internal static std.ec* AssignIteratorBase(std.ec* e, std.ec* A_0)
+	{
+		return e;
+	}
+
+	[SpecialName]
+	internal static std.dt* AssignCharAllocator(std.dt* e, std.dt* A_0)
+	{
+		return e;
+	}
+
+	internal static uint GetAllocatorMaxSize(std.dp* e, std._Nil A_0)
+	{
+		return uint.MaxValue;
+	}
+
+	internal static sbyte* AllocateChars(std.dp* e, uint _Count)
+	{
+		return (sbyte*)AllocateAligned(_Count, 1u, true);
+	}
+
+	internal static uint GetCharAllocatorMaxSize(std.dt* _Al)
+	{
+		return uint.MaxValue;
+	}
+
+	internal static uint GetCharAllocatorMaxSizeD(std.dt* e)
+	{
+		return uint.MaxValue;
+	}
+
+	internal static std.dp* ForwardAllocator(std.dp* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static std.StringBlock* ForwardString(std.StringBlock* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static std.dp* ConvertAllocator(std.dp* e, std.dt* _Right)
+	{
+		return e;
+	}
+
+	internal static sbyte** ForwardCharPointer(sbyte** _Val)
+	{
+		return _Val;
+	}
+
+	internal static void DestroyCharPointer(std.dp* e, sbyte** _Ptr)
+	{
+	}
+
+	internal static sbyte* UnfancyPointer(sbyte* _Ptr)
+	{
+		return _Ptr;
+	}
+
+	internal static void ConstructCharPointer(std.dp* e, sbyte** _Ptr, sbyte** h)
+	{
+		if (_Ptr != null)
+		{
+			*(int*)_Ptr = *(int*)h;
+		}
+	}
+
+	internal static sbyte* ForwardCharsD(sbyte* _Val)
+	{
+		return _Val;
+	}
+
+	internal static std.dp* GetAllocatorRef(std.dp* e)
+	{
+		return e;
+	}
+
+	internal static std.dm._Bxty* GetStringBoxRef(std.dm._Bxty* e)
+	{
+		return e;
+	}
+
+	internal static std.dp* ForwardAllocatorD(std.dp* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static std.dt* ForwardCharAllocator(std.dt* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static void DestroyCharPointerD(std.dt* _Al, sbyte** _Ptr)
+	{
+	}
+
+	internal static sbyte** ForwardCharPointerD(sbyte** _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static void ConstructCharPointerD(std.dt* _Al, sbyte** _Ptr, sbyte** e)
+	{
+		if (_Ptr != null)
+		{
+			*(int*)_Ptr = *(int*)e;
+		}
+	}
+
+	internal static std.dp* CopyAllocator(std.dp* e, std.dp* _Right)
+	{
+		return e;
+	}
+
+	internal static void DestroyCharPointerE(std.dt* e, sbyte** _Ptr)
+	{
+	}
+
+	internal static void ConstructCharPointerE(std.dt* e, sbyte** _Ptr, sbyte** h)
+	{
+		if (_Ptr != null)
+		{
+			*(int*)_Ptr = *(int*)h;
+		}
+	}
+
+	internal static std._Container_base0* GetIteratorContainer(std._Iterator_base0* e)
+	{
+		return null;
+	}
+
+	internal static int MessageBox(WindowHandle* hWnd, char* lpText, char* lpCaption, uint uType)
+	{
+		return MessageBoxW(hWnd, lpText, lpCaption, uType);
+	}
+
+	internal static uint GetWaveTagOffset(pacfile* e, sbyte* @in)
+	{
+		return (uint)(*(int*)((nint)@in + 28));
+	}
+
+	internal static uint FindRiffTag(pacfile* e, sbyte* @in)
+	{
+		int i = 0;
+		do
+		{
+			uint tmp = (uint)(*(int*)((nint)@in + i));
+			switch (tmp)
+			{
+			case 1635017060u:
+				return 1635017060u;
+			case 1263424842u:
+				return 1263424842u;
+			case 543520099u:
+				return 543520099u;
+			}
+			i++;
+		}
+		while (i < 32);
+		return 0u;
+	}
+
+	internal static void ResetDecoderState(std.hn* e)
+	{
+		std.hn* ptr = (std.hn*)((nint)e + 112);
+		abf(ptr);
+		DestroyStreamBufferWrapper((std.StreamBufferWrapper*)ptr);
+	}
+
+	internal static uint GetBankOffset(pacfile* e)
+	{
+		return (uint)(*(int*)((nint)e + 52));
+	}
+
+	/// <summary>
+	/// A list node holds next at +0 and prev at +4, and the value starts at +8. Nodes are 32 bytes,
+	/// which is why the size limits here are uint.MaxValue / 32.
+	/// </summary>
+	internal static SampleEntry* GetSampleEntry(std.hj* e)
+	{
+		return (SampleEntry*)(*(int*)(e) + 8);
+	}
+
+	internal static SampleEntry* GetSampleEntryConst(std.hj* e)
+	{
+		return (SampleEntry*)(*(int*)(e) + 8);
+	}
+
+	internal static std.hj* InitSampleIterator(std.hj* e)
+	{
+		*(int*)(e) = 0;
+		return e;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool SampleIteratorNotEqual(std.hk* e, std.hk* _Right)
+	{
+		return ((*(int*)(e) == *(int*)(_Right)) ? false : true) ? true : false;
+	}
+
+	internal static uint GetSampleCount(std.ho* e)
+	{
+		return (uint)(*(int*)((nint)e + 4));
+	}
+
+	internal static std.hj* GetSampleBegin(std.ho* e, std.hj* h)
+	{
+		*(int*)(h) = *(int*)e;
+		return h;
+	}
+
+	internal static std.ho* InitSampleList(std.ho* e)
+	{
+		*(int*)(e) = 0;
+		*(int*)((nint)e + 4) = 0;
+		*(int*)(e) = (int)acy((std.hu*)e, null, null);
+		return e;
+	}
+
+	/// <summary>
+	/// Null means no buffer. DeleteArray is called only for a stored pointer.
+	/// </summary>
+	internal static void FreeSampleData(std.hp* e)
+	{
+		int tmp = *(int*)(e);
+		if (tmp != 0)
+		{
+			DeleteArray((void*)tmp);
+		}
+	}
+
+	internal static std.hp* InitSampleData(std.hp* e)
+	{
+		*(int*)(e) = 0;
+		return e;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool IsStringStreamOpen(std.bw* e)
+	{
+		int num;
+		if (*(int*)((nint)e + 80) == 0)
+		{
+			num = 0;
+		}
+		else
+		{
+			num = 1;
+		}
+		return num != 0;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool IsDecoderOpen(std.hn* e)
+	{
+		int num;
+		if (*(int*)((nint)e + 92) == 0)
+		{
+			num = 0;
+		}
+		else
+		{
+			num = 1;
+		}
+		return num != 0;
+	}
+
+	internal static void FreeSampleListHead(std.hq* e)
+	{
+		FreeAligned((void*)(*(int*)(e)), 1u, 32u);
+	}
+
+	internal static SampleEntry* ForwardSampleEntry(SampleEntry* _Val)
+	{
+		return _Val;
+	}
+
+	internal static std.hj* InitSampleIterator(std.hj* e, std.hs* _Pnode, std.ht* _Plist)
+	{
+		*(int*)(e) = (int)_Pnode;
+		return e;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool SampleIteratorEqual(std.hk* e, std.hk* _Right)
+	{
+		return (*(int*)(e) == *(int*)(_Right)) ? true : false;
+	}
+
+	internal static SampleEntry* GetConstSampleEntry(std.hk* e)
+	{
+		return (SampleEntry*)(*(int*)(e) + 8);
+	}
+
+	internal static std.hl* ToConstSampleIterator(std.hk* e, std.hl* h)
+	{
+		*(int*)(h) = *(int*)e;
+		return h;
+	}
+
+	internal static std.hk* InitConstSampleIterator(std.hk* e)
+	{
+		*(int*)(e) = 0;
+		return e;
+	}
+
+	internal static uint* GetSampleListSizeRef(std.hu* e)
+	{
+		return (uint*)((nint)e + 4);
+	}
+
+	internal static uint* GetSampleListSizeRefConst(std.hu* e)
+	{
+		return (uint*)((nint)e + 4);
+	}
+
+	internal static std.hs** GetSampleListHeadRef(std.hu* e)
+	{
+		return (std.hs**)(e);
+	}
+
+	internal static std.ht* GetSampleListData(std.hu* e)
+	{
+		return (std.ht*)(e);
+	}
+
+	internal static void FreeSampleListStorage(std.hu* e)
+	{
+		FreeAligned((void*)(*(int*)(e)), 1u, 32u);
+	}
+
+	internal static std.hs** GetSampleNodePrev(std.hs* _Pnode)
+	{
+		return (std.hs**)((nint)_Pnode + 4);
+	}
+
+	internal static std.hs** GetSampleNodeNext(std.hs* _Pnode)
+	{
+		return (std.hs**)(_Pnode);
+	}
+
+	internal static void FreeSampleNode(std.hq* e, std.hs* _Pnode)
+	{
+		FreeAligned((void*)_Pnode, 1u, 32u);
+	}
+
+	internal static std.hq* InitSampleListStorage(std.hq* e)
+	{
+		*(int*)(e) = 0;
+		*(int*)((nint)e + 4) = 0;
+		*(int*)(e) = (int)acy((std.hu*)e, null, null);
+		return e;
+	}
+
+	internal static void DestroySampleList(std.ho* e)
+	{
+		aar(e);
+	}
+
+	internal static std.hv* GetSampleListEnd(std.ho* e, std.hv* h)
+	{
+		*(int*)(h) = *(int*)e;
+		return h;
+	}
+
+	internal static void FreeSampleBuffer(std.hp* e)
+	{
+		int tmp = *(int*)(e);
+		if (tmp != 0)
+		{
+			DeleteArray((void*)tmp);
+		}
+	}
+
+	internal static std.StringBlock* AssignCString(std.StringBlock* e, sbyte* _Ptr)
+	{
+		uint _Count;
+		if (*_Ptr == 0)
+		{
+			_Count = 0u;
+		}
+		else
+		{
+			sbyte* tmp = _Ptr;
+			do
+			{
+				tmp = (sbyte*)((nint)tmp + 1);
+			}
+			while (*tmp != 0);
+			_Count = (uint)((nint)tmp - (nint)_Ptr);
+		}
+		return wn(e, _Ptr, _Count);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool IsFileStreamOpen(std.OutputStream* e)
+	{
+		int num;
+		if (*(int*)((nint)e + 76) == 0)
+		{
+			num = 0;
+		}
+		else
+		{
+			num = 1;
+		}
+		return num != 0;
+	}
+
+	internal static std.hx* GetBufferDeleter(std.hw* e)
+	{
+		return (std.hx*)(e);
+	}
+
+	internal static std.ht* GetSampleListValue(std.hy* e)
+	{
+		return (std.ht*)(e);
+	}
+
+	internal static std.hv* InitSampleListIterator(std.hv* e, std.hs* _Pnode, std.ht* _Plist)
+	{
+		*(int*)(e) = (int)_Pnode;
+		return e;
+	}
+
+	internal static std.hs* GetSampleNode(std.hl* e)
+	{
+		return (std.hs*)(*(int*)(e));
+	}
+
+	internal static std.hl* InitSampleNodeIterator(std.hl* e, std.hs* _Pnode, std.ht* _Plist)
+	{
+		*(int*)(e) = (int)_Pnode;
+		return e;
+	}
+
+	internal static std.hl* InitSampleNodeIterator(std.hl* e)
+	{
+		*(int*)(e) = 0;
+		return e;
+	}
+
+	internal static std.hk* InitConstSampleIterator(std.hk* e, std.hs* _Pnode, std.ht* _Plist)
+	{
+		*(int*)(e) = (int)_Pnode;
+		return e;
+	}
+
+	internal static SampleEntry* GetSampleNodeValue(std.hs* _Pnode)
+	{
+		return (SampleEntry*)((nint)_Pnode + 8);
+	}
+
+	internal static std.hs** GetSampleNodePrevD(std.hs* _Pnode)
+	{
+		return (std.hs**)((nint)_Pnode + 4);
+	}
+
+	internal static std.hs** GetSampleNodeNextD(std.hs* _Pnode)
+	{
+		return (std.hs**)(_Pnode);
+	}
+
+	internal static void DeallocateSampleNodes(std.hz* e, std.hs* _Ptr, uint _Count)
+	{
+		FreeAligned((void*)_Ptr, _Count, 32u);
+	}
+
+	internal static std.ht* GetSampleListValueD(std.hu* e)
+	{
+		return (std.ht*)(e);
+	}
+
+	internal static std.hz* GetSampleNodeAllocator(std.hu* e)
+	{
+		return (std.hz*)(e);
+	}
+
+	internal static void FreeSampleNodeD(std.hu* e, std.hs* _Pnode)
+	{
+		FreeAligned((void*)_Pnode, 1u, 32u);
+	}
+
+	internal static std.hu* InitSampleListData(std.hu* e)
+	{
+		*(int*)(e) = 0;
+		*(int*)((nint)e + 4) = 0;
+		*(int*)(e) = (int)acy(e, null, null);
+		return e;
+	}
+
+	internal static SampleEntry* GetSampleNodeValueD(std.hs* _Pnode)
+	{
+		return (SampleEntry*)((nint)_Pnode + 8);
+	}
+
+	internal static byte* GetSampleBuffer(std.hp* e)
+	{
+		return (byte*)(*(int*)(e));
+	}
+
+	internal static std.hx* GetBufferDeleterD(std.ia* e)
+	{
+		return (std.hx*)(e);
+	}
+
+	internal static byte** GetBufferPointerRef(std.hw* e)
+	{
+		return (byte**)(e);
+	}
+
+	internal static std.ht* GetSampleListValueE(std.hy* e)
+	{
+		return (std.ht*)(e);
+	}
+
+	internal static std.hz* GetSampleNodeAllocatorD(std.hy* e)
+	{
+		return (std.hz*)(e);
+	}
+
+	internal static void DeallocateSampleNodesD(std.ib* e, std.hs* _Ptr, uint _Count)
+	{
+		FreeAligned((void*)_Ptr, _Count, 32u);
+	}
+
+	internal static std.hs* CreateSampleHead(std.hu* e)
+	{
+		return acy(e, null, null);
+	}
+
+	internal static byte** GetBufferPointerRefD(std.ia* e)
+	{
+		return (byte**)(e);
+	}
+
+	internal static std.hs* AllocateSampleNodes(std.hz* e, uint _Count)
+	{
+		return (std.hs*)AllocateAligned(_Count, 32u, true);
+	}
+
+	internal static std.hs* AllocateSampleNodesD(std.ib* e, uint _Count)
+	{
+		return (std.hs*)AllocateAligned(_Count, 32u, true);
+	}
+
+	internal static std.hw* InitBufferPointer(std.hw* e, byte* _Ptr)
+	{
+		*(int*)(e) = (int)_Ptr;
+		return e;
+	}
+
+	internal static SampleEntry* ForwardSampleEntryD(SampleEntry* _Val)
+	{
+		return _Val;
+	}
+
+	internal static std.hs** ForwardSampleNodePointer(std.hs** _Val)
+	{
+		return _Val;
+	}
+
+	internal static void DestroySampleNodePointer(std.hz* e, std.hs** _Ptr)
+	{
+	}
+
+	internal static void DestroySampleEntry(std.hz* e, SampleEntry* _Ptr)
+	{
+	}
+
+	internal static void DeleteBuffer(std.hx* e, byte* _Ptr)
+	{
+		DeleteArray((void*)_Ptr);
+	}
+
+	internal static std.hy* InitSampleListPair(std.hy* e, std._Zero_then_variadic_args_t A_0)
+	{
+		*(int*)(e) = 0;
+		*(int*)((nint)e + 4) = 0;
+		return e;
+	}
+
+	internal static void ConstructSampleNodePointer(std.hz* e, std.hs** _Ptr, std.hs** h)
+	{
+		if (_Ptr != null)
+		{
+			*(int*)_Ptr = *(int*)h;
+		}
+	}
+
+	internal static std.ht* InitSampleListValue(std.ht* e)
+	{
+		*(int*)(e) = 0;
+		*(int*)((nint)e + 4) = 0;
+		return e;
+	}
+
+	internal static std.hz* GetSampleAllocator(std.hz* e)
+	{
+		return e;
+	}
+
+	internal static std.ib* GetSampleAllocatorD(std.ib* e)
+	{
+		return e;
+	}
+
+	internal static uint GetSampleListMaxSize(std.ho* e)
+	{
+		return uint.MaxValue / 32u;
+	}
+
+	internal static uint GetSampleAllocatorMaxSize(std.hz* e, std._Nil A_0)
+	{
+		return uint.MaxValue / 32u;
+	}
+
+	internal static std.hz* GetSampleNodeAllocatorE(std.hu* e)
+	{
+		return (std.hz*)(e);
+	}
+
+	internal static std.hz* GetSampleNodeAllocatorF(std.hy* e)
+	{
+		return (std.hz*)(e);
+	}
+
+	internal static uint GetSampleNodeMaxSize(std.ib* _Al)
+	{
+		return uint.MaxValue / 32u;
+	}
+
+	internal static uint GetSampleNodeMaxSizeD(std.ib* e)
+	{
+		return uint.MaxValue / 32u;
+	}
+
+	internal static SampleEntry* ForwardSampleEntryE(SampleEntry* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static SampleEntry* ForwardSampleEntryF(SampleEntry* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static std.ia* InitBufferPair(std.ia* e, std._Zero_then_variadic_args_t __unnamed000, byte** h)
+	{
+		*(int*)(e) = *(int*)(h);
+		return e;
+	}
+
+	internal static void DestroySampleNodePointerD(std.ib* _Al, std.hs** _Ptr)
+	{
+	}
+
+	internal static void DestroySampleEntryD(std.ib* _Al, SampleEntry* _Ptr)
+	{
+	}
+
+	internal static std.hs** ForwardSampleNodePointerD(std.hs** _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static void ConstructSampleNodePointerD(std.ib* _Al, std.hs** _Ptr, std.hs** e)
+	{
+		if (_Ptr != null)
+		{
+			*(int*)_Ptr = *(int*)e;
+		}
+	}
+
+	internal static byte** ForwardBufferPointer(byte** _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static void DestroySampleNodePointerE(std.ib* e, std.hs** _Ptr)
+	{
+	}
+
+	internal static void DestroySampleEntryE(std.ib* e, SampleEntry* _Ptr)
+	{
+	}
+
+	internal static void ConstructSampleNodePointerE(std.ib* e, std.hs** _Ptr, std.hs** h)
+	{
+		if (_Ptr != null)
+		{
+			*(int*)_Ptr = *(int*)h;
+		}
+	}
+
+	/// <summary>
+	/// Values that are zero or negative as int pass through unchanged. Others keep their low 16
+	/// bits under 0x80070000. For example, 5 becomes 0x80070005.
+	/// </summary>
+	internal static int HRESULT_FROM_WIN32(uint x)
+	{
+		uint result;
+		if ((int)x <= 0)
+		{
+			result = x;
+		}
+		else
+		{
+			result = ((x & 65535u) | 2147942400u);
+		}
+		return (int)result;
+	}
+
+	internal static void delete(void* A_0, void* A_1)
+	{
+	}
+
+	/// <summary>
+	/// Compares _Count bytes as unsigned values and returns -1, 0 or 1 at the first difference. A
+	/// zero count gives 0.
+	/// </summary>
+	internal static int CompareMemoryLess(sbyte* _First1, sbyte* _First2, uint _Count)
+	{
+		int result = 0;
+		if (_Count != 0)
+		{
+			uint remaining = _Count;
+			byte* left = (byte*)_First1;
+			byte* right = (byte*)_First2;
+			while (true)
+			{
+				if (*left < *right)
+				{
+					result = -1;
+					break;
+				}
+				if (*left > *right)
+				{
+					result = 1;
+					break;
+				}
+				if (remaining == 1u)
+				{
+					break;
+				}
+				remaining--;
+				left++;
+				right++;
+			}
+		}
+		return result;
+	}
+
+	internal static std.NativeValue* InitNativeValue(std.NativeValue* e)
+	{
+		return e;
+	}
+
+	[SpecialName]
+	internal static std.NativeValue* AssignNativeValue(std.NativeValue* e, std.NativeValue* A_0)
+	{
+		return e;
+	}
+
+	/// <summary>
+	/// A null handle is skipped, so an empty closer can be destroyed without calling CloseHandle.
+	/// </summary>
+	internal static void CloseHandleBuffer(WaveBankFormat.handle_closer* e, void* h)
+	{
+		if (h != null)
+		{
+			CloseHandle(h);
+		}
+	}
+
+	/// <summary>
+	/// The low two bits of the format word pick the sample width. 1 or 3 give 16 and 2 gives 4. For
+	/// 0, the top bit chooses between 8 and 16.
+	/// </summary>
+	internal static ushort GetBitsPerSample(WaveBankFormat.MINIWAVEFORMAT* e)
+	{
+		uint tmp = *(uint*)e;
+		uint num = tmp & 3u;
+		if (num == 1u)
+		{
+			return 16;
+		}
+		if (num == 3u)
+		{
+			return 16;
+		}
+		if (num == 2u)
+		{
+			return 4;
+		}
+		int result;
+		if ((tmp & 2147483648u) == 0u)
+		{
+			result = 8;
+		}
+		else
+		{
+			result = 16;
+		}
+		return (ushort)result;
+	}
+
+	/// <summary>
+	/// Uses bits 2-4 of the word as the channel count and bits 23-30 as a block field. Example:
+	/// field 14 with 2 channels gives ((36*2)&lt;&lt;1)/2 - 12 = 60. A channel count of 0 divides
+	/// by zero.
+	/// </summary>
+	internal static uint GetAvgBytesPerSec(WaveBankFormat.MINIWAVEFORMAT* e)
+	{
+		uint tmp = *(uint*)e;
+		uint num = tmp >> 2 & 7u;
+		return (((tmp >> 23 & 255u) + 22u) * num << 1) / num - 12u;
+	}
+
+	/// <summary>
+	/// Each compact entry packs an offset in alignment units into its low 21 bits and a deviation
+	/// into its top 11 bits. The length is the gap to the next entry's offset, minus this entry's
+	/// deviation. Example: alignment 2048, field 3, deviation 100, next field 5. That gives offset
+	/// 6144 and length 10240 - 100 - 6144 = 3996.
+	/// </summary>
+	internal static void ComputePacketLayout(WaveBankFormat.ENTRYCOMPACT* e, uint* offset, uint* length, uint index, WaveBankFormat.HEADER* header, WaveBankFormat.BANKDATA* data, WaveBankFormat.ENTRYCOMPACT* entries)
+	{
+		int alignment = *(int*)((nint)data + 80);
+		int deviation = (int)((uint)(*(int*)e) >> 21);
+		uint num = (uint)((*(int*)e & 2097151) * alignment);
+		*(int*)offset = (int)num;
+		// The last entry has no successor, so its length is measured against the total stored in
+		// the header at +48.
+		if (index < (uint)(*(int*)((nint)data + 4) - 1))
+		{
+			*(int*)length = (*(int*)((nint)entries + (int)(index * 4u) + 4) & 2097151) * alignment - deviation - (int)num;
+			return;
+		}
+		*(int*)length = *(int*)((nint)header + 48) - deviation - (int)num;
+	}
+
+	/// <summary>
+	/// Returns a sample count for one entry. The low two bits of the format word at data+84 select
+	/// the rule. Kinds 1 and 3 read it from the seek table. Kind 2 uses whole blocks plus a partial
+	/// block. Any other kind divides bits by the sample width.
+	/// </summary>
+	internal static uint ComputeSampleCount(uint length, WaveBankFormat.BANKDATA* data, uint* seekTable)
+	{
+		uint tmp = *(uint*)((nint)data + 84);
+		switch (tmp & 3u)
+		{
+		case 1u:
+			// The first word of the seek table is its entry count, and the result is the last
+			// entry. For example, {3, a, b, c} yields c. A null or empty table gives 0.
+			if (seekTable != null)
+			{
+				uint num9 = *seekTable;
+				if (num9 > 0u)
+				{
+					return *(uint*)((nint)seekTable + (int)(num9 * 4u));
+				}
+			}
+			return 0u;
+		case 2u:
+		{
+			uint format = *(uint*)((nint)data + 84);
+			uint channels = format >> 2 & 7u;
+			uint samplesPerBlock = (((format >> 23 & 255u) + 22u) * channels << 1) / channels - 12u;
+			uint num6 = length / aeu((WaveBankFormat.MINIWAVEFORMAT*)((nint)data + 84)) * samplesPerBlock;
+			uint num7 = length % aeu((WaveBankFormat.MINIWAVEFORMAT*)((nint)data + 84));
+			// A trailing partial block only counts when it holds at least 7 bytes per channel. It
+			// then adds (rem*2)/channels - 12 samples. For example, one channel with 70 leftover
+			// bytes adds 140 - 12 = 128.
+			if (num7 != 0u)
+			{
+				uint num8 = *(uint*)((nint)data + 84) >> 2 & 7u;
+				if (num7 >= num8 * 7u)
+				{
+					num6 = (num7 << 1) / num8 + num6 - 12u;
+				}
+			}
+			return num6;
+		}
+		case 3u:
+			if (seekTable != null)
+			{
+				uint num11 = *seekTable;
+				if (num11 > 0u)
+				{
+					// Kind 3 divides the last seek value by channels*2. With 2 channels and a
+					// final value of 8000, this gives 2000.
+					return *(uint*)((nint)seekTable + (int)(num11 * 4u)) / ((tmp >> 2 & 7u) << 1);
+				}
+			}
+			return 0u;
+		}
+		uint tmp2 = *(uint*)((nint)data + 84);
+		uint num3 = tmp2 & 3u;
+		ushort num2;
+		if (num3 == 1u || num3 == 3u)
+		{
+			num2 = 16;
+		}
+		else if (num3 == 2u)
+		{
+			num2 = 4;
+		}
+		else if ((tmp2 & 2147483648u) == 0u)
+		{
+			num2 = 8;
+		}
+		else
+		{
+			num2 = 16;
+		}
+		// The multiplication by 8 is done in 64 bits so that large lengths do not wrap. Example:
+		// 4000 bytes, 2 channels, 16 bits gives 32000 / 32 = 1000 samples.
+		return (uint)(length * 8uL / ((tmp >> 2 & 7u) * num2));
+	}
+
+	/// <summary>
+	/// The seek table begins with one 32-bit offset per entry. Each offset is measured from the end
+	/// of that array, which is count*4 bytes in. An offset of all ones means the entry has no seek
+	/// data. Both the slot and the target are checked against the table size in the header at +32.
+	/// Example: count 10, stored 40 gives byte 80.
+	/// </summary>
+	internal static uint* GetSeekTableEntry(uint index, byte* seekTable, WaveBankFormat.HEADER* header, WaveBankFormat.BANKDATA* data)
+	{
+		if (seekTable != null)
+		{
+			uint count = *(uint*)((nint)data + 4);
+			if (index < count)
+			{
+				uint tmp = *(uint*)((nint)header + 32);
+				uint num = index * 4u;
+				if (num > tmp)
+				{
+					return null;
+				}
+				uint num2 = *(uint*)((nint)seekTable + (int)num);
+				if (num2 == 4294967295u)
+				{
+					return null;
+				}
+				num2 = count * 4u + num2;
+				if (num2 > tmp)
+				{
+					return null;
+				}
+				return (uint*)((nint)seekTable + (int)num2);
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Outputs are zeroed before any further test, so every return leaves null/0 unless data was
+	/// found. A missing entry table or an out-of-range index fails. A bank with no seek table, or a
+	/// format kind other than 1 or 3, returns success with empty outputs.
+	/// </summary>
+	internal static int GetWaveBankEntry(WaveBankReader.Impl* e, uint index, uint** pData, uint* dataCount, uint* tag)
+	{
+		if (pData == null)
+		{
+			return -2147024809;
+		}
+		*(int*)pData = 0;
+		*(int*)dataCount = 0;
+		*(int*)tag = 0;
+		if (index >= (uint)(*(int*)((nint)e + 85)))
+		{
+			return -2147467259;
+		}
+		int num = *(int*)((nint)e + 188);
+		if (num == 0)
+		{
+			return -2147467259;
+		}
+		if (*(int*)((nint)e + 192) == 0)
+		{
+			return 0;
+		}
+		uint tmp;
+		// When this bank flag is set, every entry shares the format word at +165. Otherwise each
+		// entry's format sits 4 bytes into its 24-byte record.
+		if ((*(int*)((nint)e + 81) & 131072) != 0)
+		{
+			tmp = *(uint*)((nint)e + 165);
+		}
+		else
+		{
+			tmp = *(uint*)((nint)num + (int)(index * 24u) + 4);
+		}
+		uint num4 = tmp & 3u;
+		if (num4 == 1u)
+		{
+			*(int*)tag = 358;
+		}
+		else if (num4 == 3u)
+		{
+			int num5;
+			if ((tmp & 2147483648u) == 0u)
+			{
+				num5 = 353;
+			}
+			else
+			{
+				num5 = 354;
+			}
+			*(int*)tag = num5;
+		}
+		else
+		{
+			return 0;
+		}
+		byte* ptr = (byte*)(*(int*)((nint)e + 192));
+		WaveBankFormat.BANKDATA* ptr2 = (WaveBankFormat.BANKDATA*)((nint)e + 81);
+		if (ptr != null)
+		{
+			uint tmp2 = *(uint*)((nint)ptr2 + 4);
+			if (index < tmp2)
+			{
+				// Same bounds rules as GetSeekTableEntry, applied to this reader's copy of the
+				// table. The result points past the leading count word, and dataCount receives
+				// that count.
+				uint tmp3 = *(uint*)((nint)e + 61);
+				uint num6 = index * 4u;
+				if (num6 <= tmp3)
+				{
+					uint tmp4 = *(uint*)((nint)ptr + (int)num6);
+					if (tmp4 != 4294967295u)
+					{
+						tmp4 = tmp2 * 4u + tmp4;
+						if (tmp4 <= tmp3)
+						{
+							uint* ptr4 = (uint*)((nint)ptr + (int)tmp4);
+							if (ptr4 != null)
+							{
+								*(int*)dataCount = *(int*)ptr4;
+								*(int*)pData = (int)((nint)ptr4 + 4);
+								return 0;
+							}
+						}
+					}
+				}
+			}
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// The 200-byte block is freed here only if constructing it throws. The flag is set just after
+	/// construction finishes. On success, ownership passes to the pointer written into e.
+	/// </summary>
+	internal static WaveBankReader* CreateWaveBankReader(WaveBankReader* e)
+	{
+		WaveBankReader.Impl* ptr = (WaveBankReader.Impl*)@new(200u);
+		bool smth_clean_up = false;
+		WaveBankReader.Impl* result;
+		try
+		{
+			if (ptr != null)
+			{
+				result = afb(ptr);
+				smth_clean_up = true;
+			}
+			else
+			{
+				result = null;
+				smth_clean_up = true;
+			}
+		}
+		finally
+		{
+			if (!smth_clean_up)
+			{
+				delete((void*)ptr, 200u);
+			}
+		}
+		*(int*)e = (int)result;
+		return e;
+	}
+
+	internal static void DisposeWaveBankReader(WaveBankReader* e)
+	{
+		DestroyImpl((std.ji*)e);
+	}
+
+	internal static int OpenWaveBank(WaveBankReader* e, char* szFileName)
+	{
+		return aff((WaveBankReader.Impl*)(*(int*)e), szFileName);
+	}
+
+	internal static sbyte* GetBankName(WaveBankReader* e)
+	{
+		return (sbyte*)((nint)(*(int*)e) + 89);
+	}
+
+	internal static int GetWaveFormat(WaveBankReader* e, uint index, tWAVEFORMATEX* pFormat, uint maxsize)
+	{
+		return afh((WaveBankReader.Impl*)(*(int*)e), index, pFormat, maxsize);
+	}
+
+	internal static int GetWaveData(WaveBankReader* e, uint index, byte** pData, uint* dataSize)
+	{
+		return afi((WaveBankReader.Impl*)(*(int*)e), index, pData, dataSize);
+	}
+
+	internal static int GetSeekTable(WaveBankReader* e, uint index, uint** pData, uint* dataCount, uint* tag)
+	{
+		return GetWaveBankEntry((WaveBankReader.Impl*)(*(int*)e), index, pData, dataCount, tag);
+	}
+
+	internal static int GetWaveMetadata(WaveBankReader* e, uint index, WaveBankReader.Metadata* metadata)
+	{
+		return afk((WaveBankReader.Impl*)(*(int*)e), index, metadata);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool HasString(std.jd* e)
+	{
+		int num;
+		if (*(int*)(e) == 0)
+		{
+			num = 0;
+		}
+		else
+		{
+			num = 1;
+		}
+		return num != 0;
+	}
+
+	internal static sbyte* GetStringPointer(std.jd* e)
+	{
+		return (sbyte*)(*(int*)(e));
+	}
+
+	internal static void FreeString(std.jd* e)
+	{
+		int tmp = *(int*)(e);
+		if (tmp != 0)
+		{
+			DeleteArray((void*)tmp);
+		}
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool HasBuffer(std.hp* e)
+	{
+		int num;
+		if (*(int*)(e) == 0)
+		{
+			num = 0;
+		}
+		else
+		{
+			num = 1;
+		}
+		return num != 0;
+	}
+
+	/// <summary>
+	/// The slot is cleared before the old buffer is deleted, so nothing sees a pointer to freed
+	/// memory during the delete.
+	/// </summary>
+	internal static void ResetBuffer(std.hp* e, void* A_0)
+	{
+		byte* tmp = (byte*)(*(int*)(e));
+		*(int*)(e) = 0;
+		if (tmp != null)
+		{
+			DeleteArray((void*)tmp);
+		}
+	}
+
+	internal static std.jf* GetMapValue(std.je* e)
+	{
+		return (std.jf*)(*(int*)(e) + 16);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool MapIteratorNotEqual(std.MapIterator* e, std.MapIterator* _Right)
+	{
+		return (*(int*)(e) == *(int*)(_Right)) ? false : true;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool IsMapEmpty(std.jg* e)
+	{
+		return *(int*)((nint)e + 4) == 0;
+	}
+
+	internal static std.MapIterator* GetMapEnd(std.jg* e, std.MapIterator* h)
+	{
+		GetMapBegin(e, h);
+		return h;
+	}
+
+	internal static std.jc* InitMap(std.jc* e)
+	{
+		*(int*)(e) = 0;
+		*(int*)((nint)e + 4) = 0;
+		*(int*)(e) = (int)ajp((std.jp*)e);
+		return e;
+	}
+
+	/// <summary>
+	/// The new handle is stored before the old one is closed. Passing the same handle twice would
+	/// close the handle that is still stored.
+	/// </summary>
+	internal static void ResetHandle(std.jh* e, void* _Ptr)
+	{
+		void* tmp = (void*)(*(int*)(e));
+		*(int*)(e) = (int)_Ptr;
+		if (tmp != null)
+		{
+			CloseHandle(tmp);
+		}
+	}
+
+	/// <summary>
+	/// Hands the handle to the caller and clears the slot, so it will not be closed here.
+	/// </summary>
+	internal static void* ReleaseHandle(std.jh* e)
+	{
+		int tmp = *(int*)(e);
+		*(int*)(e) = 0;
+		return (void*)(tmp);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool HasHandle(std.jh* e)
+	{
+		int num;
+		if (*(int*)(e) == 0)
+		{
+			num = 0;
+		}
+		else
+		{
+			num = 1;
+		}
+		return num != 0;
+	}
+
+	internal static void* GetHandle(std.jh* e)
+	{
+		return (void*)(*(int*)(e));
+	}
+
+	internal static void CloseOwnedHandle(std.jh* e)
+	{
+		int tmp = *(int*)(e);
+		if (tmp != 0)
+		{
+			CloseHandle((void*)tmp);
+		}
+	}
+
+	internal static std.jh* InitHandle(std.jh* e, void* _Ptr)
+	{
+		*(int*)(e) = (int)_Ptr;
+		return e;
+	}
+
+	internal static WaveBankReader.Impl* GetImpl(std.ji* e)
+	{
+		return (WaveBankReader.Impl*)(*(int*)(e));
+	}
+
+	/// <summary>
+	/// Pairs with the 200-byte allocation in CreateWaveBankReader. The teardown runs before the
+	/// memory is released.
+	/// </summary>
+	internal static void DestroyImpl(std.ji* e)
+	{
+		int tmp = *(int*)(e);
+		if (tmp != 0)
+		{
+			WaveBankReader.Impl* ptr = (WaveBankReader.Impl*)tmp;
+			afc(ptr);
+			delete((void*)ptr, 200u);
+		}
+	}
+
+	internal static std.ji* InitImplPointer(std.ji* e, WaveBankReader.Impl* _Ptr)
+	{
+		*(int*)(e) = (int)_Ptr;
+		return e;
+	}
+
+	internal static WaveBankReader.Impl* ForwardImpl(WaveBankReader.Impl* _Val)
+	{
+		return _Val;
+	}
+
+	internal static std.jf* ForwardMapValue(std.jf* _Val)
+	{
+		return _Val;
+	}
+
+	internal static std.MapNode* GetMapNode(std.jl* e)
+	{
+		return (std.MapNode*)(*(int*)(e));
+	}
+
+	internal static sbyte** GetStringPointerRef(std.jn* e)
+	{
+		return (sbyte**)(e);
+	}
+
+	internal static void FreeStringD(std.jd* e)
+	{
+		int tmp = *(int*)(e);
+		if (tmp != 0)
+		{
+			DeleteArray((void*)tmp);
+		}
+	}
+
+	internal static void** GetHandleRef(std.jo* e)
+	{
+		return (void**)(e);
+	}
+
+	internal static void** GetHandleRefConst(std.jo* e)
+	{
+		return (void**)(e);
+	}
+
+	internal static WaveBankFormat.handle_closer* GetHandleCloser(std.jo* e)
+	{
+		return (WaveBankFormat.handle_closer*)(e);
+	}
+
+	internal static std.jf* GetMapValueD(std.je* e)
+	{
+		return (std.jf*)(*(int*)(e) + 16);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool MapIteratorEqual(std.MapIterator* e, std.MapIterator* _Right)
+	{
+		return (*(int*)(e) == *(int*)(_Right)) ? true : false;
+	}
+
+	internal static uint* GetMapSizeRef(std.jp* e)
+	{
+		return (uint*)((nint)e + 4);
+	}
+
+	internal static std.MapNode** GetMapHeadRef(std.jp* e)
+	{
+		return (std.MapNode**)(e);
+	}
+
+	internal static std.jq* GetMapCompare(std.jp* e)
+	{
+		return (std.jq*)(e);
+	}
+
+	internal static void FreeMapHead(std.jp* e)
+	{
+		FreeAligned((void*)(*(int*)(e)), 1u, 44u);
+	}
+
+	internal static std.StringBlock* GetMapKey(std.jg* e, std.MapNode* _Pnode)
+	{
+		return (std.StringBlock*)((nint)_Pnode + 16);
+	}
+
+	internal static std.MapNode** GetMapRoot(std.jg* e)
+	{
+		return (std.MapNode**)((*(int*)(e)) + 4);
+	}
+
+	internal static std.MapNode** GetMapRightmost(std.jg* e)
+	{
+		return (std.MapNode**)((*(int*)(e)) + 8);
+	}
+
+	internal static std.MapNode** GetMapLeftmost(std.jg* e)
+	{
+		return (std.MapNode**)(*(int*)(e));
+	}
+
+	internal static std.je* FindMapLowerBound(std.jg* e, std.je* h, std.StringBlock* _Keyval)
+	{
+		*(int*)(h) = (int)akm(e, _Keyval);
+		return h;
+	}
+
+	internal static uint GetMapCount(std.jg* e)
+	{
+		return (uint)(*(int*)((nint)e + 4));
+	}
+
+	internal static std.MapIterator* GetMapBegin(std.jg* e, std.MapIterator* h)
+	{
+		*(int*)(h) = *(int*)e;
+		return h;
+	}
+
+	internal static std.je* GetMapBegin(std.jg* e, std.je* h)
+	{
+		*(int*)(h) = *(int*)e;
+		return h;
+	}
+
+	internal static std.jg* InitMapWithCompare(std.jg* e, std.jq* _Parg)
+	{
+		*(int*)(e) = 0;
+		*(int*)((nint)e + 4) = 0;
+		*(int*)(e) = (int)ajp((std.jp*)e);
+		return e;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool CompareKeys(std.jq* e, std.StringBlock* _Left, std.StringBlock* _Right)
+	{
+		return (agw(_Left, _Right) < 0) ? true : false;
+	}
+
+	/// <summary>
+	/// Orders byte strings by their common prefix first, then by length. For example, "ab" sorts
+	/// before "abc", and equal bytes with equal lengths give 0.
+	/// </summary>
+	internal static int CompareBytes(sbyte* _Left, uint _Left_size, sbyte* _Right, uint _Right_size)
+	{
+		uint tmp;
+		if (_Left_size >= _Right_size)
+		{
+			tmp = _Right_size;
+		}
+		else
+		{
+			tmp = _Left_size;
+		}
+		uint num = tmp;
+		if (num != 0u)
+		{
+			int num3 = 0;
+			uint remaining = num;
+			byte* left = (byte*)_Left;
+			byte* right = (byte*)_Right;
+			while (true)
+			{
+				if (*left < *right)
+				{
+					num3 = -1;
+					break;
+				}
+				if (*left > *right)
+				{
+					num3 = 1;
+					break;
+				}
+				if (remaining == 1u)
+				{
+					break;
+				}
+				remaining--;
+				left++;
+				right++;
+			}
+			if (num3 != 0)
+			{
+				return num3;
+			}
+		}
+		if (_Left_size < _Right_size)
+		{
+			return -1;
+		}
+		int result;
+		if (_Left_size > _Right_size)
+		{
+			result = 1;
+		}
+		else
+		{
+			result = 0;
+		}
+		return result;
+	}
+
+	internal static std.js* GetImplDeleter(std.jr* e)
+	{
+		return (std.js*)(e);
+	}
+
+	internal static WaveBankReader.Impl* GetImplD(std.ji* e)
+	{
+		return (WaveBankReader.Impl*)(*(int*)(e));
+	}
+
+	internal static WaveBankReader.Impl* GetImplE(std.ji* e)
+	{
+		return (WaveBankReader.Impl*)(*(int*)(e));
+	}
+
+	internal static void DeleteImpl(std.js* e, WaveBankReader.Impl* _Ptr)
+	{
+		if (_Ptr != null)
+		{
+			afc(_Ptr);
+			delete((void*)_Ptr, 200u);
+		}
+	}
+
+	/// <summary>
+	/// Same pattern as DestroyPacFile for the 200-byte reader object.
+	/// </summary>
+	internal static void* DestroyImplScalar(WaveBankReader.Impl* e, uint A_0)
+	{
+		afc(e);
+		if ((A_0 & 1u) != 0)
+		{
+			delete((void*)e, 200u);
+		}
+		return (void*)e;
+	}
+
+	internal static sbyte** GetStringPointerRefD(std.jt* e)
+	{
+		return (sbyte**)(e);
+	}
+
+	internal static std.ju* GetStringDeleter(std.jn* e)
+	{
+		return (std.ju*)(e);
+	}
+
+	internal static void** GetHandleRefD(std.jv* e)
+	{
+		return (void**)(e);
+	}
+
+	internal static void** GetHandleRefE(std.jv* e)
+	{
+		return (void**)(e);
+	}
+
+	internal static WaveBankFormat.handle_closer* GetHandleCloserD(std.jv* e)
+	{
+		return (WaveBankFormat.handle_closer*)(e);
+	}
+
+	internal static std.jq* GetMapCompareD(std.jw* e)
+	{
+		return (std.jq*)(e);
+	}
+
+	internal static std.je* InitMapIterator(std.je* e, std.MapNode* _Pnode, std.MapListHead* _Plist)
+	{
+		*(int*)(e) = (int)_Pnode;
+		return e;
+	}
+
+	internal static std.jf* GetMapIteratorValue(std.MapIterator* e)
+	{
+		return (std.jf*)(*(int*)(e) + 16);
+	}
+
+	internal static std.MapIterator* InitMapIteratorD(std.MapIterator* e, std.MapNode* _Pnode, std.MapListHead* _Plist)
+	{
+		*(int*)(e) = (int)_Pnode;
+		return e;
+	}
+
+	internal static void DeallocateMapNodes(std.jy* e, std.MapNode* _Ptr, uint _Count)
+	{
+		FreeAligned((void*)_Ptr, _Count, 44u);
+	}
+
+	internal static uint* GetMapSizeRefD(std.jp* e)
+	{
+		return (uint*)((nint)e + 4);
+	}
+
+	internal static std.MapNode** GetMapHeadRefD(std.jp* e)
+	{
+		return (std.MapNode**)(e);
+	}
+
+	internal static std.MapListHead* GetMapListHead(std.jp* e)
+	{
+		return (std.MapListHead*)(e);
+	}
+
+	internal static std.MapListHead* GetMapListHeadD(std.jp* e)
+	{
+		return (std.MapListHead*)(e);
+	}
+
+	internal static std.jy* GetMapNodeAllocator(std.jp* e)
+	{
+		return (std.jy*)(e);
+	}
+
+	internal static void FreeMapNode(std.jp* e, std.MapNode* _Pnode)
+	{
+		FreeAligned((void*)_Pnode, 1u, 44u);
+	}
+
+	internal static std.jp* InitMapStorage(std.jp* e, std.jq* _Parg)
+	{
+		*(int*)(e) = 0;
+		*(int*)((nint)e + 4) = 0;
+		*(int*)(e) = (int)ajp(e);
+		return e;
+	}
+
+	/// <summary>
+	/// A tree node holds left at +0, parent at +4, right at +8, a color byte at +12, a nil flag at
+	/// +13 and the value from +16. Nodes are 44 bytes each.
+	/// </summary>
+	internal static std.jf* GetMapNodeValue(std.MapNode* _Pnode)
+	{
+		return (std.jf*)((nint)_Pnode + 16);
+	}
+
+	internal static std.MapNode** GetMapNodeRight(std.MapNode* _Pnode)
+	{
+		return (std.MapNode**)((nint)_Pnode + 8);
+	}
+
+	internal static std.MapNode** GetMapNodeParent(std.MapNode* _Pnode)
+	{
+		return (std.MapNode**)((nint)_Pnode + 4);
+	}
+
+	internal static std.MapNode** GetMapNodeLeft(std.MapNode* _Pnode)
+	{
+		return (std.MapNode**)(_Pnode);
+	}
+
+	internal static sbyte* GetMapNodeIsNil(std.MapNode* _Pnode)
+	{
+		return (sbyte*)((nint)_Pnode + 13);
+	}
+
+	internal static std.StringBlock* GetMapValueKey(std.jg* e, std.jf* _Val)
+	{
+		return (std.StringBlock*)(_Val);
+	}
+
+	internal static std.js* GetImplDeleterD(std.jz* e)
+	{
+		return (std.js*)(e);
+	}
+
+	internal static WaveBankReader.Impl** GetImplPointerRef(std.jr* e)
+	{
+		return (WaveBankReader.Impl**)(e);
+	}
+
+	internal static std.jl* InitMapNodeIterator(std.jl* e, std.MapNode* _Pnode, std.MapListHead* _Plist)
+	{
+		*(int*)(e) = (int)_Pnode;
+		return e;
+	}
+
+	internal static std.ju* GetStringDeleterD(std.jt* e)
+	{
+		return (std.ju*)(e);
+	}
+
+	internal static std.ka* GetMapStorage(std.jw* e)
+	{
+		return (std.ka*)(e);
+	}
+
+	internal static std.ka* GetMapStorageD(std.jw* e)
+	{
+		return (std.ka*)(e);
+	}
+
+	internal static std.MapListHead* GetMapListHeadE(std.ka* e)
+	{
+		return (std.MapListHead*)(e);
+	}
+
+	internal static std.MapListHead* GetMapListHeadF(std.ka* e)
+	{
+		return (std.MapListHead*)(e);
+	}
+
+	internal static std.jy* GetMapNodeAllocatorD(std.ka* e)
+	{
+		return (std.jy*)(e);
+	}
+
+	internal static std.jf* GetMapNodeValueD(std.MapNode* _Pnode)
+	{
+		return (std.jf*)((nint)_Pnode + 16);
+	}
+
+	internal static std.MapNode** GetMapNodeRightD(std.MapNode* _Pnode)
+	{
+		return (std.MapNode**)((nint)_Pnode + 8);
+	}
+
+	internal static std.MapNode** GetMapNodeParentD(std.MapNode* _Pnode)
+	{
+		return (std.MapNode**)((nint)_Pnode + 4);
+	}
+
+	internal static std.MapNode** GetMapNodeLeftD(std.MapNode* _Pnode)
+	{
+		return (std.MapNode**)(_Pnode);
+	}
+
+	internal static sbyte* GetMapNodeIsNilD(std.MapNode* _Pnode)
+	{
+		return (sbyte*)((nint)_Pnode + 13);
+	}
+
+	internal static void DeallocateMapNodesD(std.kb* e, std.MapNode* _Ptr, uint _Count)
+	{
+		FreeAligned((void*)_Ptr, _Count, 44u);
+	}
+
+	internal static void InitMapHead(std.jp* e)
+	{
+		*(int*)(e) = (int)ajp(e);
+	}
+
+	internal static WaveBankReader.Impl** GetImplPointerRefD(std.jz* e)
+	{
+		return (WaveBankReader.Impl**)(e);
+	}
+
+	internal static std.MapIterator* AdvanceMapIterator(std.MapIterator* e)
+	{
+		ajv((std.jl*)e);
+		return e;
+	}
+
+	internal static sbyte* GetMapNodeColor(std.MapNode* _Pnode)
+	{
+		return (sbyte*)((nint)_Pnode + 12);
+	}
+
+	internal static sbyte* GetMapNodeColorD(std.MapNode* _Pnode)
+	{
+		return (sbyte*)((nint)_Pnode + 12);
+	}
+
+	internal static std.MapNode* AllocateMapNodes(std.jy* e, uint _Count)
+	{
+		return (std.MapNode*)AllocateAligned(_Count, 44u, true);
+	}
+
+	internal static std.MapNode* AllocateMapNodesD(std.kb* e, uint _Count)
+	{
+		return (std.MapNode*)AllocateAligned(_Count, 44u, true);
+	}
+
+	internal static std.jd* InitStringPointer(std.jd* e, sbyte* _Ptr)
+	{
+		*(int*)(e) = (int)_Ptr;
+		return e;
+	}
+
+	/// <summary>
+	/// The destination is treated as a 64-byte buffer. strncpy_s checks the copy against that size.
+	/// </summary>
+	internal static int CopyName(a.ClosableHandleBuffer* _Destination, sbyte* _Source, uint _Count)
+	{
+		return strncpy_s((sbyte*)(_Destination), 64u, _Source, _Count);
+	}
+
+	/// <summary>
+	/// Same order as ResetBuffer: store the new pointer first, then delete the old one if there was
+	/// one.
+	/// </summary>
+	internal static void ResetBufferPointer(std.hp* e, byte* _Ptr)
+	{
+		byte* tmp = (byte*)(*(int*)(e));
+		*(int*)(e) = (int)_Ptr;
+		if (tmp != null)
+		{
+			DeleteArray((void*)tmp);
+		}
+	}
+
+	internal static std.StringBlock* ForwardStringD(std.StringBlock* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static std.kc* FindMapEntry(std.jc* e, std.kc* h, std.StringBlock* _Keyval)
+	{
+		akw(e, h, _Keyval);
+		return h;
+	}
+
+	internal static std.jo* InitHandleRef(std.jo* e, void* _Ptr)
+	{
+		*(int*)(e) = (int)_Ptr;
+		return e;
+	}
+
+	internal static std.jr* InitImplRef(std.jr* e, WaveBankReader.Impl* _Ptr)
+	{
+		*(int*)(e) = (int)_Ptr;
+		return e;
+	}
+
+	internal static WaveBankReader.Impl* ForwardImplD(WaveBankReader.Impl* _Val)
+	{
+		return _Val;
+	}
+
+	internal static std.jf* ForwardMapValueD(std.jf* _Val)
+	{
+		return _Val;
+	}
+
+	internal static void DeleteString(std.ju* e, sbyte* _Ptr)
+	{
+		DeleteArray((void*)_Ptr);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool StringLess(std.StringBlock* _Left, std.StringBlock* _Right)
+	{
+		return (agw(_Left, _Right) < 0) ? true : false;
+	}
+
+	internal static std.MapNode** ForwardMapNodePointer(std.MapNode** _Val)
+	{
+		return _Val;
+	}
+
+	internal static void DestroyMapNodePointer(std.jy* e, std.MapNode** _Ptr)
+	{
+	}
+
+	internal static std.jw* InitMapPair(std.jw* e, std._One_then_variadic_args_t __unnamed000, std.jq* _Val1, std._Zero_then_variadic_args_t* h)
+	{
+		std._Zero_then_variadic_args_t tmp = *h;
+		*(int*)(e) = 0;
+		*(int*)((nint)e + 4) = 0;
+		return e;
+	}
+
+	internal static std.StringBlock* GetMapValueKeyD(std.jf* _Val)
+	{
+		return (std.StringBlock*)(_Val);
+	}
+
+	internal static void SwapChars(sbyte* _Left, sbyte* _Right)
+	{
+		sbyte tmp = *_Left;
+		*_Left = *_Right;
+		*_Right = tmp;
+	}
+
+	internal static void ConstructMapNodePointer(std.jy* e, std.MapNode** _Ptr, std.MapNode** h)
+	{
+		if (_Ptr != null)
+		{
+			*(int*)_Ptr = *(int*)h;
+		}
+	}
+
+	internal static byte** GetBufferPointerRefE(std.hw* e)
+	{
+		return (byte**)(e);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool CompareMapKeys(std.jg* e, std.StringBlock* _Left, std.StringBlock* _Right)
+	{
+		return (agw(_Left, _Right) < 0) ? true : false;
+	}
+
+	internal static byte** GetBufferPointerRefF(std.ia* e)
+	{
+		return (byte**)(e);
+	}
+
+	internal static std.jq* GetMapCompareE(std.jp* e)
+	{
+		return (std.jq*)(e);
+	}
+
+	internal static std.jq* GetMapCompareF(std.jw* e)
+	{
+		return (std.jq*)(e);
+	}
+
+	internal static std.jn* InitStringDeleterPointer(std.jn* e, sbyte* _Ptr)
+	{
+		*(int*)(e) = (int)_Ptr;
+		return e;
+	}
+
+	internal static std.jv* InitHandlePair(std.jv* e, std._Zero_then_variadic_args_t __unnamed000, void** h)
+	{
+		*(int*)(e) = *(int*)(h);
+		return e;
+	}
+
+	internal static std.jz* InitImplPair(std.jz* e, std._Zero_then_variadic_args_t __unnamed000, WaveBankReader.Impl** h)
+	{
+		*(int*)(e) = *(int*)(h);
+		return e;
+	}
+
+	internal static void DestroyMapNodePointerD(std.kb* _Al, std.MapNode** _Ptr)
+	{
+	}
+
+	internal static std.jq* ForwardMapCompare(std.jq* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static std._Zero_then_variadic_args_t* ForwardZeroArgs(std._Zero_then_variadic_args_t* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static std.ka* InitMapStoragePair(std.ka* e, std._Zero_then_variadic_args_t A_0)
+	{
+		*(int*)(e) = 0;
+		*(int*)((nint)e + 4) = 0;
+		return e;
+	}
+
+	internal static sbyte* ForwardCharsE(sbyte* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static std.MapNode** ForwardMapNodePointerD(std.MapNode** _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static void ConstructMapNodePointerD(std.kb* _Al, std.MapNode** _Ptr, std.MapNode** e)
+	{
+		if (_Ptr != null)
+		{
+			*(int*)_Ptr = *(int*)e;
+		}
+	}
+
+	internal static std.MapListHead* InitMapListHead(std.MapListHead* e)
+	{
+		*(int*)(e) = 0;
+		*(int*)((nint)e + 4) = 0;
+		return e;
+	}
+
+	internal static std.jy* GetMapNodeAllocatorE(std.jy* e)
+	{
+		return e;
+	}
+
+	internal static std.kb* GetMapNodeAllocatorF(std.kb* e)
+	{
+		return e;
+	}
+
+	internal static std.jt* InitStringPair(std.jt* e, std._Zero_then_variadic_args_t __unnamed000, sbyte** h)
+	{
+		*(int*)(e) = *(int*)(h);
+		return e;
+	}
+
+	internal static std.kf* InitKeyTuple(std.kf* e, std.StringBlock* h)
+	{
+		*(int*)(e) = (int)h;
+		return e;
+	}
+
+	internal static std.NativeValue* InitNativeValueD(std.NativeValue* e)
+	{
+		return e;
+	}
+
+	internal static std.je* EmplaceMapHint(std.jg* e, std.je* h, std.MapIterator _Where, std.piecewise_construct_t* t, std.kf* x, std.NativeValue* @as)
+	{
+		std.MapNode* ptr = amb((std.jp*)e, t, x, @as);
+		amc(e, h, _Where, (std.jf*)((nint)ptr + 16), ptr);
+		return h;
+	}
+
+	internal static void** ForwardHandlePointer(void** _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static WaveBankReader.Impl** ForwardImplPointer(WaveBankReader.Impl** _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static void DestroyMapNodePointerE(std.kb* e, std.MapNode** _Ptr)
+	{
+	}
+
+	internal static void ConstructMapNodePointerE(std.kb* e, std.MapNode** _Ptr, std.MapNode** h)
+	{
+		if (_Ptr != null)
+		{
+			*(int*)_Ptr = *(int*)h;
+		}
+	}
+
+	internal static std.kf* InitKeyTupleD(std.kf* e, std.StringBlock* _This_arg)
+	{
+		*(int*)(e) = (int)_This_arg;
+		return e;
+	}
+
+	internal static std.piecewise_construct_t* ForwardPiecewise(std.piecewise_construct_t* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static std.kf* ForwardKeyTuple(std.kf* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static std.NativeValue* ForwardNativeValue(std.NativeValue* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static std.je* ForwardMapIterator(std.je* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static bool* ForwardBool(bool* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static std.je* ForwardMapIteratorD(std.je* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static std.MapIterator* RetreatMapIterator(std.MapIterator* e)
+	{
+		amk((std.jl*)e);
+		return e;
+	}
+
+	internal static std.MapIterator* InitMapIteratorD(std.MapIterator* e)
+	{
+		*(int*)(e) = 0;
+		return e;
+	}
+
+	internal static void FreeMapNodeD(std.jp* e, std.MapNode* _Pnode)
+	{
+		FreeAligned((void*)_Pnode, 1u, 44u);
+	}
+
+	internal static std.jl* InitMapNodeIterator(std.jl* e)
+	{
+		*(int*)(e) = 0;
+		return e;
+	}
+
+	internal static std.NativeValue* InitNativeValueExact(std.NativeValue* e, std._Exact_args_t A_0)
+	{
+		return e;
+	}
+
+	internal static std.kg* InitKeyReference(std.kg* e, std.StringBlock* _Arg)
+	{
+		*(int*)(e) = (int)_Arg;
+		return e;
+	}
+
+	internal static void ConstructMapValue(std.jy* e, std.jf* _Ptr, std.piecewise_construct_t* h, std.kf* t, std.NativeValue* x)
+	{
+		amy((std.kb*)e, _Ptr, h, t, x);
+	}
+
+	internal static std.jf* ForwardMapValueE(std.jf* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static std.je* RetreatMapEntry(std.je* e)
+	{
+		amk((std.jl*)e);
+		return e;
+	}
+
+	internal static uint GetMapMaxSize(std.jg* e)
+	{
+		return 97612893u;
+	}
+
+	internal static uint GetMapNodeMaxSize(std.jy* e, std._Nil A_0)
+	{
+		return 97612893u;
+	}
+
+	internal static std.jy* GetMapNodeAllocatorG(std.jp* e)
+	{
+		return (std.jy*)(e);
+	}
+
+	internal static std.jy* GetMapNodeAllocatorH(std.ka* e)
+	{
+		return (std.jy*)(e);
+	}
+
+	internal static uint GetMapNodeMaxSizeD(std.kb* _Al)
+	{
+		return 97612893u;
+	}
+
+	internal static uint GetMapNodeMaxSizeE(std.kb* e)
+	{
+		return 97612893u;
+	}
+
+	internal static void ConstructMapValueD(std.kb* _Al, std.jf* _Ptr, std.piecewise_construct_t* e, std.kf* h, std.NativeValue* t)
+	{
+		amy(_Al, _Ptr, e, h, t);
+	}
+
+	internal static std.MapNode* ReturnMapNode(std.jg* e, std.MapNode* _Node, std.jf* __unnamed001)
+	{
+		return _Node;
+	}
+
+	internal static std.kf* ForwardKeyTupleD(std.kf* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static std.StringBlock* GetTupleKey(std.kf* _Tuple)
+	{
+		return (std.StringBlock*)(*(int*)(_Tuple));
+	}
+
+	internal static std.StringBlock* ForwardStringE(std.StringBlock* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static void CloseHandleD(WavFileFormat.handle_closer* e, void* h)
+	{
+		if (h != null)
+		{
+			CloseHandle(h);
+		}
+	}
+
+	/// <summary>
+	/// Compares the 4-byte value at every 8-byte step from data. Only positions that are multiples
+	/// of 8 from the start are examined. The loop stops once fewer than 9 bytes remain, and it
+	/// returns null when nothing matches or data is null.
+	/// </summary>
+	internal static WavFileFormat.RIFFChunk* FindRiffChunk(byte* data, uint sizeBytes, uint tag)
+	{
+		if (data == null)
+		{
+			return null;
+		}
+		byte* ptr = data;
+		byte* end = (byte*)((nint)data + (int)sizeBytes);
+		while ((nuint)(nint)end > (nuint)((nint)ptr + 8))
+		{
+			if (*(int*)ptr == (int)tag)
+			{
+				return (WavFileFormat.RIFFChunk*)ptr;
+			}
+			ptr = (byte*)((nint)ptr + 8);
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// The pointer arguments are checked before the size, and the outputs are zeroed only after
+	/// both checks pass. A caller that gets success with a zero length has no loop.
+	/// </summary>
+	internal static int FindWaveLoop(byte* wavData, uint wavDataSize, uint* pLoopStart, uint* pLoopLength)
+	{
+		if (wavData == null || pLoopStart == null || pLoopLength == null)
+		{
+			return -2147467261;
+		}
+		// Anything shorter than 12 bytes cannot hold the outer tag, size and form words that are
+		// read below.
+		if (wavDataSize < 12u)
+		{
+			return -2147467259;
+		}
+		*(int*)pLoopStart = 0;
+		*(int*)pLoopLength = 0;
+		byte* wavEnd = (byte*)((nint)wavData + (int)wavDataSize);
+		byte* riff = wavData;
+		bool riffFound = false;
+		while ((nuint)(nint)wavEnd > (nuint)((nint)riff + 8))
+		{
+			if (*(int*)riff == 1179011410)
+			{
+				riffFound = true;
+				break;
+			}
+			riff = (byte*)((nint)riff + 8);
+		}
+		if (!riffFound)
+		{
+			return -2147467259;
+		}
+		uint riffSize = *(uint*)((nint)riff + 4);
+		// A size under 4 cannot contain the form word at riff+8.
+		if (riffSize < 4u)
+		{
+			return -2147467259;
+		}
+		uint form = *(uint*)((nint)riff + 8);
+		// For this form, success is returned without looking for loop chunks. The outputs stay
+		// zero.
+		if (form == 1095587672u)
+		{
+			return 0;
+		}
+		if (form != 1163280727u)
+		{
+			return -2147467259;
+		}
+		byte* chunk = (byte*)((nint)riff + 12);
+		// The first chunk header (8 bytes) must fit inside the buffer before any chunk search
+		// begins.
+		if ((nuint)((nint)chunk + 8) > (nuint)(nint)wavEnd)
+		{
+			return -2147024858;
+		}
+		if (chunk == null)
+		{
+			return 0;
+		}
+		byte* searchEnd = (byte*)((nint)chunk + (int)riffSize);
+		byte* wsmp = chunk;
+		bool wsmpFound = false;
+		while ((nuint)(nint)searchEnd > (nuint)((nint)wsmp + 8))
+		{
+			if (*(int*)wsmp == 1886221175)
+			{
+				wsmpFound = true;
+				break;
+			}
+			wsmp = (byte*)((nint)wsmp + 8);
+		}
+		if (wsmpFound)
+		{
+			chunk = (byte*)((nint)wsmp + 8);
+			// The declared wsmp payload must lie entirely within the buffer. If it does not, a
+			// distinct negative HRESULT is returned instead of reading past the end.
+			uint wsmpSize = *(uint*)((nint)wsmp + 4);
+			if ((nuint)((nint)chunk + (int)wsmpSize) > (nuint)(nint)wavEnd)
+			{
+				return -2147024858;
+			}
+			if (wsmpSize >= 20u)
+			{
+				// The wsmp layout used here is: header size at +0 and loop count at +16, with loop
+				// records of 16 bytes starting at +header size. Example: one loop and a 20-byte
+				// header need at least 36 bytes.
+				uint loopCount = *(uint*)((nint)chunk + 16);
+				uint cbSize = *(uint*)chunk;
+				if (wsmpSize >= loopCount * 16u + cbSize)
+				{
+					byte* loops = (byte*)((nint)chunk + (int)cbSize);
+					for (uint i = 0u; i < loopCount; i++)
+					{
+						byte* loop = (byte*)((nint)loops + (int)(i * 16u));
+						uint loopType = *(uint*)((nint)loop + 4);
+						// Only loop types 0 and 1 are taken, and the first match wins. Start and
+						// length are copied as stored.
+						if (loopType == 0u || loopType == 1u)
+						{
+							*(int*)pLoopStart = *(int*)((nint)loop + 8);
+							*(int*)pLoopLength = *(int*)((nint)loop + 12);
+							return 0;
+						}
+					}
+				}
+			}
+		}
+		if (chunk != null)
+		{
+			byte* smplEnd = (byte*)((nint)chunk + (int)riffSize);
+			byte* smpl = chunk;
+			bool smplFound = false;
+			while ((nuint)(nint)smplEnd > (nuint)((nint)smpl + 8))
+			{
+				if (*(int*)smpl == 1819307379)
+				{
+					smplFound = true;
+					break;
+				}
+				smpl = (byte*)((nint)smpl + 8);
+			}
+			if (smplFound)
+			{
+				chunk = (byte*)((nint)smpl + 8);
+				uint smplSize = *(uint*)((nint)smpl + 4);
+				if ((nuint)((nint)chunk + (int)smplSize) > (nuint)(nint)wavEnd)
+				{
+					return -2147024858;
+				}
+				// The smpl layout used here is a fixed 36-byte header with the loop count at +28,
+				// followed by 24-byte loop records. Two loops need at least 84 bytes.
+				if (smplSize >= 36u)
+				{
+					uint loopCount = *(uint*)((nint)chunk + 28);
+					if (smplSize >= loopCount * 24u + 36u)
+					{
+						byte* loops = (byte*)((nint)chunk + 36);
+						for (uint i = 0u; i < loopCount; i++)
+						{
+							byte* loop = (byte*)((nint)loops + (int)(i * 24u));
+							// Only loop type 0 is taken, and the first match wins.
+							if (*(int*)((nint)loop + 4) == 0)
+							{
+								*(int*)pLoopStart = *(int*)((nint)loop + 8);
+								*(int*)pLoopLength = *(int*)((nint)loop + 8) + *(int*)((nint)loop + 12) + 1;
+								return 0;
+							}
+						}
+					}
+				}
+			}
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// Finds the chunk with the given tag and returns its payload as 32-bit words. The outputs are
+	/// zeroed once the arguments pass, so a missing tag returns success with null and 0.
+	/// </summary>
+	internal static int FindWaveData(byte* wavData, uint wavDataSize, uint tag, uint** pData, uint* dataCount)
+	{
+		if (wavData == null || pData == null || dataCount == null)
+		{
+			return -2147467261;
+		}
+		if (wavDataSize < 12u)
+		{
+			return -2147467259;
+		}
+		*(int*)pData = 0;
+		*(int*)dataCount = 0;
+		byte* wavEnd = (byte*)((nint)wavData + (int)wavDataSize);
+		byte* riff = wavData;
+		bool riffFound = false;
+		while ((nuint)(nint)wavEnd > (nuint)((nint)riff + 8))
+		{
+			if (*(int*)riff == 1179011410)
+			{
+				riffFound = true;
+				break;
+			}
+			riff = (byte*)((nint)riff + 8);
+		}
+		if (!riffFound)
+		{
+			return -2147467259;
+		}
+		uint riffSize = *(uint*)((nint)riff + 4);
+		if (riffSize < 4u)
+		{
+			return -2147467259;
+		}
+		uint form = *(uint*)((nint)riff + 8);
+		if (form != 1163280727u && form != 1095587672u)
+		{
+			return -2147467259;
+		}
+		byte* chunk = (byte*)((nint)riff + 12);
+		if ((nuint)((nint)chunk + 8) > (nuint)(nint)wavEnd)
+		{
+			return -2147024858;
+		}
+		if (chunk != null)
+		{
+			byte* searchEnd = (byte*)((nint)chunk + (int)riffSize);
+			byte* found = chunk;
+			while ((nuint)(nint)searchEnd > (nuint)((nint)found + 8))
+			{
+				if (*(int*)found == (int)tag)
+				{
+					byte* payload = (byte*)((nint)found + 8);
+					uint size = *(uint*)((nint)found + 4);
+					if ((nuint)((nint)payload + (int)size) > (nuint)(nint)wavEnd)
+					{
+						return -2147024858;
+					}
+					// The payload must be a whole number of 32-bit words. For example, 40 bytes
+					// give a dataCount of 10, and 42 bytes are rejected.
+					if ((size & 3u) != 0u)
+					{
+						return -2147467259;
+					}
+					*(int*)pData = (int)payload;
+					*(int*)dataCount = (int)(size >> 2);
+					return 0;
+				}
+				found = (byte*)((nint)found + 8);
+			}
+		}
+		return 0;
+	}
+
+	internal static WavFileFormat.handle_closer* GetHandleCloserE(std.jo* e)
+	{
+		return (WavFileFormat.handle_closer*)(e);
+	}
+
+	internal static WavFileFormat.handle_closer* GetHandleCloserF(std.jv* e)
+	{
+		return (WavFileFormat.handle_closer*)(e);
+	}
+
+	internal static void ThrowNestedLoadException(Exception innerException, Exception nestedException)
+	{
+		throw new ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+	}
+
+	internal static void ThrowModuleLoadException(string errorMessage)
+	{
+		throw new ModuleLoadException(errorMessage);
+	}
+
+	internal static void ThrowModuleLoadException(string errorMessage, Exception innerException)
+	{
+		throw new ModuleLoadException(errorMessage, innerException);
+	}
+
+	internal static void RegisterUnloadHandler(EventHandler handler)
+	{
+		ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+	}
+
+	/// <summary>
+	/// Reads the native GUID field by field: a 32-bit value, two 16-bit values, then eight bytes,
+	/// in that order.
+	/// </summary>
+	[SecuritySafeCritical]
+	internal static Guid ToGuid(_GUID* guid)
+	{
+		Guid result = new Guid((uint)(*(int*)guid), *(ushort*)((nint)guid + 4), *(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8), *(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11), *(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14), *(byte*)((nint)guid + 15));
+		return result;
+	}
+
+	/// <summary>
+	/// Returns true only when the recorded reason is greater than 1.
+	/// </summary>
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool __scrt_is_safe_for_managed_code()
+	{
+		int num;
+		if (__scrt_native_dllmain_reason > 1u)
+		{
+			num = 1;
+		}
+		else
+		{
+			num = 0;
+		}
+		return num != 0;
+	}
+
+	[SecuritySafeCritical]
+	internal static int KeepAliveCookie(void* cookie)
+	{
+		GC.KeepAlive(int.MaxValue);
+		return 0;
+	}
+
+	[SecuritySafeCritical]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool ShouldRunExitHandlers()
+	{
+		int num;
+		if ((any() && !rq) || (anz() && !rx && __scrt_current_native_startup_state == __scrt_native_startup_state.__scrt_uninitialized))
+		{
+			num = 1;
+		}
+		else
+		{
+			num = 0;
+		}
+		return num != 0;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool IsShutdownInProgress()
+	{
+		return ro;
+	}
+
+	internal static void ResetExitCount()
+	{
+		ExitCount = 0;
+	}
+
+	internal static void ResetUnloadGuard()
+	{
+		UnloadGuard = 0;
+	}
+
+	internal static void ResetIsInitialized()
+	{
+		IsInitialized = false;
+	}
+
+	internal static void ResetShutdownProgress()
+	{
+		ShutdownProgress = Progress.None;
+	}
+
+	internal static void ResetUnloadProgress()
+	{
+		UnloadProgress = Progress.None;
+	}
+
+	internal static void ResetInitProgress()
+	{
+		InitProgress = Progress.None;
+	}
+
+	internal static void ResetExitProgress()
+	{
+		ExitProgress = Progress.None;
+	}
+
+	[SecuritySafeCritical]
+	internal static void InitializeDefaultDomain(LanguageSupport* e)
+	{
+		SetHandleTarget((lk*)(void*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+		aoc();
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static void RegisterUnload(LanguageSupport* e)
+	{
+		SetHandleTarget((lk*)(void*)e, "The C++ module failed to load during registration for the unload events.\n");
+		RegisterUnloadHandler(new EventHandler(OnAppDomainUnload));
+	}
+
+	[SecurityCritical]
+	internal static void RunAppExitCallback()
+	{
+		_app_exit_callback();
+	}
+
+	/// <summary>
+	/// Exit callbacks run first. _cexit runs only when ru is set, after which the native startup
+	/// state is reset. Each flag is cleared so a second pass does nothing.
+	/// </summary>
+	[SecurityCritical]
+	internal static int OnProcessExit(void* cookie)
+	{
+		_exit_callback();
+		rq = false;
+		if (ru)
+		{
+			_cexit();
+			__scrt_current_native_startup_state = __scrt_native_startup_state.__scrt_uninitialized;
+			ru = false;
+		}
+		rx = false;
+		return 0;
+	}
+
+	/// <summary>
+	/// Runs at most once. It is skipped when ExitCount is zero, and the Interlocked.Exchange on
+	/// UnloadGuard lets only the first caller through. The shared counter rr is decremented, and
+	/// only the caller that brings it to zero runs aot.
+	/// </summary>
+	[PrePrepareMethod]
+	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	[SecurityCritical]
+	internal static void OnAppDomainUnload(object A_0, EventArgs A_1)
+	{
+		if (ExitCount == 0 || Interlocked.Exchange(ref UnloadGuard, 1) != 0)
+		{
+			return;
+		}
+		bool flag = Interlocked.Decrement(ref rr) == 0;
+		RunAppExitCallback();
+		if (flag)
+		{
+			aot();
+		}
+	}
+
+	/// <summary>
+	/// Undoes one increment of rr. An exception raised while doing so is wrapped together with the
+	/// original one, rather than replacing it.
+	/// </summary>
+	[DebuggerStepThrough]
+	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	[SecurityCritical]
+	internal static void ReleaseHandleOnError(LanguageSupport* e, Exception innerException)
+	{
+		try
+		{
+			bool flag = Interlocked.Decrement(ref rr) == 0;
+			RunAppExitCallback();
+			if (flag)
+			{
+				aot();
+			}
+		}
+		catch (Exception nestedException)
+		{
+			ThrowNestedLoadException(innerException, nestedException);
+		}
+		catch
+		{
+			ThrowNestedLoadException(innerException, null);
+		}
+	}
+
+	[SecurityCritical]
+	internal static LanguageSupport* CreateLanguageSupport(LanguageSupport* e)
+	{
+		AllocateHandle((lk*)(void*)e);
+		return e;
+	}
+
+	[SecurityCritical]
+	internal static void DestroyLanguageSupport(LanguageSupport* e)
+	{
+		FreeHandle((lk*)(void*)e);
+	}
+
+	/// <summary>
+	/// The message held by the handle is replaced before each stage, so a failure reports the stage
+	/// that was running. The increment of rr is done in an empty try's finally, inside a
+	/// constrained region, so it cannot be cut off halfway. The flag lets the catch blocks undo it
+	/// only if it happened.
+	/// </summary>
+	[DebuggerStepThrough]
+	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	[SecurityCritical]
+	internal static void ThrowModuleLoadFailure(LanguageSupport* e)
+	{
+		bool smth_clean_up = false;
+		RuntimeHelpers.PrepareConstrainedRegions();
+		try
+		{
+			SetHandleTarget((lk*)(void*)e, "The C++ module failed to load.\n");
+			RuntimeHelpers.PrepareConstrainedRegions();
+			try
+			{
+			}
+			finally
+			{
+				Interlocked.Increment(ref rr);
+				smth_clean_up = true;
+			}
+			aoq(e);
+		}
+		catch (Exception innerException)
+		{
+			if (smth_clean_up)
+			{
+				ReleaseHandleOnError(e, innerException);
+			}
+			ThrowModuleLoadException(GetHandleMessage((lk*)(void*)e), innerException);
+		}
+		catch
+		{
+			if (smth_clean_up)
+			{
+				ReleaseHandleOnError(e, null);
+			}
+			ThrowModuleLoadException(GetHandleMessage((lk*)(void*)e), null);
+		}
+	}
+
+	/// <summary>
+	/// The 32-bit slot in e holds a GCHandle. Its target is the stage message set by
+	/// SetHandleTarget.
+	/// </summary>
+	[SecuritySafeCritical]
+	internal static string GetHandleMessage(lk* e)
+	{
+		IntPtr ptr = new IntPtr(*(int*)(e));
+		GCHandle expr_0D = (GCHandle)ptr;
+		return (string)expr_0D.Target;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static lk* SetHandleTarget(lk* e, string t)
+	{
+		IntPtr ptr = new IntPtr(*(int*)(e));
+		GCHandle expr_0D = (GCHandle)ptr;
+		expr_0D.Target = t;
+		return e;
+	}
+
+	/// <summary>
+	/// The slot is zeroed after Free so it never holds a released handle.
+	/// </summary>
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static void FreeHandle(lk* e)
+	{
+		IntPtr ptr = new IntPtr(*(int*)(e));
+		GCHandle expr_0D = (GCHandle)ptr;
+		expr_0D.Free();
+		*(int*)(e) = 0;
+	}
+
+	/// <summary>
+	/// Allocates a normal handle with no target. SetHandleTarget fills it in later.
+	/// </summary>
+	[DebuggerStepThrough]
+	[SecuritySafeCritical]
+	internal static lk* AllocateHandle(lk* e)
+	{
+		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
+		*(int*)(e) = (int)intPtr.ToPointer();
+		return e;
+	}
+
+	internal static std._Fac_node* InitFacetNode(std._Fac_node* e, std._Fac_node* _Nextarg, std._Facet_base* _Facptrarg)
+	{
+		*(int*)(e) = (int)_Nextarg;
+		*(int*)((nint)e + 4) = (int)_Facptrarg;
+		return e;
+	}
+
+	/// <summary>
+	/// Pops nodes from the head of sj until it is null. Each facet is torn down with ape before its
+	/// 8-byte node is freed. An empty list is a no-op.
+	/// </summary>
+	internal static void TidyFacets(std._Fac_tidy_reg_t* e)
+	{
+		if (sj != null)
+		{
+			do
+			{
+				std._Fac_node* node = sj;
+				sj = (std._Fac_node*)(*(int*)sj);
+				ape(node);
+				delete((void*)node, 8u);
+			}
+			while (sj != null);
+		}
+	}
+
+	/// <summary>
+	/// Same pattern for an 8-byte facet node.
+	/// </summary>
+	internal static void* DestroyFacetNode(std._Fac_node* e, uint A_0)
+	{
+		ape(e);
+		if ((A_0 & 1u) != 0)
+		{
+			delete((void*)e, 8u);
+		}
+		return (void*)e;
+	}
+
+	internal static void RegisterAtexitFacets()
+	{
+		_atexit_m(&api);
+	}
+
+	/// <summary>
+	/// Pushes an 8-byte node holding {previous head, facet} onto the front of list sj. TidyFacets
+	/// therefore releases facets in reverse order of registration. The node is deleted here only if
+	/// filling it throws.
+	/// </summary>
+	internal static void RegisterFacet(std._Facet_base* _This)
+	{
+		std._Fac_node* ptr = (std._Fac_node*)@new(8u);
+		bool smth_clean_up = false;
+		std._Fac_node* result;
+		try
+		{
+			if (ptr != null)
+			{
+				*(int*)ptr = (int)sj;
+				*(int*)((nint)ptr + 4) = (int)_This;
+				result = ptr;
+				smth_clean_up = true;
+			}
+			else
+			{
+				result = null;
+				smth_clean_up = true;
+			}
+		}
+		finally
+		{
+			if (!smth_clean_up)
+			{
+				delete((void*)ptr, 8u);
+			}
+		}
+		sj = result;
+	}
+
+	[SecurityCritical]
+	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	internal static void __ehvec_dtor(void* ptr, uint size, int count, delegate*<void*, void> destructor)
+	{
+		__ehvec_dtor(ptr, size, (uint)count, destructor);
+	}
+
+	/// <summary>
+	/// Returns null when StateHandle is null. Otherwise it returns the GCHandle built from that
+	/// address, boxed.
+	/// </summary>
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static ValueType GetStateObject()
+	{
+		if (StateHandle != null)
+		{
+			IntPtr intPtr = new IntPtr(StateHandle);
+			return (ValueType)GCHandle.FromIntPtr(intPtr);
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// StateHandle is cleared before the new object is handed to apn.
+	/// </summary>
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static void SetStateObject(object value)
+	{
+		StateHandle = null;
+		apn(value);
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool HasStateObject()
+	{
+		int num;
+		if (apo() == null)
+		{
+			num = 0;
+		}
+		else
+		{
+			num = 1;
+		}
+		return num != 0;
+	}
+
+	/// <summary>
+	/// Startup scopes nest. The first entry creates the state object and resets the depth, and
+	/// ExitStartupScope calls app only when the depth returns to zero. Every enter must be paired
+	/// with one exit.
+	/// </summary>
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static void EnterStartupScope()
+	{
+		if (!HasStateObject())
+		{
+			SetStateObject(new object());
+			StartupDepth = 0;
+		}
+		StartupDepth++;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static void ExitStartupScope()
+	{
+		StartupDepth--;
+		if (StartupDepth == 0)
+		{
+			app();
+		}
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static void LockState()
+	{
+		Monitor.Enter(apo());
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static void UnlockState()
+	{
+		Monitor.Exit(apo());
+	}
+
+	/// <summary>
+	/// TryLockState and TryUnlockState do nothing when there is no state object. Callers must use
+	/// the return value to keep the two balanced.
+	/// </summary>
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool TryLockState()
+	{
+		bool result = false;
+		if (HasStateObject())
+		{
+			LockState();
+			result = true;
+		}
+		return result;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool TryUnlockState()
+	{
+		bool result = false;
+		if (HasStateObject())
+		{
+			UnlockState();
+			result = true;
+		}
+		return result;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool TryEnterStartupScope()
+	{
+		EnterStartupScope();
+		return HasStateObject();
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static void ExitStartupScopeChecked()
+	{
+		ExitStartupScope();
+	}
+
+	/// <summary>
+	/// Appends func to an exit list whose begin and end pointers are stored encoded. Both must be
+	/// decoded before use and re-encoded after. The list is only touched while the state object is
+	/// locked. It returns -1 for a null func, a missing state object or failed growth.
+	/// </summary>
+	[SecurityCritical]
+	internal static int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, delegate*<void>** __ponexitend_e, delegate*<void>** __ponexitbegin_e)
+	{
+		if (func == null)
+		{
+			return -1;
+		}
+		bool flag = false;
+		if (TryLockState())
+		{
+			try
+			{
+				try
+				{
+					delegate*<void>* ptr = (delegate*<void>*)DecodePointer(*__ponexitbegin_e);
+					delegate*<void>* value = (delegate*<void>*)DecodePointer(*__ponexitend_e);
+					int num = (int)((nint)value - (nint)ptr);
+					// The list is full when the used count reaches the capacity. With a capacity
+					// of 0, the subtraction wraps and growth is skipped.
+					if (*__pexit_list_size - 1u < (uint)num >> 2)
+					{
+						try
+						{
+							// Growth adds min(capacity, 512) entries of 4 bytes. Example: 32
+							// entries grow to 64 (256 bytes), and 1024 grow to 1536 (6144 bytes).
+							uint num2 = *__pexit_list_size * 4u;
+							uint num3 = (num2 < 2048u) ? num2 : 2048u;
+							IntPtr intPtr2 = Marshal.ReAllocHGlobal(new IntPtr(ptr), new IntPtr((int)(num2 + num3)));
+							value = (delegate*<void>*)((nint)intPtr2.ToPointer() + num);
+							ptr = (delegate*<void>*)intPtr2.ToPointer();
+							uint num4 = *__pexit_list_size;
+							uint num5 = (512u < num4) ? 512u : num4;
+							*__pexit_list_size = num4 + num5;
+						}
+						catch (OutOfMemoryException)
+						{
+							// If the larger block cannot be had, a second attempt grows by 4
+							// entries. The end pointer is rebased onto the moved block. The
+							// allocated size is 8 bytes over capacity*4.
+							IntPtr intPtr3 = Marshal.ReAllocHGlobal(new IntPtr(ptr), new IntPtr((int)(*__pexit_list_size * 4u + 8u)));
+							value = (delegate*<void>*)((nint)intPtr3.ToPointer() - (nint)ptr + (nint)value);
+							ptr = (delegate*<void>*)intPtr3.ToPointer();
+							*__pexit_list_size = *__pexit_list_size + 4u;
+						}
+					}
+					*value = func;
+					value = (delegate*<void>*)((nint)value + 4);
+					// The flag is set only after the entry is written, so an OutOfMemoryException
+					// from the second attempt still reports -1.
+					flag = true;
+					*__ponexitbegin_e = (delegate*<void>*)EncodePointer(ptr);
+					*__ponexitend_e = (delegate*<void>*)EncodePointer(value);
+				}
+				catch (OutOfMemoryException)
+				{
+				}
+			}
+			finally
+			{
+				TryUnlockState();
+			}
+		}
+		int result;
+		if (flag)
+		{
+			result = 0;
+		}
+		else
+		{
+			result = -1;
+		}
+		return result;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static int _initatexit_m()
+	{
+		int num = 0;
+		if (TryEnterStartupScope())
+		{
+			// 128 bytes hold 32 four-byte entries. Begin and end start equal, meaning the list is
+			// empty.
+			IntPtr intPtr = Marshal.AllocHGlobal(128);
+			sk = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+			so = sk;
+			sl = 32u;
+			num = 1;
+		}
+		return num;
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static int _initatexit_app_domain()
+	{
+		if (TryEnterStartupScope())
+		{
+			IntPtr intPtr = Marshal.AllocHGlobal(128);
+			__onexitbegin_app_domain = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+			__onexitend_app_domain = __onexitbegin_app_domain;
+			__exit_list_size_app_domain = 32u;
+		}
+		return 1;
+	}
+
+	[DebuggerStepThrough]
+	internal static ModuleHandle GetThisModuleHandle()
+	{
+		return typeof(ThisModule).Module.ModuleHandle;
+	}
+
+	/// <summary>
+	/// Treats the value as a metadata token of this module and returns the native entry point of
+	/// the method it resolves to.
+	/// </summary>
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static delegate*<void*> GetMethodPointer(delegate*<void*> methodToken)
+	{
+		ModuleHandle moduleHandle = GetThisModuleHandle();
+		RuntimeMethodHandle methodHandle = moduleHandle.ResolveMethodHandle((int)methodToken);
+		IntPtr functionPointer = methodHandle.GetFunctionPointer();
+		return (delegate*<void*>)(functionPointer.ToPointer());
+	}
+}
