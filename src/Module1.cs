@@ -64,603 +64,611 @@ internal unsafe partial class Module1
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	public static extern void* EncodePointer(void* _Ptr);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "GetLocaleFacetCount", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern uint GetLocaleFacetCount(std.locale.LocaleId* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "IsNoConversionCodecvt", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static extern bool IsNoConversionCodecvt(std.codecvt_base* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "IsIosStreamFlagSet", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static extern bool IsIosStreamFlagSet(std.ios_base* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "GetIosState", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int GetIosState(std.ios_base* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "IosWidth", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern long IosWidth(std.ios_base* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "IosWidth2", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern long IosWidth(std.ios_base* p0, long p1);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "ResetCharTraits", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void ResetCharTraits(std.CharTraits* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "AppendChars", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.StreamBuffer* AppendChars(std.StreamBuffer* p0, sbyte* p1, long p2);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "InsertNumber", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.StreamBuffer* InsertNumber(std.StreamBuffer* p0, float p1);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "InsertNumber2", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.StreamBuffer* InsertNumber(std.StreamBuffer* p0, uint p1);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "InsertNumber3", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.StreamBuffer* InsertNumber(std.StreamBuffer* p0, int p1);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "ClearStreamBuffer", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void ClearStreamBuffer(std.StreamBuffer* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "ResetStreamBufferRef", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void ResetStreamBufferRef(std.StreamBufferBase* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "DestroyStreamBufferWrapper", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void DestroyStreamBufferWrapper(std.StreamBufferWrapper* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "ConvertCharsToWide", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int ConvertCharsToWide(std.CodeConverter* p0, _Mbstatet* p1, sbyte* p2, sbyte* p3, sbyte** p4, sbyte* p5, sbyte* p6, sbyte** p7);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "ConvertWideToChars", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int ConvertWideToChars(std.CodeConverter* p0, _Mbstatet* p1, sbyte* p2, sbyte* p3, sbyte** p4, sbyte* p5, sbyte* p6, sbyte** p7);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "CopyStreamBuffer", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.CharTraits* CopyStreamBuffer(std.CharTraits* p0, std.StreamBufferBase* p1, int p2);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "WriteStreamBuffer", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.StreamBuffer* WriteStreamBuffer(std.StreamBuffer* p0, std.StreamBufferBase* p1, [MarshalAs(UnmanagedType.U1)] bool p2, int p3);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "GetStreamNextPointer", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern sbyte* GetStreamNextPointer(std.StreamBufferBase* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "SetPutPointers", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void SetPutPointers(std.StreamBufferBase* p0, sbyte* p1, sbyte* p2, sbyte* p3);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "SetPutPointers2", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void SetPutPointers(std.StreamBufferBase* p0, sbyte* p1, sbyte* p2);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "SetStreamFlags", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void SetStreamFlags(std.StreamBufferBase* p0, int p1);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "GetStreamBufferEnd", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern sbyte* GetStreamBufferEnd(std.StreamBufferBase* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "AdvanceStreamBuffer", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern sbyte* AdvanceStreamBuffer(std.StreamBufferBase* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "GetPutCurrent", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern sbyte* GetPutCurrent(std.StreamBufferBase* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "SetStreamPointers", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void SetStreamPointers(std.StreamBufferBase* p0, sbyte* p1, sbyte* p2, sbyte* p3);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "SetStreamMode", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void SetStreamMode(std.StreamBufferBase* p0, int p1);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "GetReadEnd", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern sbyte* GetReadEnd(std.StreamBufferBase* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "GetStreamPutEnd", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern sbyte* GetStreamPutEnd(std.StreamBufferBase* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "GetPutBase", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern sbyte* GetPutBase(std.StreamBufferBase* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "GetStreamBufferCurrent", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern sbyte* GetStreamBufferCurrent(std.StreamBufferBase* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "GetStreamBufferNext", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern sbyte* GetStreamBufferNext(std.StreamBufferBase* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "ReadChars", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern long ReadChars(std.StreamBufferBase* p0, sbyte* p1, long p2);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "ConstructStreamBufferWrapper", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.StreamBufferWrapper* ConstructStreamBufferWrapper(std.StreamBufferWrapper* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "GetFillChar", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern sbyte GetFillChar(std.StreamBufferWrapper* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "GetStreamBuffer", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.StreamBufferBase* GetStreamBuffer(std.StreamBufferWrapper* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "SetStreamState", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void SetStreamState(std.StreamBufferWrapper* p0, int p1, [MarshalAs(UnmanagedType.U1)] bool p2);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "ClearStreamState", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void ClearStreamState(std.StreamBufferWrapper* p0, int p1, [MarshalAs(UnmanagedType.U1)] bool p2);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "ConvertPartialChars", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int ConvertPartialChars(std.CodeConverter* p0, _Mbstatet* p1, sbyte* p2, sbyte* p3, sbyte** p4);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "CopyStreamBufferValue", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.StreamBuffer* CopyStreamBufferValue(std.StreamBuffer* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "ReleaseStreamBufferValue", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void ReleaseStreamBufferValue(std.StreamBuffer* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "InitStreamBuffer", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void InitStreamBuffer(std.StreamBufferBase* p0, sbyte** p1, sbyte** p2, int* p3, sbyte** p4, sbyte** p5, int* p6);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "InitStreamBuffer2", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void InitStreamBuffer(std.StreamBufferBase* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "SwapLocale", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.locale* SwapLocale(std.StreamBufferBase* p0, std.locale* p1);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "GetStreamBufferBase", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.StreamBufferBase* GetStreamBufferBase(std.StreamBufferBase* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "GetWrapperStream", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.StreamBuffer* GetWrapperStream(std.StreamBufferWrapper* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "PutChar", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int PutChar(std.StreamBufferBase* p0, sbyte p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "GetLocaleFacetIndex", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern uint GetLocaleFacetIndex(std.locale.facet** p0, std.locale* p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "_get_stream_buffer_pointers", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int _get_stream_buffer_pointers(_iobuf* p0, sbyte*** p1, sbyte*** p2, int** p3);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "_invalid_parameter_noinfo_noreturn", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void _invalid_parameter_noinfo_noreturn();
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SeekFile64", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int SeekFile64(_iobuf* p0, long p1, int p2);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "fsetpos", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int fsetpos(_iobuf* p0, long* p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "ungetc", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int ungetc(int p0, _iobuf* p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "FreeMemory", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void FreeMemory(void* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__CxxQueryExceptionSize", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int __CxxQueryExceptionSize();
 
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.StdCall, EntryPoint = "_CxxThrowException", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void _CxxThrowException(void* p0, _s__ThrowInfo* p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "SetFileBuffer", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int SetFileBuffer(_iobuf* p0, sbyte* p1, int p2, uint p3);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "fgetpos", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int fgetpos(_iobuf* p0, long* p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__CxxDetectRethrow", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int __CxxDetectRethrow(void* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__CxxUnregisterExceptionObject", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void __CxxUnregisterExceptionObject(void* p0, int p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "_errno", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int* _errno();
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__CxxExceptionFilter", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int __CxxExceptionFilter(void* p0, void* p1, int p2, void* p3);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "fwrite", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern uint fwrite(void* p0, uint p1, uint p2, _iobuf* p3);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "_lock_file", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void _lock_file(_iobuf* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "_unlock_file", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void _unlock_file(_iobuf* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__ExceptionPtrDestroy", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void __ExceptionPtrDestroy(void* p0);
 
+	[DllImport("winapi", EntryPoint = "delete")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern void delete(void* p0, uint p1);
 
+	[DllImport("winapi", EntryPoint = "delete2")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern void delete(void* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "_invalid_parameter_noinfo", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void _invalid_parameter_noinfo();
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "fgetc", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int fgetc(_iobuf* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__std_exception_copy", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void __std_exception_copy(__std_exception_data* p0, __std_exception_data* p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "FreeRawString", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void FreeRawString(sbyte* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "AllocateFileBuffer", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern _iobuf* AllocateFileBuffer(sbyte* p0, int p1, int p2);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "FreeStringBuffer", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void FreeStringBuffer(sbyte* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "TerminateProcess", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void TerminateProcess();
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "IsStartupComplete", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static extern bool IsStartupComplete();
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "GetLocaleImp", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.locale._Locimp* GetLocaleImp();
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "ExitWithCode", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void ExitWithCode(int p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "AbortProcess", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void AbortProcess(int p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__ExceptionPtrCopy", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void __ExceptionPtrCopy(void* p0, void* p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "fclose", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int fclose(_iobuf* p0);
 
+	[DllImport("winapi", EntryPoint = "new")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern void* @new(uint p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "fflush", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int fflush(_iobuf* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__CxxRegisterExceptionObject", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int __CxxRegisterExceptionObject(void* p0, void* p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "memmove", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void* memmove(void* p0, void* p1, uint p2);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "calloc", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void* calloc(uint p0, uint p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "WriteFileByte", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int WriteFileByte(int p0, _iobuf* p1);
 
+	[DllImport("winapi", EntryPoint = "DeleteArray")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern void DeleteArray(void* p0, uint p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__std_exception_destroy", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void __std_exception_destroy(__std_exception_data* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "IsIosFailbit", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static extern bool IsIosFailbit(std.ios_base* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "ReadFromStreamPosition", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.StreamPosition* ReadFromStreamPosition(std.StreamSource* p0, std.StreamPosition* p1);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "SeekStreamSource", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.StreamSource* SeekStreamSource(std.StreamSource* p0, std.StreamPosition p1);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "WriteStreamSource", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.StreamSource* WriteStreamSource(std.StreamSource* p0, sbyte* p1, long p2);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "ResetStreamSource", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void ResetStreamSource(std.StreamSource* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.ThisCall, EntryPoint = "ExtendStreamSource", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern std.StreamSource* ExtendStreamSource(std.StreamSource* p0, std.StreamBufferBase* p1, [MarshalAs(UnmanagedType.U1)] bool p2, int p3);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "malloc", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void* malloc(uint p0);
 
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("winapi", CallingConvention = CallingConvention.StdCall, EntryPoint = "MessageBoxW", SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int MessageBoxW(WindowHandle* p0, char* p1, char* p2, uint p3);
 
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.StdCall, EntryPoint = "CoInitializeEx", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int CoInitializeEx(void* p0, uint p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "remove", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int @remove(sbyte* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.StdCall, EntryPoint = "CoCreateInstance", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int CoCreateInstance(_GUID* p0, IUnknown* p1, uint p2, _GUID* p3, void** p4);
 
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.StdCall, EntryPoint = "CoUninitialize", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void CoUninitialize();
 
+	[DllImport("winapi", EntryPoint = "DeleteArray2")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern void DeleteArray(void* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "ExitProgram", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void ExitProgram(int p0);
 
+	[DllImport("winapi", EntryPoint = "NewNoThrow")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern void* NewNoThrow(uint p0, std.nothrow_t* p1);
 
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.StdCall, EntryPoint = "GetOverlappedResult", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int GetOverlappedResult(void* p0, _OVERLAPPED* p1, uint* p2, int p3);
 
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.StdCall, EntryPoint = "CloseHandle", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int CloseHandle(void* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.StdCall, EntryPoint = "WaitForSingleObjectEx", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern uint WaitForSingleObjectEx(void* p0, uint p1, int p2);
 
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.StdCall, EntryPoint = "GetLastError", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern uint GetLastError();
 
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.StdCall, EntryPoint = "CreateFileW", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void* CreateFileW(char* p0, uint p1, uint p2, _SECURITY_ATTRIBUTES* p3, uint p4, uint p5, void* p6);
 
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.StdCall, EntryPoint = "WaitForSingleObject", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern uint WaitForSingleObject(void* p0, uint p1);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "strncpy_s", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int strncpy_s(sbyte* p0, uint p1, sbyte* p2, uint p3);
 
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.StdCall, EntryPoint = "CreateEventExW", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void* CreateEventExW(_SECURITY_ATTRIBUTES* p0, char* p1, uint p2, uint p3);
 
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.StdCall, EntryPoint = "ReadFile", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int ReadFile(void* p0, void* p1, uint p2, uint* p3, _OVERLAPPED* p4);
 
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.StdCall, EntryPoint = "GetFileInformationByHandleEx", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int GetFileInformationByHandleEx(void* p0, _FILE_INFO_BY_HANDLE_CLASS p1, void* p2, uint p3);
 
+	[DllImport("winapi", EntryPoint = "_getFiberPtrId")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern void* _getFiberPtrId();
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "_cexit", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void _cexit();
 
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.StdCall, EntryPoint = "Sleep", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void Sleep(uint p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "abort", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void abort();
 
+	[DllImport("winapi", EntryPoint = "__security_init_cookie")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern void __security_init_cookie();
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__FrameUnwindFilter", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "terminate", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void terminate();

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace PACManager
+{
+	internal class PACManagerDialog : Form
+	{
+	}
+}
