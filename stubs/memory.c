@@ -15,7 +15,6 @@
 #define MAP_FIXED_NOREPLACE 0x100000
 #endif
 
-#define ARENA_SIZE (1u << 30)
 #define HEADER 16u
 
 typedef struct block { uint32_t size; uint32_t used; uint32_t pad[2]; } block;
@@ -25,19 +24,22 @@ static volatile int arena_lock;
 
 static int arena_map(void)
 {
-	/* Try addresses from 1 GB down until one is free. */
-	for (uintptr_t at = 0x40000000u; at >= 0x04000000u; at -= 0x04000000u) {
-		void *p = mmap((void *)at, ARENA_SIZE, PROT_READ | PROT_WRITE,
-		               MAP_PRIVATE | MAP_ANONYMOUS | MAP_NORESERVE | MAP_FIXED_NOREPLACE, -1, 0);
-		if (p == MAP_FAILED)
-			continue;
-		if (p != (void *)at) {
-			munmap(p, ARENA_SIZE);
-			continue;
+	/* The largest free range that can be had between 256 MB and 2 GB: the runtime keeps code
+	   of its own in that part of the address space too. */
+	for (uint32_t size = 1u << 30; size >= 1u << 26; size >>= 1) {
+		for (uintptr_t at = 0x10000000u; at + size <= 0x80000000u; at += 0x04000000u) {
+			void *p = mmap((void *)at, size, PROT_READ | PROT_WRITE,
+			               MAP_PRIVATE | MAP_ANONYMOUS | MAP_NORESERVE | MAP_FIXED_NOREPLACE, -1, 0);
+			if (p == MAP_FAILED)
+				continue;
+			if (p != (void *)at) {
+				munmap(p, size);
+				continue;
+			}
+			arena = top = p;
+			limit = arena + size;
+			return 1;
 		}
-		arena = top = p;
-		limit = arena + ARENA_SIZE;
-		return 1;
 	}
 	return 0;
 }
