@@ -3912,11 +3912,12 @@ internal unsafe partial class Module1
 						for (uint i = 0u; i < loopCount; i++)
 						{
 							byte* loop = (byte*)((nint)loops + (int)(i * 24u));
-							// Only loop type 0 is taken, and the first match wins.
+							// Only loop type 0 is taken, and the first match wins. The record holds the
+							// first and the last sample of the loop, both inside it.
 							if (*(int*)((nint)loop + 4) == 0)
 							{
 								*(int*)pLoopStart = *(int*)((nint)loop + 8);
-								*(int*)pLoopLength = *(int*)((nint)loop + 8) + *(int*)((nint)loop + 12) + 1;
+								*(int*)pLoopLength = *(int*)((nint)loop + 12) - *(int*)((nint)loop + 8) + 1;
 								return 0;
 							}
 						}
