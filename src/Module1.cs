@@ -3746,8 +3746,8 @@ internal unsafe partial class Module1
 	}
 
 	/// <summary>
-	/// Compares the 4-byte value at every 8-byte step from data. Only positions that are multiples
-	/// of 8 from the start are examined. The loop stops once fewer than 9 bytes remain, and it
+	/// Walks the chunks from data: each chunk's 8-byte header (tag, size) is followed by size bytes,
+	/// and the next chunk starts after them. The loop stops once fewer than 9 bytes remain, and it
 	/// returns null when nothing matches or data is null.
 	/// </summary>
 	internal static WavFileFormat.RIFFChunk* FindRiffChunk(byte* data, uint sizeBytes, uint tag)
@@ -3764,7 +3764,7 @@ internal unsafe partial class Module1
 			{
 				return (WavFileFormat.RIFFChunk*)ptr;
 			}
-			ptr = (byte*)((nint)ptr + 8);
+			ptr = (byte*)((nint)ptr + 8 + (nint)(*(uint*)((nint)ptr + 4)));
 		}
 		return null;
 	}
@@ -3797,7 +3797,7 @@ internal unsafe partial class Module1
 				riffFound = true;
 				break;
 			}
-			riff = (byte*)((nint)riff + 8);
+			riff = (byte*)((nint)riff + 8 + (nint)(*(uint*)((nint)riff + 4)));
 		}
 		if (!riffFound)
 		{
@@ -3841,7 +3841,7 @@ internal unsafe partial class Module1
 				wsmpFound = true;
 				break;
 			}
-			wsmp = (byte*)((nint)wsmp + 8);
+			wsmp = (byte*)((nint)wsmp + 8 + (nint)(*(uint*)((nint)wsmp + 4)));
 		}
 		if (wsmpFound)
 		{
@@ -3891,7 +3891,7 @@ internal unsafe partial class Module1
 					smplFound = true;
 					break;
 				}
-				smpl = (byte*)((nint)smpl + 8);
+				smpl = (byte*)((nint)smpl + 8 + (nint)(*(uint*)((nint)smpl + 4)));
 			}
 			if (smplFound)
 			{
@@ -3954,7 +3954,7 @@ internal unsafe partial class Module1
 				riffFound = true;
 				break;
 			}
-			riff = (byte*)((nint)riff + 8);
+			riff = (byte*)((nint)riff + 8 + (nint)(*(uint*)((nint)riff + 4)));
 		}
 		if (!riffFound)
 		{
@@ -3999,7 +3999,7 @@ internal unsafe partial class Module1
 					*(int*)dataCount = (int)(size >> 2);
 					return 0;
 				}
-				found = (byte*)((nint)found + 8);
+				found = (byte*)((nint)found + 8 + (nint)(*(uint*)((nint)found + 4)));
 			}
 		}
 		return 0;

@@ -127,7 +127,7 @@ public unsafe class FormatRulesTests
 		Assert.Equal(unchecked((int)0x80070026), Module1.FindWaveLoop(Native(cut), (uint)cut.Length, &start, &length));
 		Assert.Equal(unchecked((int)0x80004005), Module1.FindWaveLoop(Native(new byte[16]), 16u, &start, &length));
 
-		byte[] dpds = Riff(Chunk("fmt ", new byte[16]), Chunk("dpds", Words(7u, 9u)));
+		byte[] dpds = Riff(Chunk("fmt ", new byte[18]), Chunk("dpds", Words(7u, 9u)));
 		uint* words = null;
 		uint count;
 		Assert.Equal(0, Module1.FindWaveData(Native(dpds), (uint)dpds.Length, Tag("dpds"), &words, &count));
