@@ -1,13 +1,545 @@
-using System;
 using DirectX;
 
 internal unsafe partial class Module1
 {
-	internal static WaveBankReader.Impl* afb(WaveBankReader.Impl* e) => throw new NotImplementedException();
-	internal static void afc(WaveBankReader.Impl* e) => throw new NotImplementedException();
-	internal static int aff(WaveBankReader.Impl* e, char* szFileName) => throw new NotImplementedException();
-	internal static int afh(WaveBankReader.Impl* e, uint index, tWAVEFORMATEX* pFormat, uint maxsize) => throw new NotImplementedException();
-	internal static int afi(WaveBankReader.Impl* e, uint index, byte** pData, uint* dataSize) => throw new NotImplementedException();
-	internal static int afk(WaveBankReader.Impl* e, uint index, WaveBankReader.Metadata* metadata) => throw new NotImplementedException();
-	internal static uint aeu(WaveBankFormat.MINIWAVEFORMAT* e) => throw new NotImplementedException();
+	/// <summary>
+	/// xWMA block aligns, picked by the low 5 bits of a MINIWAVEFORMAT's block align field.
+	/// </summary>
+	internal static readonly uint[] WmaBlockAlign = new uint[17]
+	{
+		929u, 1487u, 1280u, 2230u, 8917u, 8192u, 4459u, 5945u, 2304u, 1536u, 1485u, 1008u, 2731u,
+		4096u, 6827u, 5462u, 1280u
+	};
+
+	/// <summary>
+	/// xWMA bytes per second, picked by the top 3 bits of the block align field.
+	/// </summary>
+	internal static readonly uint[] WmaAvgBytesPerSec = new uint[7] { 12000u, 24000u, 4000u, 6000u, 8000u, 20000u, 2500u };
+
+	/// <summary>
+	/// The seven MS ADPCM coefficient pairs that ADPCMWAVEFORMAT carries.
+	/// </summary>
+	internal static readonly short[] AdpcmCoefficients = new short[14] { 256, 0, 512, -256, 0, 0, 192, 64, 240, 0, 460, -208, 392, -232 };
+
+	/// <summary>
+	/// XMA2 channel masks by channel count: mono, stereo, 2.1, quad, 4.1, 5.1, 6.1.
+	/// </summary>
+	internal static readonly uint[] XmaChannelMask = new uint[8] { 0u, 4u, 3u, 11u, 51u, 59u, 63u, 319u };
+
+	/// <summary>
+	/// Builds the 200-byte reader: no file or event handle, an OVERLAPPED, header and bank data of
+	/// zeros, not prepared, an empty names map (its head node allocated by InitMap) and no entry,
+	/// seek or wave data buffers.
+	/// </summary>
+	internal static WaveBankReader.Impl* afb(WaveBankReader.Impl* e)
+	{
+		InitHandle((std.jh*)e, null);
+		InitHandle((std.jh*)((nint)e + 4), null);
+		for (int i = 8; i < 180; i++)
+		{
+			*(byte*)((nint)e + i) = 0;
+		}
+		InitMap((std.jc*)((nint)e + 180));
+		*(int*)((nint)e + 188) = 0;
+		*(int*)((nint)e + 192) = 0;
+		*(int*)((nint)e + 196) = 0;
+		return e;
+	}
+
+	/// <summary>
+	/// Tears the reader down in reverse member order: wave data, seek data, entries, the names map
+	/// (every node, its key string, then the head), the event and the file handle. The map's nodes
+	/// are freed without recursion: a node with a left child is rotated right until the node at
+	/// hand has none, then it is freed and its right child taken next.
+	/// </summary>
+	internal static void afc(WaveBankReader.Impl* e)
+	{
+		ResetBuffer((std.hp*)((nint)e + 196), null);
+		ResetBuffer((std.hp*)((nint)e + 192), null);
+		ResetBuffer((std.hp*)((nint)e + 188), null);
+		std.jg* ptr = (std.jg*)((nint)e + 180);
+		std.MapNode* ptr2 = (std.MapNode*)(*(int*)GetMapRoot(ptr));
+		while (*GetMapNodeIsNil(ptr2) == 0)
+		{
+			std.MapNode* ptr3 = (std.MapNode*)(*(int*)GetMapNodeLeft(ptr2));
+			if (*GetMapNodeIsNil(ptr3) == 0)
+			{
+				*(int*)GetMapNodeLeft(ptr2) = *(int*)GetMapNodeRight(ptr3);
+				*(int*)GetMapNodeRight(ptr3) = (int)ptr2;
+				ptr2 = ptr3;
+			}
+			else
+			{
+				std.MapNode* ptr4 = (std.MapNode*)(*(int*)GetMapNodeRight(ptr2));
+				wj(GetMapKey(ptr, ptr2), true, 0u);
+				FreeMapNode((std.jp*)ptr, ptr2);
+				ptr2 = ptr4;
+			}
+		}
+		FreeMapHead((std.jp*)ptr);
+		CloseOwnedHandle((std.jh*)((nint)e + 4));
+		CloseOwnedHandle((std.jh*)e);
+	}
+
+	/// <summary>
+	/// Reads length bytes at a file offset through the reader's OVERLAPPED (+8) and event (+4):
+	/// the read is started, its event waited for and its result taken. A failing call gives
+	/// HRESULT_FROM_WIN32 of its error (ERROR_IO_PENDING 997 only means the read goes on); a read
+	/// that ends early gives E_FAIL.
+	/// </summary>
+	internal static int ReadWaveBankSegment(WaveBankReader.Impl* e, void* hFile, void* buffer, uint offset, uint length)
+	{
+		_OVERLAPPED* ptr = (_OVERLAPPED*)((nint)e + 8);
+		*(int*)ptr = 0;
+		*(int*)((nint)ptr + 4) = 0;
+		*(int*)((nint)ptr + 8) = (int)offset;
+		*(int*)((nint)ptr + 12) = 0;
+		*(int*)((nint)ptr + 16) = *(int*)((nint)e + 4);
+		if (ReadFile(hFile, buffer, length, null, ptr) == 0)
+		{
+			uint lastError = GetLastError();
+			if (lastError != 997u)
+			{
+				return HRESULT_FROM_WIN32(lastError);
+			}
+		}
+		if (WaitForSingleObjectEx((void*)(*(int*)((nint)e + 4)), 4294967295u, 0) != 0)
+		{
+			return HRESULT_FROM_WIN32(GetLastError());
+		}
+		uint num = 0;
+		if (GetOverlappedResult(hFile, ptr, &num, 0) == 0)
+		{
+			return HRESULT_FROM_WIN32(GetLastError());
+		}
+		if (num != length)
+		{
+			return -2147467259;
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// Opens a wave bank file. The header must carry 'WBND', content version 46 and header version
+	/// 44, and every segment it lists must lie inside the file (else ERROR_HANDLE_EOF). The entry
+	/// element size must be 24 (4 for a compact bank) and the metadata segment exactly count
+	/// elements. Seek tables and names are read when the bank flags say so; each name's element is
+	/// copied through CopyName, at most 63 bytes so that a name filling its element is cut rather
+	/// than refused, and entered as names[name] = index. A streaming bank keeps the file open as
+	/// m_async and reads no wave data; any other bank reads its wave data segment into memory.
+	/// The reader is prepared once that is done. Each failing step returns its HRESULT.
+	/// </summary>
+	internal static int aff(WaveBankReader.Impl* e, char* szFileName)
+	{
+		*(byte*)((nint)e + 28) = 0;
+		// CREATE_EVENT_MANUAL_RESET, with EVENT_MODIFY_STATE | SYNCHRONIZE access.
+		void* ptr = CreateEventExW(null, null, 1u, 1048578u);
+		if (ptr == null)
+		{
+			return HRESULT_FROM_WIN32(GetLastError());
+		}
+		ResetHandle((std.jh*)((nint)e + 4), ptr);
+		// GENERIC_READ, FILE_SHARE_READ, OPEN_EXISTING, FILE_ATTRIBUTE_NORMAL |
+		// FILE_FLAG_OVERLAPPED | FILE_FLAG_SEQUENTIAL_SCAN.
+		void* ptr2 = CreateFileW(szFileName, 2147483648u, 1u, null, 3u, 1207959680u, null);
+		if ((nint)ptr2 == -1)
+		{
+			return HRESULT_FROM_WIN32(GetLastError());
+		}
+		std.jh hFile;
+		InitHandle(&hFile, ptr2);
+		try
+		{
+			WaveBankFormat.HEADER* ptr3 = (WaveBankFormat.HEADER*)((nint)e + 29);
+			int num = ReadWaveBankSegment(e, ptr2, ptr3, 0u, 52u);
+			if (num < 0)
+			{
+				return num;
+			}
+			if (*(int*)ptr3 != 1145979479 || *(int*)((nint)ptr3 + 4) != 46 || *(int*)((nint)ptr3 + 8) != 44)
+			{
+				return -2147467259;
+			}
+			byte* ptr4 = stackalloc byte[24];
+			if (GetFileInformationByHandleEx(ptr2, _FILE_INFO_BY_HANDLE_CLASS.FileStandardInfo, ptr4, 24u) == 0)
+			{
+				return HRESULT_FROM_WIN32(GetLastError());
+			}
+			long num2 = *(long*)((nint)ptr4 + 8);
+			for (int i = 0; i < 5; i++)
+			{
+				if ((long)(*(uint*)((nint)ptr3 + 12 + i * 8)) + *(uint*)((nint)ptr3 + 16 + i * 8) > num2)
+				{
+					return HRESULT_FROM_WIN32(38u);
+				}
+			}
+			WaveBankFormat.BANKDATA* ptr5 = (WaveBankFormat.BANKDATA*)((nint)e + 81);
+			num = ReadWaveBankSegment(e, ptr2, ptr5, *(uint*)((nint)ptr3 + 12), 96u);
+			if (num < 0)
+			{
+				return num;
+			}
+			uint tmp = *(uint*)ptr5;
+			uint count = *(uint*)((nint)ptr5 + 4);
+			uint num3 = ((tmp & 131072) != 0) ? 4u : 24u;
+			uint num4 = *(uint*)((nint)ptr3 + 24);
+			if (*(uint*)((nint)ptr5 + 72) != num3 || (ulong)num3 * count != num4)
+			{
+				return -2147467259;
+			}
+			byte* ptr6 = (byte*)@new(num4);
+			if (ptr6 == null)
+			{
+				return -2147024882;
+			}
+			ResetBufferPointer((std.hp*)((nint)e + 188), ptr6);
+			num = ReadWaveBankSegment(e, ptr2, ptr6, *(uint*)((nint)ptr3 + 20), num4);
+			if (num < 0)
+			{
+				return num;
+			}
+			uint num5 = *(uint*)((nint)ptr3 + 32);
+			if ((tmp & 524288) != 0 && num5 != 0)
+			{
+				byte* ptr7 = (byte*)@new(num5);
+				if (ptr7 == null)
+				{
+					return -2147024882;
+				}
+				ResetBufferPointer((std.hp*)((nint)e + 192), ptr7);
+				num = ReadWaveBankSegment(e, ptr2, ptr7, *(uint*)((nint)ptr3 + 28), num5);
+				if (num < 0)
+				{
+					return num;
+				}
+			}
+			uint num6 = *(uint*)((nint)ptr3 + 40);
+			if ((tmp & 65536) != 0 && num6 != 0)
+			{
+				uint num7 = *(uint*)((nint)ptr5 + 76);
+				if ((ulong)num7 * count > num6)
+				{
+					return -2147467259;
+				}
+				num = ReadWaveBankNames(e, ptr2, count, num7, num6);
+				if (num < 0)
+				{
+					return num;
+				}
+			}
+			if ((tmp & 1) != 0)
+			{
+				ResetHandle((std.jh*)e, ReleaseHandle(&hFile));
+				*(byte*)((nint)e + 28) = 1;
+				return 0;
+			}
+			uint num8 = *(uint*)((nint)ptr3 + 48);
+			byte* ptr8 = (byte*)@new(num8);
+			if (ptr8 == null)
+			{
+				return -2147024882;
+			}
+			ResetBufferPointer((std.hp*)((nint)e + 196), ptr8);
+			ResetHandle((std.jh*)e, ReleaseHandle(&hFile));
+			num = ReadWaveBankSegment(e, (void*)(*(int*)e), ptr8, *(uint*)((nint)ptr3 + 44), num8);
+			if (num < 0)
+			{
+				return num;
+			}
+			*(byte*)((nint)e + 28) = 1;
+			return 0;
+		}
+		finally
+		{
+			CloseOwnedHandle(&hFile);
+		}
+	}
+
+	/// <summary>
+	/// Reads the names segment and enters each entry's name the way the map's operator[] does:
+	/// lower_bound, an emplace at that hint when the key is absent, then the index is stored in
+	/// the node's value (+40). The key string and the names buffer are temporaries in the arena.
+	/// </summary>
+	internal static int ReadWaveBankNames(WaveBankReader.Impl* e, void* hFile, uint count, uint nameSize, uint length)
+	{
+		sbyte* ptr = (sbyte*)@new(length);
+		if (ptr == null)
+		{
+			return -2147024882;
+		}
+		std.StringBlock* ptr2 = null;
+		try
+		{
+			int num = ReadWaveBankSegment(e, hFile, ptr, *(uint*)((nint)e + 65), length);
+			if (num < 0)
+			{
+				return num;
+			}
+			ptr2 = (std.StringBlock*)@new(24u);
+			if (ptr2 == null)
+			{
+				return -2147024882;
+			}
+			// An empty string: inline buffer, size 0, capacity 15.
+			*(byte*)ptr2 = 0;
+			*(int*)((nint)ptr2 + 16) = 0;
+			*(int*)((nint)ptr2 + 20) = 15;
+			sbyte* ptr3 = stackalloc sbyte[64];
+			std.jg* ptr4 = (std.jg*)((nint)e + 180);
+			uint num2 = (nameSize < 64u) ? nameSize : 63u;
+			for (uint num3 = 0u; num3 < count; num3++)
+			{
+				CopyName((a.ClosableHandleBuffer*)ptr3, (sbyte*)((nint)ptr + (int)(num3 * nameSize)), num2);
+				AssignCString(ptr2, ptr3);
+				std.je je;
+				FindMapLowerBound(ptr4, &je, ptr2);
+				if (*(int*)(&je) == *(int*)ptr4 || CompareMapKeys(ptr4, ptr2, GetMapKey(ptr4, (std.MapNode*)(*(int*)(&je)))))
+				{
+					std.kf kf;
+					InitKeyTuple(&kf, ptr2);
+					std.piecewise_construct_t piecewise_construct_t;
+					std.NativeValue nativeValue;
+					EmplaceMapHint(ptr4, &je, *(std.MapIterator*)(&je), &piecewise_construct_t, &kf, &nativeValue);
+				}
+				*(int*)(*(int*)(&je) + 40) = (int)num3;
+			}
+			return 0;
+		}
+		finally
+		{
+			if (ptr2 != null)
+			{
+				wj(ptr2, true, 0u);
+				delete(ptr2, 24u);
+			}
+			DeleteArray(ptr);
+		}
+	}
+
+	/// <summary>
+	/// Writes an entry's format from its MINIWAVEFORMAT (the bank's compact format at +165 when
+	/// the compact flag is set): WAVEFORMATEX (18 bytes) for PCM, ADPCMWAVEFORMAT (50) with its
+	/// samples per block and seven coefficients, WAVEFORMATEX with tag 0x161/0x162 for xWMA,
+	/// XMA2WAVEFORMATEX (52, tag 0x166) with the entry's duration, loop region and seek table
+	/// count. A maxsize below the format's size gives ERROR_INSUFFICIENT_BUFFER.
+	/// </summary>
+	internal static int afh(WaveBankReader.Impl* e, uint index, tWAVEFORMATEX* pFormat, uint maxsize)
+	{
+		if (pFormat == null || maxsize == 0)
+		{
+			return -2147024809;
+		}
+		if (index >= (uint)(*(int*)((nint)e + 85)))
+		{
+			return -2147467259;
+		}
+		int num = *(int*)((nint)e + 188);
+		if (num == 0)
+		{
+			return -2147467259;
+		}
+		WaveBankFormat.MINIWAVEFORMAT* ptr;
+		if ((*(int*)((nint)e + 81) & 131072) != 0)
+		{
+			ptr = (WaveBankFormat.MINIWAVEFORMAT*)((nint)e + 165);
+		}
+		else
+		{
+			ptr = (WaveBankFormat.MINIWAVEFORMAT*)((nint)num + (int)(index * 24u) + 4);
+		}
+		uint tmp = *(uint*)ptr;
+		uint channels = tmp >> 2 & 7u;
+		uint rate = tmp >> 5 & 262143u;
+		uint blockAlign = aeu(ptr);
+		uint size;
+		ushort tag;
+		uint avgBytesPerSec;
+		switch (tmp & 3u)
+		{
+		case 0u:
+			size = 18u;
+			tag = 1;
+			avgBytesPerSec = rate * blockAlign;
+			break;
+		case 2u:
+			// GetAvgBytesPerSec gives the ADPCM samples per block.
+			size = 50u;
+			tag = 2;
+			avgBytesPerSec = blockAlign * rate / GetAvgBytesPerSec(ptr);
+			break;
+		case 3u:
+		{
+			size = 18u;
+			tag = (ushort)(((tmp & 2147483648u) == 0u) ? 353 : 354);
+			uint num2 = tmp >> 28 & 7u;
+			avgBytesPerSec = (num2 < 7u) ? WmaAvgBytesPerSec[num2] : 0u;
+			break;
+		}
+		default:
+			size = 52u;
+			tag = 358;
+			avgBytesPerSec = rate * blockAlign;
+			break;
+		}
+		if (maxsize < size)
+		{
+			return HRESULT_FROM_WIN32(122u);
+		}
+		*(short*)pFormat = (short)tag;
+		*(short*)((nint)pFormat + 2) = (short)channels;
+		*(int*)((nint)pFormat + 4) = (int)rate;
+		*(int*)((nint)pFormat + 8) = (int)avgBytesPerSec;
+		*(short*)((nint)pFormat + 12) = (short)blockAlign;
+		*(short*)((nint)pFormat + 14) = (short)GetBitsPerSample(ptr);
+		*(short*)((nint)pFormat + 16) = (short)(size - 18u);
+		if (tag == 2)
+		{
+			*(short*)((nint)pFormat + 18) = (short)GetAvgBytesPerSec(ptr);
+			*(short*)((nint)pFormat + 20) = 7;
+			for (int i = 0; i < 14; i++)
+			{
+				*(short*)((nint)pFormat + 22 + i * 2) = AdpcmCoefficients[i];
+			}
+		}
+		else if (tag == 358)
+		{
+			WaveBankReader.Metadata metadata;
+			afk(e, index, &metadata);
+			uint* ptr2 = GetSeekTableEntry(index, (byte*)(*(int*)((nint)e + 192)), (WaveBankFormat.HEADER*)((nint)e + 29), (WaveBankFormat.BANKDATA*)((nint)e + 81));
+			uint duration = *(uint*)(&metadata);
+			uint loopLength = *(uint*)((nint)(&metadata) + 8);
+			*(short*)((nint)pFormat + 18) = (short)((channels + 1) / 2);
+			*(int*)((nint)pFormat + 20) = (int)XmaChannelMask[channels];
+			*(int*)((nint)pFormat + 24) = (int)duration;
+			// XACT writes XMA in fixed 64 KB blocks; the seek table has one entry per block.
+			*(int*)((nint)pFormat + 28) = 65536;
+			*(int*)((nint)pFormat + 32) = 0;
+			*(int*)((nint)pFormat + 36) = (int)duration;
+			*(int*)((nint)pFormat + 40) = *(int*)((nint)(&metadata) + 4);
+			*(int*)((nint)pFormat + 44) = (int)loopLength;
+			*(byte*)((nint)pFormat + 48) = (byte)((loopLength != 0) ? 255 : 0);
+			*(byte*)((nint)pFormat + 49) = 4;
+			*(short*)((nint)pFormat + 50) = (short)((ptr2 != null) ? (*ptr2) : 0u);
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// Points at an entry's bytes in the wave data read by Open: its play region, or in a compact
+	/// bank the place ComputePacketLayout gives. An index out of range or a reader without entries
+	/// gives E_FAIL, as does a streaming bank (its data stays in the file); wave data not read yet
+	/// gives ERROR_IO_INCOMPLETE, and a region past the wave data segment ERROR_HANDLE_EOF.
+	/// </summary>
+	internal static int afi(WaveBankReader.Impl* e, uint index, byte** pData, uint* dataSize)
+	{
+		if (pData == null || dataSize == null)
+		{
+			return -2147024809;
+		}
+		if (index >= (uint)(*(int*)((nint)e + 85)))
+		{
+			return -2147467259;
+		}
+		int num = *(int*)((nint)e + 188);
+		if (num == 0)
+		{
+			return -2147467259;
+		}
+		if ((*(int*)((nint)e + 81) & 1) != 0)
+		{
+			return -2147467259;
+		}
+		if (*(byte*)((nint)e + 28) == 0)
+		{
+			return HRESULT_FROM_WIN32(996u);
+		}
+		uint num2;
+		uint num3;
+		if ((*(int*)((nint)e + 81) & 131072) != 0)
+		{
+			ComputePacketLayout((WaveBankFormat.ENTRYCOMPACT*)((nint)num + (int)(index * 4u)), &num2, &num3, index, (WaveBankFormat.HEADER*)((nint)e + 29), (WaveBankFormat.BANKDATA*)((nint)e + 81), (WaveBankFormat.ENTRYCOMPACT*)num);
+		}
+		else
+		{
+			num2 = *(uint*)((nint)num + (int)(index * 24u) + 8);
+			num3 = *(uint*)((nint)num + (int)(index * 24u) + 12);
+		}
+		if ((ulong)num2 + num3 > *(uint*)((nint)e + 77))
+		{
+			return HRESULT_FROM_WIN32(38u);
+		}
+		*(int*)pData = *(int*)((nint)e + 196) + (int)num2;
+		*(int*)dataSize = (int)num3;
+		return 0;
+	}
+
+	/// <summary>
+	/// Fills the 20-byte Metadata: duration, loop start, loop length, offset and length in bytes.
+	/// A full entry gives its own duration (the top 28 bits of its first word), loop region and
+	/// play region. A compact entry has no loop region; its place comes from ComputePacketLayout
+	/// and its duration from ComputeSampleCount with its seek table.
+	/// </summary>
+	internal static int afk(WaveBankReader.Impl* e, uint index, WaveBankReader.Metadata* metadata)
+	{
+		if (metadata == null)
+		{
+			return -2147024809;
+		}
+		if (index >= (uint)(*(int*)((nint)e + 85)))
+		{
+			return -2147467259;
+		}
+		int num = *(int*)((nint)e + 188);
+		if (num == 0)
+		{
+			return -2147467259;
+		}
+		if ((*(int*)((nint)e + 81) & 131072) != 0)
+		{
+			uint num2;
+			uint num3;
+			WaveBankFormat.HEADER* ptr = (WaveBankFormat.HEADER*)((nint)e + 29);
+			WaveBankFormat.BANKDATA* ptr2 = (WaveBankFormat.BANKDATA*)((nint)e + 81);
+			ComputePacketLayout((WaveBankFormat.ENTRYCOMPACT*)((nint)num + (int)(index * 4u)), &num2, &num3, index, ptr, ptr2, (WaveBankFormat.ENTRYCOMPACT*)num);
+			uint* seekTable = GetSeekTableEntry(index, (byte*)(*(int*)((nint)e + 192)), ptr, ptr2);
+			*(int*)metadata = (int)ComputeSampleCount(num3, ptr2, seekTable);
+			*(int*)((nint)metadata + 4) = 0;
+			*(int*)((nint)metadata + 8) = 0;
+			*(int*)((nint)metadata + 12) = (int)num2;
+			*(int*)((nint)metadata + 16) = (int)num3;
+		}
+		else
+		{
+			nint num4 = (nint)num + (int)(index * 24u);
+			*(int*)metadata = (int)((uint)(*(int*)num4) >> 4);
+			*(int*)((nint)metadata + 4) = *(int*)(num4 + 16);
+			*(int*)((nint)metadata + 8) = *(int*)(num4 + 20);
+			*(int*)((nint)metadata + 12) = *(int*)(num4 + 8);
+			*(int*)((nint)metadata + 16) = *(int*)(num4 + 12);
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// A MINIWAVEFORMAT's block align: the field itself for PCM, channels * bits / 8 for XMA,
+	/// (field + 22) * channels for ADPCM, and for xWMA the table entry its low 5 bits pick (0 past
+	/// the table).
+	/// </summary>
+	internal static uint aeu(WaveBankFormat.MINIWAVEFORMAT* e)
+	{
+		uint tmp = *(uint*)e;
+		uint num = tmp >> 23 & 255u;
+		switch (tmp & 3u)
+		{
+		case 1u:
+			return (tmp >> 2 & 7u) * GetBitsPerSample(e) / 8u;
+		case 2u:
+			return (num + 22u) * (tmp >> 2 & 7u);
+		case 3u:
+			num &= 31u;
+			return (num < 17u) ? WmaBlockAlign[num] : 0u;
+		default:
+			return num;
+		}
+	}
 }
