@@ -38,7 +38,7 @@ internal unsafe partial class Module1
 	internal static Progress ShutdownProgress;
 
 	[FixedAddressValueType]
-	internal static delegate*<void>* __onexitend_app_domain;
+	internal static void* __onexitend_app_domain;
 
 	[FixedAddressValueType]
 	internal static void* StateHandle;
@@ -50,7 +50,7 @@ internal unsafe partial class Module1
 	internal static uint __exit_list_size_app_domain;
 
 	[FixedAddressValueType]
-	internal static delegate*<void>* __onexitbegin_app_domain;
+	internal static void* __onexitbegin_app_domain;
 
 	[DllImport("KERNEL32.dll", EntryPoint = "DecodePointer")]
 	[SuppressUnmanagedCodeSecurity]
@@ -4545,10 +4545,12 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Appends func to an exit list whose begin and end pointers are stored encoded. Both must be
 	/// decoded before use and re-encoded after. The list is only touched while the state object is
-	/// locked. It returns -1 for a null func, a missing state object or failed growth.
+	/// locked. It returns -1 for a null func, a missing state object or failed growth. The lists
+	/// are held as void*, since Mono cannot load a type that points to a function pointer; each
+	/// entry is a delegate*<void>.
 	/// </summary>
 	[SecurityCritical]
-	internal static int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, delegate*<void>** __ponexitend_e, delegate*<void>** __ponexitbegin_e)
+	internal static int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, void** __ponexitend_e, void** __ponexitbegin_e)
 	{
 		if (func == null)
 		{
@@ -4561,22 +4563,23 @@ internal unsafe partial class Module1
 			{
 				try
 				{
-					delegate*<void>* ptr = (delegate*<void>*)DecodePointer(*__ponexitbegin_e);
-					delegate*<void>* value = (delegate*<void>*)DecodePointer(*__ponexitend_e);
+					void* ptr = DecodePointer(*__ponexitbegin_e);
+					void* value = DecodePointer(*__ponexitend_e);
 					int num = (int)((nint)value - (nint)ptr);
 					// The list is full when the used count reaches the capacity. With a capacity
 					// of 0, the subtraction wraps and growth is skipped.
-					if (*__pexit_list_size - 1u < (uint)num >> 2)
+					if (*__pexit_list_size - 1u < (uint)num / (uint)sizeof(delegate*<void>))
 					{
 						try
 						{
-							// Growth adds min(capacity, 512) entries of 4 bytes. Example: 32
-							// entries grow to 64 (256 bytes), and 1024 grow to 1536 (6144 bytes).
-							uint num2 = *__pexit_list_size * 4u;
-							uint num3 = (num2 < 2048u) ? num2 : 2048u;
+							// Growth adds min(capacity, 512) entries of one pointer each. Example
+							// on 64-bit: 32 entries grow to 64 (512 bytes), and 1024 grow to 1536
+							// (12288 bytes).
+							uint num2 = *__pexit_list_size * (uint)sizeof(delegate*<void>);
+							uint num3 = (num2 < 512u * (uint)sizeof(delegate*<void>)) ? num2 : 512u * (uint)sizeof(delegate*<void>);
 							IntPtr intPtr2 = Marshal.ReAllocHGlobal(new IntPtr(ptr), new IntPtr((int)(num2 + num3)));
-							value = (delegate*<void>*)((nint)intPtr2.ToPointer() + num);
-							ptr = (delegate*<void>*)intPtr2.ToPointer();
+							value = (void*)((nint)intPtr2.ToPointer() + num);
+							ptr = intPtr2.ToPointer();
 							uint num4 = *__pexit_list_size;
 							uint num5 = (512u < num4) ? 512u : num4;
 							*__pexit_list_size = num4 + num5;
@@ -4584,21 +4587,20 @@ internal unsafe partial class Module1
 						catch (OutOfMemoryException)
 						{
 							// If the larger block cannot be had, a second attempt grows by 4
-							// entries. The end pointer is rebased onto the moved block. The
-							// allocated size is 8 bytes over capacity*4.
-							IntPtr intPtr3 = Marshal.ReAllocHGlobal(new IntPtr(ptr), new IntPtr((int)(*__pexit_list_size * 4u + 8u)));
-							value = (delegate*<void>*)((nint)intPtr3.ToPointer() - (nint)ptr + (nint)value);
-							ptr = (delegate*<void>*)intPtr3.ToPointer();
+							// entries. The end pointer is rebased onto the moved block.
+							IntPtr intPtr3 = Marshal.ReAllocHGlobal(new IntPtr(ptr), new IntPtr((int)((*__pexit_list_size + 4u) * (uint)sizeof(delegate*<void>))));
+							value = (void*)((nint)intPtr3.ToPointer() - (nint)ptr + (nint)value);
+							ptr = intPtr3.ToPointer();
 							*__pexit_list_size = *__pexit_list_size + 4u;
 						}
 					}
-					*value = func;
-					value = (delegate*<void>*)((nint)value + 4);
+					*(delegate*<void>*)value = func;
+					value = (void*)((nint)value + sizeof(delegate*<void>));
 					// The flag is set only after the entry is written, so an OutOfMemoryException
 					// from the second attempt still reports -1.
 					flag = true;
-					*__ponexitbegin_e = (delegate*<void>*)EncodePointer(ptr);
-					*__ponexitend_e = (delegate*<void>*)EncodePointer(value);
+					*__ponexitbegin_e = EncodePointer(ptr);
+					*__ponexitend_e = EncodePointer(value);
 				}
 				catch (OutOfMemoryException)
 				{
@@ -4628,10 +4630,10 @@ internal unsafe partial class Module1
 		int num = 0;
 		if (TryEnterStartupScope())
 		{
-			// 128 bytes hold 32 four-byte entries. Begin and end start equal, meaning the list is
-			// empty.
-			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			sk = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+			// The block holds 32 entries of one pointer each. Begin and end start equal, meaning
+			// the list is empty.
+			IntPtr intPtr = Marshal.AllocHGlobal(32 * sizeof(delegate*<void>));
+			sk = EncodePointer(intPtr.ToPointer());
 			so = sk;
 			sl = 32u;
 			num = 1;
@@ -4645,8 +4647,8 @@ internal unsafe partial class Module1
 	{
 		if (TryEnterStartupScope())
 		{
-			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			__onexitbegin_app_domain = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+			IntPtr intPtr = Marshal.AllocHGlobal(32 * sizeof(delegate*<void>));
+			__onexitbegin_app_domain = EncodePointer(intPtr.ToPointer());
 			__onexitend_app_domain = __onexitbegin_app_domain;
 			__exit_list_size_app_domain = 32u;
 		}
