@@ -69,6 +69,9 @@ public unsafe class FormatRulesTests
 		*(uint*)(data + 84) = 1u | (2u << 2);
 		Assert.Equal(8000u, Module1.ComputeSampleCount(0u, (WaveBankFormat.BANKDATA*)data, seek));
 		Assert.Equal(0u, Module1.ComputeSampleCount(0u, (WaveBankFormat.BANKDATA*)data, null));
+		// ADPCM, one channel, block field 14: 36-byte blocks of 60 samples, and 28 bytes left over.
+		*(uint*)(data + 84) = 2u | (1u << 2) | (14u << 23);
+		Assert.Equal(164u, Module1.ComputeSampleCount(100u, (WaveBankFormat.BANKDATA*)data, null));
 		*(uint*)(data + 84) = 3u | (2u << 2);
 		Assert.Equal(2000u, Module1.ComputeSampleCount(0u, (WaveBankFormat.BANKDATA*)data, seek));
 
