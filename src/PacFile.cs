@@ -101,6 +101,11 @@ internal unsafe partial class Module1
 		{
 			uint size = (uint)info[1];
 			byte* data = (byte*)@new(size);
+			if (data == null)
+			{
+				CloseHandle(file);
+				return -2147024882;
+			}
 			ResetBufferPointer((std.hp*)((nint)e + 8), data);
 			*(int*)((nint)e + 12) = (int)size;
 			ok = ReadFile(file, data, size, &read, (_OVERLAPPED*)overlapped);
