@@ -131,6 +131,9 @@ public unsafe class FormatRulesTests
 		Assert.Equal(unchecked((int)0x80004005), Module1.FindWaveLoop(Native(new byte[16]), 16u, &start, &length));
 
 		byte[] dpds = Riff(Chunk("fmt ", new byte[18]), Chunk("dpds", Words(7u, 9u)));
+		// After an 18-byte fmt, the next chunk starts off the 8-byte grid.
+		byte* wave = Native(dpds);
+		Assert.True(Module1.FindRiffChunk(wave + 12, (uint)dpds.Length - 12u, Tag("dpds")) == wave + 38);
 		uint* words = null;
 		uint count;
 		Assert.Equal(0, Module1.FindWaveData(Native(dpds), (uint)dpds.Length, Tag("dpds"), &words, &count));
