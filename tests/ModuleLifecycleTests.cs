@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.InteropServices;
 using ModuleLifecycle;
 using Xunit;
 
@@ -30,6 +31,30 @@ public unsafe class ModuleLifecycleTests
 		Assert.Equal(40, calls.Count);
 		Assert.False(Module1.HasStateObject());
 		Assert.Equal(-1, Module1._atexit_m(&F0));
+	}
+
+	[Fact]
+	public void FullExitListGrowsByFourEntriesWhenTheLargerBlockIsRefused()
+	{
+		// A full list of 0x0FFFFFF0 eight-byte entries: adding 512 more asks for over 2 GB, which
+		// is refused, so the list grows by 4 entries and the new one lands inside the block.
+		uint size = 0x0FFFFFF0u;
+		void* block = Marshal.AllocHGlobal(64).ToPointer();
+		void* begin = Module1.EncodePointer(block);
+		void* end = Module1.EncodePointer((byte*)block + size * 8L);
+		Module1.EnterStartupScope();
+		try
+		{
+			Assert.Equal(0, Module1._atexit_helper(&F0, &size, &end, &begin));
+		}
+		finally
+		{
+			Module1.ExitStartupScope();
+		}
+		Assert.Equal(0x0FFFFFF4u, size);
+		byte* first = (byte*)Module1.DecodePointer(begin);
+		Assert.Equal(0x0FFFFFF1L * 8, (byte*)Module1.DecodePointer(end) - first);
+		Marshal.FreeHGlobal(new IntPtr(first));
 	}
 
 	[Fact]
