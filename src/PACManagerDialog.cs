@@ -193,9 +193,9 @@ namespace PACManager
 			int head = *(int*)pac;
 			int index = 0;
 			listSamples.BeginUpdate();
-			for (int node = *(int*)head; node != head; node = *(int*)node, index++)
+			for (int node = *(int*)head; node != head; node = *(int*)Module1.GetSampleNodeNext((std.hs*)node), index++)
 			{
-				SampleEntry* entry = (SampleEntry*)(node + 8);
+				SampleEntry* entry = Module1.GetSampleNodeValue((std.hs*)node);
 				uint rate = *(uint*)((nint)entry + 4);
 				ListViewItem item = new ListViewItem(new string[] {
 					SampleName(entry) ?? index.ToString(),
