@@ -959,7 +959,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static void* DestroyPacFile(pacfile* e, uint A_0)
 	{
-		zq(e);
+		FreePacFile(e);
 		if ((A_0 & 1u) != 0)
 		{
 			delete((void*)e, 56u);
@@ -970,14 +970,14 @@ internal unsafe partial class Module1
 	internal static void ResetStreamBuffer(std.bv* e)
 	{
 		std.bv* ptr = (std.bv*)((nint)e + 104);
-		vk(ptr);
+		TeardownStringStream(ptr);
 		DestroyStreamBufferWrapper((std.StreamBufferWrapper*)ptr);
 	}
 
 	internal static void ResetStreamBufferD(std.bw* e)
 	{
 		std.bw* ptr = (std.bw*)((nint)e + 104);
-		uv(ptr);
+		TeardownOutputFileStream(ptr);
 		DestroyStreamBufferWrapper((std.StreamBufferWrapper*)ptr);
 	}
 
@@ -999,7 +999,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static void SetCodecvt(std.OutputStream* e, std.locale* _Loc)
 	{
-		std.CodeConverter* ptr = ys(_Loc);
+		std.CodeConverter* ptr = UseCodecvt(_Loc);
 		if (IsNoConversionCodecvt((std.codecvt_base*)ptr))
 		{
 			*(int*)((nint)e + 56) = 0;
@@ -1032,7 +1032,7 @@ internal unsafe partial class Module1
 			}
 			if (SetFileBuffer((_iobuf*)ptr, _Buffer, num, (uint)_Count) == 0)
 			{
-				wu(e, (_iobuf*)(*(int*)((nint)e + 76)), std.OutputStream._Initfl._Openfl);
+				InitFileBuffer(e, (_iobuf*)(*(int*)((nint)e + 76)), std.OutputStream._Initfl._Openfl);
 				return (std.StreamBufferBase*)e;
 			}
 		}
@@ -1261,7 +1261,8 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// For short sources, size+1 bytes (including the terminator) are copied inline. For long
 	/// sources, the heap pointer is taken and the source's pointer cleared so the buffer is not
-	/// freed twice. Size and capacity are copied in both cases before the source is reset by wj.
+	/// freed twice. Size and capacity are copied in both cases before the source is reset by
+	/// TidyString.
 	/// </summary>
 	internal static void MoveString(std.StringBlock* e, std.StringBlock* _Right)
 	{
@@ -1283,7 +1284,7 @@ internal unsafe partial class Module1
 		}
 		*(int*)((nint)e + 16) = *(int*)((nint)_Right + 16);
 		*(int*)((nint)e + 20) = *(int*)((nint)_Right + 20);
-		wj(_Right, false, 0u);
+		TidyString(_Right, false, 0u);
 	}
 
 	/// <summary>
@@ -1371,7 +1372,7 @@ internal unsafe partial class Module1
 		{
 			ptr2 = (sbyte*)(_Newstr);
 		}
-		yb(e, ptr2, ptr, *(int*)((nint)e + 60));
+		InitStringBuffer(e, ptr2, ptr, *(int*)((nint)e + 60));
 	}
 
 	internal static sbyte* AllocateCharBuffer(std.dt* e, uint _Count)
@@ -1746,7 +1747,7 @@ internal unsafe partial class Module1
 	internal static void ResetDecoderState(std.hn* e)
 	{
 		std.hn* ptr = (std.hn*)((nint)e + 112);
-		abf(ptr);
+		TeardownInputFileStream(ptr);
 		DestroyStreamBufferWrapper((std.StreamBufferWrapper*)ptr);
 	}
 
@@ -1796,7 +1797,7 @@ internal unsafe partial class Module1
 	{
 		*(int*)(e) = 0;
 		*(int*)((nint)e + 4) = 0;
-		*(int*)(e) = (int)acy((std.hu*)e, null, null);
+		*(int*)(e) = (int)CreateSampleNode((std.hu*)e, null, null);
 		return e;
 	}
 
@@ -1931,13 +1932,13 @@ internal unsafe partial class Module1
 	{
 		*(int*)(e) = 0;
 		*(int*)((nint)e + 4) = 0;
-		*(int*)(e) = (int)acy((std.hu*)e, null, null);
+		*(int*)(e) = (int)CreateSampleNode((std.hu*)e, null, null);
 		return e;
 	}
 
 	internal static void DestroySampleList(std.ho* e)
 	{
-		aar(e);
+		TidySampleList(e);
 	}
 
 	internal static std.hv* GetSampleListEnd(std.ho* e, std.hv* h)
@@ -1972,7 +1973,7 @@ internal unsafe partial class Module1
 			while (*tmp != 0);
 			_Count = (uint)((nint)tmp - (nint)_Ptr);
 		}
-		return wn(e, _Ptr, _Count);
+		return AssignString(e, _Ptr, _Count);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -2068,7 +2069,7 @@ internal unsafe partial class Module1
 	{
 		*(int*)(e) = 0;
 		*(int*)((nint)e + 4) = 0;
-		*(int*)(e) = (int)acy(e, null, null);
+		*(int*)(e) = (int)CreateSampleNode(e, null, null);
 		return e;
 	}
 
@@ -2109,7 +2110,7 @@ internal unsafe partial class Module1
 
 	internal static std.hs* CreateSampleHead(std.hu* e)
 	{
-		return acy(e, null, null);
+		return CreateSampleNode(e, null, null);
 	}
 
 	internal static byte** GetBufferPointerRefD(std.ia* e)
@@ -2449,8 +2450,8 @@ internal unsafe partial class Module1
 			uint format = *(uint*)((nint)data + 84);
 			uint channels = format >> 2 & 7u;
 			uint samplesPerBlock = (((format >> 23 & 255u) + 22u) * channels << 1) / channels - 12u;
-			uint num6 = length / aeu((WaveBankFormat.MINIWAVEFORMAT*)((nint)data + 84)) * samplesPerBlock;
-			uint num7 = length % aeu((WaveBankFormat.MINIWAVEFORMAT*)((nint)data + 84));
+			uint num6 = length / GetBlockAlign((WaveBankFormat.MINIWAVEFORMAT*)((nint)data + 84)) * samplesPerBlock;
+			uint num7 = length % GetBlockAlign((WaveBankFormat.MINIWAVEFORMAT*)((nint)data + 84));
 			// A trailing partial block only counts when it holds at least 7 bytes per channel. It
 			// then adds (rem*2)/channels - 12 samples. For example, one channel with 70 leftover
 			// bytes adds 140 - 12 = 128.
@@ -2644,7 +2645,7 @@ internal unsafe partial class Module1
 		{
 			if (ptr != null)
 			{
-				result = afb(ptr);
+				result = InitImpl(ptr);
 				smth_clean_up = true;
 			}
 			else
@@ -2671,7 +2672,7 @@ internal unsafe partial class Module1
 
 	internal static int OpenWaveBank(WaveBankReader* e, char* szFileName)
 	{
-		return aff((WaveBankReader.Impl*)(*(int*)e), szFileName);
+		return OpenImpl((WaveBankReader.Impl*)(*(int*)e), szFileName);
 	}
 
 	internal static sbyte* GetBankName(WaveBankReader* e)
@@ -2681,12 +2682,12 @@ internal unsafe partial class Module1
 
 	internal static int GetWaveFormat(WaveBankReader* e, uint index, tWAVEFORMATEX* pFormat, uint maxsize)
 	{
-		return afh((WaveBankReader.Impl*)(*(int*)e), index, pFormat, maxsize);
+		return GetImplWaveFormat((WaveBankReader.Impl*)(*(int*)e), index, pFormat, maxsize);
 	}
 
 	internal static int GetWaveData(WaveBankReader* e, uint index, byte** pData, uint* dataSize)
 	{
-		return afi((WaveBankReader.Impl*)(*(int*)e), index, pData, dataSize);
+		return GetImplWaveData((WaveBankReader.Impl*)(*(int*)e), index, pData, dataSize);
 	}
 
 	internal static int GetSeekTable(WaveBankReader* e, uint index, uint** pData, uint* dataCount, uint* tag)
@@ -2696,7 +2697,7 @@ internal unsafe partial class Module1
 
 	internal static int GetWaveMetadata(WaveBankReader* e, uint index, WaveBankReader.Metadata* metadata)
 	{
-		return afk((WaveBankReader.Impl*)(*(int*)e), index, metadata);
+		return GetImplMetadata((WaveBankReader.Impl*)(*(int*)e), index, metadata);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -2784,7 +2785,7 @@ internal unsafe partial class Module1
 	{
 		*(int*)(e) = 0;
 		*(int*)((nint)e + 4) = 0;
-		*(int*)(e) = (int)ajp((std.jp*)e);
+		*(int*)(e) = (int)CreateMapHead((std.jp*)e);
 		return e;
 	}
 
@@ -2862,7 +2863,7 @@ internal unsafe partial class Module1
 		if (tmp != 0)
 		{
 			WaveBankReader.Impl* ptr = (WaveBankReader.Impl*)tmp;
-			afc(ptr);
+			FreeImpl(ptr);
 			delete((void*)ptr, 200u);
 		}
 	}
@@ -2970,7 +2971,7 @@ internal unsafe partial class Module1
 
 	internal static std.je* FindMapLowerBound(std.jg* e, std.je* h, std.StringBlock* _Keyval)
 	{
-		*(int*)(h) = (int)akm(e, _Keyval);
+		*(int*)(h) = (int)FindMapLowerBoundNode(e, _Keyval);
 		return h;
 	}
 
@@ -2995,14 +2996,14 @@ internal unsafe partial class Module1
 	{
 		*(int*)(e) = 0;
 		*(int*)((nint)e + 4) = 0;
-		*(int*)(e) = (int)ajp((std.jp*)e);
+		*(int*)(e) = (int)CreateMapHead((std.jp*)e);
 		return e;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool CompareKeys(std.jq* e, std.StringBlock* _Left, std.StringBlock* _Right)
 	{
-		return (agw(_Left, _Right) < 0) ? true : false;
+		return (CompareStrings(_Left, _Right) < 0) ? true : false;
 	}
 
 	/// <summary>
@@ -3087,7 +3088,7 @@ internal unsafe partial class Module1
 	{
 		if (_Ptr != null)
 		{
-			afc(_Ptr);
+			FreeImpl(_Ptr);
 			delete((void*)_Ptr, 200u);
 		}
 	}
@@ -3097,7 +3098,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static void* DestroyImplScalar(WaveBankReader.Impl* e, uint A_0)
 	{
-		afc(e);
+		FreeImpl(e);
 		if ((A_0 & 1u) != 0)
 		{
 			delete((void*)e, 200u);
@@ -3191,7 +3192,7 @@ internal unsafe partial class Module1
 	{
 		*(int*)(e) = 0;
 		*(int*)((nint)e + 4) = 0;
-		*(int*)(e) = (int)ajp(e);
+		*(int*)(e) = (int)CreateMapHead(e);
 		return e;
 	}
 
@@ -3307,7 +3308,7 @@ internal unsafe partial class Module1
 
 	internal static void InitMapHead(std.jp* e)
 	{
-		*(int*)(e) = (int)ajp(e);
+		*(int*)(e) = (int)CreateMapHead(e);
 	}
 
 	internal static WaveBankReader.Impl** GetImplPointerRefD(std.jz* e)
@@ -3317,7 +3318,7 @@ internal unsafe partial class Module1
 
 	internal static std.MapIterator* AdvanceMapIterator(std.MapIterator* e)
 	{
-		ajv((std.jl*)e);
+		AdvanceMapNodeIterator((std.jl*)e);
 		return e;
 	}
 
@@ -3376,7 +3377,7 @@ internal unsafe partial class Module1
 
 	internal static std.kc* FindMapEntry(std.jc* e, std.kc* h, std.StringBlock* _Keyval)
 	{
-		akw(e, h, _Keyval);
+		FindMapNode(e, h, _Keyval);
 		return h;
 	}
 
@@ -3410,7 +3411,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool StringLess(std.StringBlock* _Left, std.StringBlock* _Right)
 	{
-		return (agw(_Left, _Right) < 0) ? true : false;
+		return (CompareStrings(_Left, _Right) < 0) ? true : false;
 	}
 
 	internal static std.MapNode** ForwardMapNodePointer(std.MapNode** _Val)
@@ -3458,7 +3459,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool CompareMapKeys(std.jg* e, std.StringBlock* _Left, std.StringBlock* _Right)
 	{
-		return (agw(_Left, _Right) < 0) ? true : false;
+		return (CompareStrings(_Left, _Right) < 0) ? true : false;
 	}
 
 	internal static byte** GetBufferPointerRefF(std.ia* e)
@@ -3569,8 +3570,8 @@ internal unsafe partial class Module1
 
 	internal static std.je* EmplaceMapHint(std.jg* e, std.je* h, std.MapIterator _Where, std.piecewise_construct_t* t, std.kf* x, std.NativeValue* @as)
 	{
-		std.MapNode* ptr = amb((std.jp*)e, t, x, @as);
-		amc(e, h, _Where, (std.jf*)((nint)ptr + 16), ptr);
+		std.MapNode* ptr = CreateMapNode((std.jp*)e, t, x, @as);
+		InsertMapNode(e, h, _Where, (std.jf*)((nint)ptr + 16), ptr);
 		return h;
 	}
 
@@ -3634,7 +3635,7 @@ internal unsafe partial class Module1
 
 	internal static std.MapIterator* RetreatMapIterator(std.MapIterator* e)
 	{
-		amk((std.jl*)e);
+		RetreatMapNodeIterator((std.jl*)e);
 		return e;
 	}
 
@@ -3668,7 +3669,7 @@ internal unsafe partial class Module1
 
 	internal static void ConstructMapValue(std.jy* e, std.jf* _Ptr, std.piecewise_construct_t* h, std.kf* t, std.NativeValue* x)
 	{
-		amy((std.kb*)e, _Ptr, h, t, x);
+		ConstructMapPair((std.kb*)e, _Ptr, h, t, x);
 	}
 
 	internal static std.jf* ForwardMapValueE(std.jf* _Arg)
@@ -3678,7 +3679,7 @@ internal unsafe partial class Module1
 
 	internal static std.je* RetreatMapEntry(std.je* e)
 	{
-		amk((std.jl*)e);
+		RetreatMapNodeIterator((std.jl*)e);
 		return e;
 	}
 
@@ -3714,7 +3715,7 @@ internal unsafe partial class Module1
 
 	internal static void ConstructMapValueD(std.kb* _Al, std.jf* _Ptr, std.piecewise_construct_t* e, std.kf* h, std.NativeValue* t)
 	{
-		amy(_Al, _Ptr, e, h, t);
+		ConstructMapPair(_Al, _Ptr, e, h, t);
 	}
 
 	internal static std.MapNode* ReturnMapNode(std.jg* e, std.MapNode* _Node, std.jf* __unnamed001)
@@ -4076,7 +4077,7 @@ internal unsafe partial class Module1
 	internal static bool ShouldRunExitHandlers()
 	{
 		int num;
-		if ((any() && !rq) || (anz() && !rx && __scrt_current_native_startup_state == __scrt_native_startup_state.__scrt_uninitialized))
+		if ((HasPerProcessStart() && !IsPerProcessStarted) || (HasNativeStart() && !IsNativeStarted && __scrt_current_native_startup_state == __scrt_native_startup_state.__scrt_uninitialized))
 		{
 			num = 1;
 		}
@@ -4090,7 +4091,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsShutdownInProgress()
 	{
-		return ro;
+		return IsDefaultDomainExiting;
 	}
 
 	internal static void ResetExitCount()
@@ -4132,7 +4133,7 @@ internal unsafe partial class Module1
 	internal static void InitializeDefaultDomain(LanguageSupport* e)
 	{
 		SetHandleTarget((lk*)(void*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		aoc();
+		StartDefaultDomain();
 	}
 
 	[DebuggerStepThrough]
@@ -4150,28 +4151,28 @@ internal unsafe partial class Module1
 	}
 
 	/// <summary>
-	/// Exit callbacks run first. _cexit runs only when ru is set, after which the native startup
-	/// state is reset. Each flag is cleared so a second pass does nothing.
+	/// Exit callbacks run first. _cexit runs only when IsNativeStartBegun is set, after which the
+	/// native startup state is reset. Each flag is cleared so a second pass does nothing.
 	/// </summary>
 	[SecurityCritical]
 	internal static int OnProcessExit(void* cookie)
 	{
 		_exit_callback();
-		rq = false;
-		if (ru)
+		IsPerProcessStarted = false;
+		if (IsNativeStartBegun)
 		{
 			_cexit();
 			__scrt_current_native_startup_state = __scrt_native_startup_state.__scrt_uninitialized;
-			ru = false;
+			IsNativeStartBegun = false;
 		}
-		rx = false;
+		IsNativeStarted = false;
 		return 0;
 	}
 
 	/// <summary>
 	/// Runs at most once. It is skipped when ExitCount is zero, and the Interlocked.Exchange on
-	/// UnloadGuard lets only the first caller through. The shared counter rr is decremented, and
-	/// only the caller that brings it to zero runs aot.
+	/// UnloadGuard lets only the first caller through. The shared counter DomainCount is
+	/// decremented, and only the caller that brings it to zero runs ExitDefaultDomain.
 	/// </summary>
 	[PrePrepareMethod]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
@@ -4182,17 +4183,17 @@ internal unsafe partial class Module1
 		{
 			return;
 		}
-		bool flag = Interlocked.Decrement(ref rr) == 0;
+		bool flag = Interlocked.Decrement(ref DomainCount) == 0;
 		RunAppExitCallback();
 		if (flag)
 		{
-			aot();
+			ExitDefaultDomain();
 		}
 	}
 
 	/// <summary>
-	/// Undoes one increment of rr. An exception raised while doing so is wrapped together with the
-	/// original one, rather than replacing it.
+	/// Undoes one increment of DomainCount. An exception raised while doing so is wrapped together
+	/// with the original one, rather than replacing it.
 	/// </summary>
 	[DebuggerStepThrough]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
@@ -4201,11 +4202,11 @@ internal unsafe partial class Module1
 	{
 		try
 		{
-			bool flag = Interlocked.Decrement(ref rr) == 0;
+			bool flag = Interlocked.Decrement(ref DomainCount) == 0;
 			RunAppExitCallback();
 			if (flag)
 			{
-				aot();
+				ExitDefaultDomain();
 			}
 		}
 		catch (Exception nestedException)
@@ -4233,7 +4234,7 @@ internal unsafe partial class Module1
 
 	/// <summary>
 	/// The message held by the handle is replaced before each stage, so a failure reports the stage
-	/// that was running. The increment of rr is done in an empty try's finally, inside a
+	/// that was running. The increment of DomainCount is done in an empty try's finally, inside a
 	/// constrained region, so it cannot be cut off halfway. The flag lets the catch blocks undo it
 	/// only if it happened.
 	/// </summary>
@@ -4253,10 +4254,10 @@ internal unsafe partial class Module1
 			}
 			finally
 			{
-				Interlocked.Increment(ref rr);
+				Interlocked.Increment(ref DomainCount);
 				smth_clean_up = true;
 			}
-			aoq(e);
+			StartModule(e);
 		}
 		catch (Exception innerException)
 		{
@@ -4331,21 +4332,21 @@ internal unsafe partial class Module1
 	}
 
 	/// <summary>
-	/// Pops nodes from the head of sj until it is null. Each facet is torn down with ape before its
-	/// 8-byte node is freed. An empty list is a no-op.
+	/// Pops nodes from the head of FacetList until it is null. Each facet is torn down with
+	/// DeleteFacet before its 8-byte node is freed. An empty list is a no-op.
 	/// </summary>
 	internal static void TidyFacets(std._Fac_tidy_reg_t* e)
 	{
-		if (sj != null)
+		if (FacetList != null)
 		{
 			do
 			{
-				std._Fac_node* node = sj;
-				sj = (std._Fac_node*)(*(int*)sj);
-				ape(node);
+				std._Fac_node* node = FacetList;
+				FacetList = (std._Fac_node*)(*(int*)FacetList);
+				DeleteFacet(node);
 				delete((void*)node, 8u);
 			}
-			while (sj != null);
+			while (FacetList != null);
 		}
 	}
 
@@ -4354,7 +4355,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static void* DestroyFacetNode(std._Fac_node* e, uint A_0)
 	{
-		ape(e);
+		DeleteFacet(e);
 		if ((A_0 & 1u) != 0)
 		{
 			delete((void*)e, 8u);
@@ -4364,13 +4365,13 @@ internal unsafe partial class Module1
 
 	internal static void RegisterAtexitFacets()
 	{
-		_atexit_m(&api);
+		_atexit_m(&TidyFacetsAtExit);
 	}
 
 	/// <summary>
-	/// Pushes an 8-byte node holding {previous head, facet} onto the front of list sj. TidyFacets
-	/// therefore releases facets in reverse order of registration. The node is deleted here only if
-	/// filling it throws.
+	/// Pushes an 8-byte node holding {previous head, facet} onto the front of list FacetList.
+	/// TidyFacets therefore releases facets in reverse order of registration. The node is deleted
+	/// here only if filling it throws.
 	/// </summary>
 	internal static void RegisterFacet(std._Facet_base* _This)
 	{
@@ -4381,7 +4382,7 @@ internal unsafe partial class Module1
 		{
 			if (ptr != null)
 			{
-				*(int*)ptr = (int)sj;
+				*(int*)ptr = (int)FacetList;
 				*(int*)((nint)ptr + 4) = (int)_This;
 				result = ptr;
 				smth_clean_up = true;
@@ -4399,7 +4400,7 @@ internal unsafe partial class Module1
 				delete((void*)ptr, 8u);
 			}
 		}
-		sj = result;
+		FacetList = result;
 	}
 
 	[SecurityCritical]
@@ -4426,14 +4427,14 @@ internal unsafe partial class Module1
 	}
 
 	/// <summary>
-	/// StateHandle is cleared before the new object is handed to apn.
+	/// StateHandle is cleared before the new object is handed to AllocateStateObject.
 	/// </summary>
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static void SetStateObject(object value)
 	{
 		StateHandle = null;
-		apn(value);
+		AllocateStateObject(value);
 	}
 
 	[DebuggerStepThrough]
@@ -4442,7 +4443,7 @@ internal unsafe partial class Module1
 	internal static bool HasStateObject()
 	{
 		int num;
-		if (apo() == null)
+		if (GetStateObjectTarget() == null)
 		{
 			num = 0;
 		}
@@ -4455,8 +4456,8 @@ internal unsafe partial class Module1
 
 	/// <summary>
 	/// Startup scopes nest. The first entry creates the state object and resets the depth, and
-	/// ExitStartupScope calls app only when the depth returns to zero. Every enter must be paired
-	/// with one exit.
+	/// ExitStartupScope calls FreeStateObject only when the depth returns to zero. Every enter must
+	/// be paired with one exit.
 	/// </summary>
 	[DebuggerStepThrough]
 	[SecurityCritical]
@@ -4477,7 +4478,7 @@ internal unsafe partial class Module1
 		StartupDepth--;
 		if (StartupDepth == 0)
 		{
-			app();
+			FreeStateObject();
 		}
 	}
 
@@ -4485,14 +4486,14 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static void LockState()
 	{
-		Monitor.Enter(apo());
+		Monitor.Enter(GetStateObjectTarget());
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static void UnlockState()
 	{
-		Monitor.Exit(apo());
+		Monitor.Exit(GetStateObjectTarget());
 	}
 
 	/// <summary>
@@ -4634,9 +4635,9 @@ internal unsafe partial class Module1
 			// The block holds 32 entries of one pointer each. Begin and end start equal, meaning
 			// the list is empty.
 			IntPtr intPtr = Marshal.AllocHGlobal(32 * sizeof(delegate*<void>));
-			sk = EncodePointer(intPtr.ToPointer());
-			so = sk;
-			sl = 32u;
+			__onexitbegin_m = EncodePointer(intPtr.ToPointer());
+			__onexitend_m = __onexitbegin_m;
+			__exit_list_size = 32u;
 			num = 1;
 		}
 		return num;

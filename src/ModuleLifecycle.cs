@@ -7,7 +7,7 @@ using ModuleLifecycle;
 namespace ModuleLifecycle
 {
 	/// <summary>
-	/// The stage of the module start that InitProgress records, in the order aoq runs them.
+	/// The stage of the module start that InitProgress records, in the order StartModule runs them.
 	/// </summary>
 	internal enum Progress { None, DefaultDomain, Native, PerProcess, PerAppDomain, UnloadEvents, Complete }
 
@@ -75,27 +75,29 @@ namespace ModuleLifecycle
 internal unsafe partial class Module1
 {
 	/// <summary>
-	/// The default domain's start: rq once the per-process start is done, ru once the native
-	/// start has begun (so _cexit is due at exit), rx once it is done. ro tells that the default
-	/// domain's exit has begun. rr counts the domains started.
+	/// The default domain's start: IsPerProcessStarted once the per-process start is done,
+	/// IsNativeStartBegun once the native start has begun (so _cexit is due at exit),
+	/// IsNativeStarted once it is done. IsDefaultDomainExiting tells that the default domain's exit
+	/// has begun. DomainCount counts the domains started.
 	/// </summary>
-	internal static bool rq;
-	internal static bool rx;
-	internal static bool ru;
-	internal static bool ro;
-	internal static int rr;
+	internal static bool IsPerProcessStarted;
+	internal static bool IsNativeStarted;
+	internal static bool IsNativeStartBegun;
+	internal static bool IsDefaultDomainExiting;
+	internal static int DomainCount;
 
 	/// <summary>
 	/// The facet list's head (8-byte nodes), see RegisterFacet.
 	/// </summary>
-	internal static std._Fac_node* sj;
+	internal static std._Fac_node* FacetList;
 
 	/// <summary>
-	/// The process exit list: begin sk and end so, both encoded, and its capacity sl in entries.
+	/// The process exit list: begin __onexitbegin_m and end __onexitend_m, both encoded, and its
+	/// capacity __exit_list_size in entries.
 	/// </summary>
-	internal static void* sk;
-	internal static void* so;
-	internal static uint sl;
+	internal static void* __onexitbegin_m;
+	internal static void* __onexitend_m;
+	internal static uint __exit_list_size;
 
 	/// <summary>
 	/// The reason of the DllMain call running now. No DllMain runs here, so it stays at its
@@ -111,7 +113,7 @@ internal unsafe partial class Module1
 	/// ShouldRunExitHandlers says they are due; the app-domain exit list and the unload
 	/// registration follow. ExitCount is set once the lists exist, so OnAppDomainUnload runs them.
 	/// </summary>
-	internal static void aoq(LanguageSupport* e)
+	internal static void StartModule(LanguageSupport* e)
 	{
 		if (ShouldRunExitHandlers())
 		{
@@ -119,7 +121,7 @@ internal unsafe partial class Module1
 			InitializeDefaultDomain(e);
 			InitProgress = Progress.Native;
 			SetHandleTarget((lk*)(void*)e, "The C++ module failed to load during native initialization.\n");
-			ru = true;
+			IsNativeStartBegun = true;
 			if (!__scrt_is_safe_for_managed_code())
 			{
 				ThrowModuleLoadException(GetHandleMessage((lk*)(void*)e));
@@ -127,13 +129,13 @@ internal unsafe partial class Module1
 			if (__scrt_current_native_startup_state == __scrt_native_startup_state.__scrt_uninitialized)
 			{
 				__scrt_current_native_startup_state = __scrt_native_startup_state.__scrt_initialized;
-				rx = true;
+				IsNativeStarted = true;
 			}
 			InitProgress = Progress.PerProcess;
 			SetHandleTarget((lk*)(void*)e, "The C++ module failed to load during process initialization.\n");
 			_initatexit_m();
 			RegisterAtexitFacets();
-			rq = true;
+			IsPerProcessStarted = true;
 		}
 		InitProgress = Progress.PerAppDomain;
 		SetHandleTarget((lk*)(void*)e, "The C++ module failed to load during appdomain initialization.\n");
@@ -148,7 +150,7 @@ internal unsafe partial class Module1
 	/// Starts the default domain by running KeepAliveCookie in it. The module runs in the
 	/// default domain, so the call is made in place.
 	/// </summary>
-	internal static void aoc()
+	internal static void StartDefaultDomain()
 	{
 		KeepAliveCookie(null);
 	}
@@ -157,11 +159,11 @@ internal unsafe partial class Module1
 	/// The default domain's exit, run by the last domain to unload: OnProcessExit, when the
 	/// per-process or native start was made.
 	/// </summary>
-	internal static void aot()
+	internal static void ExitDefaultDomain()
 	{
-		if (rq || ru)
+		if (IsPerProcessStarted || IsNativeStartBegun)
 		{
-			ro = true;
+			IsDefaultDomainExiting = true;
 			OnProcessExit(null);
 		}
 	}
@@ -170,7 +172,7 @@ internal unsafe partial class Module1
 	/// The module has per-process start work: the process exit list and the facet tidy-up that
 	/// RegisterAtexitFacets puts on it.
 	/// </summary>
-	internal static bool any()
+	internal static bool HasPerProcessStart()
 	{
 		return true;
 	}
@@ -178,7 +180,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The module has native start work: the C runtime it is linked against, ended by _cexit.
 	/// </summary>
-	internal static bool anz()
+	internal static bool HasNativeStart()
 	{
 		return true;
 	}
@@ -186,7 +188,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The facet tidy-up that RegisterAtexitFacets puts on the process exit list.
 	/// </summary>
-	internal static void api()
+	internal static void TidyFacetsAtExit()
 	{
 		std._Fac_tidy_reg_t reg;
 		TidyFacets(&reg);
@@ -195,7 +197,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// A facet node owns its facet (+4), which is deleted with it. A null facet is a no-op.
 	/// </summary>
-	internal static void ape(std._Fac_node* e)
+	internal static void DeleteFacet(std._Fac_node* e)
 	{
 		delete((void*)(*(int*)((nint)e + 4)), 4u);
 	}
@@ -203,12 +205,12 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// StateHandle gets a new GCHandle to value.
 	/// </summary>
-	internal static void apn(object value)
+	internal static void AllocateStateObject(object value)
 	{
 		StateHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
 	}
 
-	internal static object apo()
+	internal static object GetStateObjectTarget()
 	{
 		ValueType handle = GetStateObject();
 		if (handle == null)
@@ -221,7 +223,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Frees the state object's GCHandle and clears StateHandle. No state object is a no-op.
 	/// </summary>
-	internal static void app()
+	internal static void FreeStateObject()
 	{
 		ValueType handle = GetStateObject();
 		if (handle != null)
@@ -236,9 +238,9 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static int _atexit_m(delegate*<void> func)
 	{
-		fixed (uint* size = &sl)
-		fixed (void** end = &so)
-		fixed (void** begin = &sk)
+		fixed (uint* size = &__exit_list_size)
+		fixed (void** end = &__onexitend_m)
+		fixed (void** begin = &__onexitbegin_m)
 		{
 			return _atexit_helper(func, size, end, begin);
 		}
@@ -246,9 +248,9 @@ internal unsafe partial class Module1
 
 	internal static void _exit_callback()
 	{
-		fixed (uint* size = &sl)
-		fixed (void** end = &so)
-		fixed (void** begin = &sk)
+		fixed (uint* size = &__exit_list_size)
+		fixed (void** end = &__onexitend_m)
+		fixed (void** begin = &__onexitbegin_m)
 		{
 			_exit_list_callback(size, end, begin);
 		}

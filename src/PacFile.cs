@@ -236,7 +236,7 @@ internal unsafe partial class Module1
 	{
 		std.hs* head = (std.hs*)(*(int*)e);
 		std.hs* last = (std.hs*)(*(int*)GetSampleNodePrev(head));
-		std.hs* node = acy((std.hu*)e, head, last);
+		std.hs* node = CreateSampleNode((std.hu*)e, head, last);
 		*(int*)GetSampleNodePrev(head) = (int)node;
 		*(int*)GetSampleNodeNext(last) = (int)node;
 		(*GetSampleListSizeRef((std.hu*)e))++;
@@ -350,7 +350,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Frees what the PAC holds: the bank reader, the file's bytes and the sample list.
 	/// </summary>
-	internal static void zq(pacfile* e)
+	internal static void FreePacFile(pacfile* e)
 	{
 		DisposeWaveBankReader((WaveBankReader*)((nint)e + 16));
 		FreeSampleBuffer((std.hp*)((nint)e + 8));

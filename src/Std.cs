@@ -12,7 +12,8 @@ internal unsafe partial class Module1
 	internal static std.locale.LocaleId CodecvtId;
 
 	/// <summary>
-	/// The codecvt facet that ys had to make because the locale held none, kept for later calls.
+	/// The codecvt facet that UseCodecvt had to make because the locale held none, kept for later
+	/// calls.
 	/// </summary>
 	internal static std.locale.facet* CodecvtSave;
 
@@ -21,7 +22,7 @@ internal unsafe partial class Module1
 	/// a heap buffer: its first _Newsize chars are copied inline before the buffer (capacity + 1
 	/// bytes) is freed. An unbuilt one may hold garbage, so it is never read.
 	/// </summary>
-	internal static void wj(std.StringBlock* e, [MarshalAs(UnmanagedType.U1)] bool _Built, uint _Newsize)
+	internal static void TidyString(std.StringBlock* e, [MarshalAs(UnmanagedType.U1)] bool _Built, uint _Newsize)
 	{
 		if (_Built && (uint)(*(int*)((nint)e + 20)) >= 16u)
 		{
@@ -40,11 +41,11 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Assigns _Count chars from _Ptr. A pointer into this string itself keeps that part only,
 	/// moved to the front. A count beyond the capacity moves the text to a new heap buffer of
-	/// capacity _Count | 15 (or 1.5 times the old capacity when that is larger), and wj frees the
-	/// old one. A heap buffer is never given back for a shorter text. A count past GetStringMaxSize
-	/// ends the process, as AllocateAligned does for a size that cannot fit.
+	/// capacity _Count | 15 (or 1.5 times the old capacity when that is larger), and TidyString frees
+	/// the old one. A heap buffer is never given back for a shorter text. A count past
+	/// GetStringMaxSize ends the process, as AllocateAligned does for a size that cannot fit.
 	/// </summary>
-	internal static std.StringBlock* wn(std.StringBlock* e, sbyte* _Ptr, uint _Count)
+	internal static std.StringBlock* AssignString(std.StringBlock* e, sbyte* _Ptr, uint _Count)
 	{
 		if (IsInsideString(e, _Ptr))
 		{
@@ -71,7 +72,7 @@ internal unsafe partial class Module1
 					num = (res <= max - res / 2u) ? (res + res / 2u) : max;
 				}
 				sbyte* ptr = AllocateChars((std.dp*)e, num + 1u);
-				wj(e, true, 0u);
+				TidyString(e, true, 0u);
 				ConstructCharPointer((std.dp*)e, (sbyte**)e, &ptr);
 				*(int*)((nint)e + 20) = (int)num;
 			}
@@ -83,7 +84,7 @@ internal unsafe partial class Module1
 		return e;
 	}
 
-	internal static int agw(std.StringBlock* e, std.StringBlock* _Right)
+	internal static int CompareStrings(std.StringBlock* e, std.StringBlock* _Right)
 	{
 		sbyte* left = ((uint)(*(int*)((nint)e + 20)) >= 16u) ? (sbyte*)(*(int*)e) : (sbyte*)e;
 		sbyte* right = ((uint)(*(int*)((nint)_Right + 20)) >= 16u) ? (sbyte*)(*(int*)_Right) : (sbyte*)_Right;
@@ -93,7 +94,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// A null _Next makes a node linked to itself both ways, as the list's head starts out.
 	/// </summary>
-	internal static std.hs* acy(std.hu* e, std.hs* _Next, std.hs* _Prev)
+	internal static std.hs* CreateSampleNode(std.hu* e, std.hs* _Next, std.hs* _Prev)
 	{
 		std.hz* al = GetSampleNodeAllocator(e);
 		std.hs* ptr = AllocateSampleNodes(al, 1u);
@@ -111,7 +112,7 @@ internal unsafe partial class Module1
 	/// Empties the list (the head is relinked to itself and the size cleared before the nodes are
 	/// freed), then frees the head.
 	/// </summary>
-	internal static void aar(std.ho* e)
+	internal static void TidySampleList(std.ho* e)
 	{
 		std.hs* head = (std.hs*)(*(int*)e);
 		std.hs* ptr = (std.hs*)(*(int*)head);
@@ -131,7 +132,7 @@ internal unsafe partial class Module1
 	/// The head node: black, isnil set, its left (leftmost), parent (root) and right (rightmost)
 	/// all pointing at itself while the map is empty. Every missing child link points at it too.
 	/// </summary>
-	internal static std.MapNode* ajp(std.jp* e)
+	internal static std.MapNode* CreateMapHead(std.jp* e)
 	{
 		std.jy* al = GetMapNodeAllocator(e);
 		std.MapNode* ptr = AllocateMapNodes(al, 1u);
@@ -147,7 +148,7 @@ internal unsafe partial class Module1
 	/// Steps to the next key: the smallest of the right subtree, or else up to the first parent
 	/// reached from a left child (the head past the last key). The end iterator does not move.
 	/// </summary>
-	internal static void ajv(std.jl* e)
+	internal static void AdvanceMapNodeIterator(std.jl* e)
 	{
 		std.MapNode* ptr = GetMapNode(e);
 		if (*GetMapNodeIsNil(ptr) != 0)
@@ -177,7 +178,7 @@ internal unsafe partial class Module1
 	/// largest of the left subtree, or else up to the first parent reached from a right child. The
 	/// first key does not move.
 	/// </summary>
-	internal static void amk(std.jl* e)
+	internal static void RetreatMapNodeIterator(std.jl* e)
 	{
 		std.MapNode* ptr = GetMapNode(e);
 		std.MapNode* next;
@@ -209,7 +210,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The first node whose key is not less than _Keyval, or the head when there is none.
 	/// </summary>
-	internal static std.MapNode* akm(std.jg* e, std.StringBlock* _Keyval)
+	internal static std.MapNode* FindMapLowerBoundNode(std.jg* e, std.StringBlock* _Keyval)
 	{
 		std.MapNode* ptr = (std.MapNode*)(*(int*)GetMapRoot(e));
 		std.MapNode* result = (std.MapNode*)(*(int*)e);
@@ -228,7 +229,7 @@ internal unsafe partial class Module1
 		return result;
 	}
 
-	internal static std.kc* akw(std.jc* e, std.kc* h, std.StringBlock* _Keyval)
+	internal static std.kc* FindMapNode(std.jc* e, std.kc* h, std.StringBlock* _Keyval)
 	{
 		std.je it = default(std.je);
 		FindMapLowerBound((std.jg*)e, &it, _Keyval);
@@ -245,9 +246,10 @@ internal unsafe partial class Module1
 	}
 
 	/// <summary>
-	/// A red, non-nil node whose links all point at the head, holding the pair that amy builds.
+	/// A red, non-nil node whose links all point at the head, holding the pair that ConstructMapPair
+	/// builds.
 	/// </summary>
-	internal static std.MapNode* amb(std.jp* e, std.piecewise_construct_t* t, std.kf* x, std.NativeValue* @as)
+	internal static std.MapNode* CreateMapNode(std.jp* e, std.piecewise_construct_t* t, std.kf* x, std.NativeValue* @as)
 	{
 		std.jy* al = GetMapNodeAllocator(e);
 		std.MapNode* ptr = AllocateMapNodes(al, 1u);
@@ -267,7 +269,7 @@ internal unsafe partial class Module1
 	/// the new node and yields the existing one. The red-black fix-up then recolors and rotates
 	/// upward. Red is 0 and black 1; the head is black, which stops it above the root.
 	/// </summary>
-	internal static std.je* amc(std.jg* e, std.je* h, std.MapIterator _Where, std.jf* _Val, std.MapNode* _Newnode)
+	internal static std.je* InsertMapNode(std.jg* e, std.je* h, std.MapIterator _Where, std.jf* _Val, std.MapNode* _Newnode)
 	{
 		std.MapNode* head = (std.MapNode*)(*(int*)e);
 		std.StringBlock* key = GetMapValueKey(e, _Val);
@@ -312,7 +314,7 @@ internal unsafe partial class Module1
 				ptr = (std.MapNode*)(*(int*)(&it));
 				if (!CompareMapKeys(e, GetMapKey(e, ptr), key))
 				{
-					wj(key, true, 0u);
+					TidyString(key, true, 0u);
 					FreeMapNode((std.jp*)e, _Newnode);
 					*(int*)h = (int)ptr;
 					return h;
@@ -400,12 +402,12 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Builds the pair in place: a copy of the key string, and the value 0.
 	/// </summary>
-	internal static void amy(std.kb* e, std.jf* _Ptr, std.piecewise_construct_t* h, std.kf* t, std.NativeValue* x)
+	internal static void ConstructMapPair(std.kb* e, std.jf* _Ptr, std.piecewise_construct_t* h, std.kf* t, std.NativeValue* x)
 	{
 		std.StringBlock* key = GetTupleKey(t);
-		wj((std.StringBlock*)_Ptr, false, 0u);
+		TidyString((std.StringBlock*)_Ptr, false, 0u);
 		sbyte* ptr = ((uint)(*(int*)((nint)key + 20)) >= 16u) ? (sbyte*)(*(int*)key) : (sbyte*)key;
-		wn((std.StringBlock*)_Ptr, ptr, GetStringLength(key));
+		AssignString((std.StringBlock*)_Ptr, ptr, GetStringLength(key));
 		*(int*)((nint)_Ptr + 24) = 0;
 	}
 
@@ -413,7 +415,7 @@ internal unsafe partial class Module1
 	/// The stringstream's teardown. e is its basic_ios part (+104); the stringbuf lies at +24, and
 	/// the basic_iostream teardown takes the same pointer as this one.
 	/// </summary>
-	internal static void vk(std.bv* e)
+	internal static void TeardownStringStream(std.bv* e)
 	{
 		std.InputStream* ptr = (std.InputStream*)((nint)e - 80);
 		ResetInputStream(ptr);
@@ -424,7 +426,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The ofstream's teardown. e is its basic_ios part (+104); the filebuf lies at +4.
 	/// </summary>
-	internal static void uv(std.bw* e)
+	internal static void TeardownOutputFileStream(std.bw* e)
 	{
 		DestroyFileBuffer((std.OutputStream*)((nint)e - 100));
 		ClearStreamBuffer((std.StreamBuffer*)e);
@@ -433,7 +435,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The ifstream's teardown. e is its basic_ios part (+112); the filebuf lies at +16.
 	/// </summary>
-	internal static void abf(std.hn* e)
+	internal static void TeardownInputFileStream(std.hn* e)
 	{
 		DestroyFileBuffer((std.OutputStream*)((nint)e - 96));
 		ResetStreamSource((std.StreamSource*)e);
@@ -456,7 +458,7 @@ internal unsafe partial class Module1
 			{
 				fclose((_iobuf*)(*(int*)((nint)e + 76)));
 			}
-			wu(e, null, std.OutputStream._Initfl._Closefl);
+			InitFileBuffer(e, null, std.OutputStream._Initfl._Closefl);
 		}
 		ResetStreamBufferRef((std.StreamBufferBase*)e);
 	}
@@ -466,7 +468,7 @@ internal unsafe partial class Module1
 	/// locale is transparent. Failing both, the facet made once by GetLocaleFacetIndex is used,
 	/// counted and registered so that TidyFacets frees it. A locale that allows none throws.
 	/// </summary>
-	internal static std.CodeConverter* ys(std.locale* _Loc)
+	internal static std.CodeConverter* UseCodecvt(std.locale* _Loc)
 	{
 		std.locale.facet* save = CodecvtSave;
 		uint id;
@@ -518,7 +520,7 @@ internal unsafe partial class Module1
 	/// (+61), the stream pointers those of the FILE's own buffer, the conversion state (+64)
 	/// initial and no converter.
 	/// </summary>
-	internal static void wu(std.OutputStream* e, _iobuf* _File, std.OutputStream._Initfl _Which)
+	internal static void InitFileBuffer(std.OutputStream* e, _iobuf* _File, std.OutputStream._Initfl _Which)
 	{
 		*(byte*)((nint)e + 72) = (byte)((_Which == std.OutputStream._Initfl._Openfl) ? 1 : 0);
 		*(byte*)((nint)e + 61) = 0;
@@ -541,7 +543,7 @@ internal unsafe partial class Module1
 	/// forbids both reading (bit 4) and writing (bit 2). Reading covers the whole text; writing
 	/// starts at its end for bit 16, else at its start. The high-water mark (+56) is its end.
 	/// </summary>
-	internal static void yb(std.InputStream* e, sbyte* _Ptr, uint _Count, int _State)
+	internal static void InitStringBuffer(std.InputStream* e, sbyte* _Ptr, uint _Count, int _State)
 	{
 		*(int*)((nint)e + 56) = 0;
 		*(int*)((nint)e + 60) = _State;

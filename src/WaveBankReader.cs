@@ -31,7 +31,7 @@ internal unsafe partial class Module1
 	/// zeros, not prepared, an empty names map (its head node allocated by InitMap) and no entry,
 	/// seek or wave data buffers.
 	/// </summary>
-	internal static WaveBankReader.Impl* afb(WaveBankReader.Impl* e)
+	internal static WaveBankReader.Impl* InitImpl(WaveBankReader.Impl* e)
 	{
 		InitHandle((std.jh*)e, null);
 		InitHandle((std.jh*)((nint)e + 4), null);
@@ -52,7 +52,7 @@ internal unsafe partial class Module1
 	/// are freed without recursion: a node with a left child is rotated right until the node at
 	/// hand has none, then it is freed and its right child taken next.
 	/// </summary>
-	internal static void afc(WaveBankReader.Impl* e)
+	internal static void FreeImpl(WaveBankReader.Impl* e)
 	{
 		ResetBuffer((std.hp*)((nint)e + 196), null);
 		ResetBuffer((std.hp*)((nint)e + 192), null);
@@ -71,7 +71,7 @@ internal unsafe partial class Module1
 			else
 			{
 				std.MapNode* ptr4 = (std.MapNode*)(*(int*)GetMapNodeRight(ptr2));
-				wj(GetMapKey(ptr, ptr2), true, 0u);
+				TidyString(GetMapKey(ptr, ptr2), true, 0u);
 				FreeMapNode((std.jp*)ptr, ptr2);
 				ptr2 = ptr4;
 			}
@@ -129,7 +129,7 @@ internal unsafe partial class Module1
 	/// m_async and reads no wave data; any other bank reads its wave data segment into memory.
 	/// The reader is prepared once that is done. Each failing step returns its HRESULT.
 	/// </summary>
-	internal static int aff(WaveBankReader.Impl* e, char* szFileName)
+	internal static int OpenImpl(WaveBankReader.Impl* e, char* szFileName)
 	{
 		*(byte*)((nint)e + 28) = 0;
 		// CREATE_EVENT_MANUAL_RESET, with EVENT_MODIFY_STATE | SYNCHRONIZE access.
@@ -309,7 +309,7 @@ internal unsafe partial class Module1
 		{
 			if (ptr2 != null)
 			{
-				wj(ptr2, true, 0u);
+				TidyString(ptr2, true, 0u);
 				delete(ptr2, 24u);
 			}
 			DeleteArray(ptr);
@@ -323,7 +323,7 @@ internal unsafe partial class Module1
 	/// XMA2WAVEFORMATEX (52, tag 0x166) with the entry's duration, loop region and seek table
 	/// count. A maxsize below the format's size gives ERROR_INSUFFICIENT_BUFFER.
 	/// </summary>
-	internal static int afh(WaveBankReader.Impl* e, uint index, tWAVEFORMATEX* pFormat, uint maxsize)
+	internal static int GetImplWaveFormat(WaveBankReader.Impl* e, uint index, tWAVEFORMATEX* pFormat, uint maxsize)
 	{
 		if (pFormat == null || maxsize == 0)
 		{
@@ -350,7 +350,7 @@ internal unsafe partial class Module1
 		uint tmp = *(uint*)ptr;
 		uint channels = tmp >> 2 & 7u;
 		uint rate = tmp >> 5 & 262143u;
-		uint blockAlign = aeu(ptr);
+		uint blockAlign = GetBlockAlign(ptr);
 		uint size;
 		ushort tag;
 		uint avgBytesPerSec;
@@ -404,7 +404,7 @@ internal unsafe partial class Module1
 		else if (tag == 358)
 		{
 			WaveBankReader.Metadata metadata;
-			afk(e, index, &metadata);
+			GetImplMetadata(e, index, &metadata);
 			uint* ptr2 = GetSeekTableEntry(index, (byte*)(*(int*)((nint)e + 192)), (WaveBankFormat.HEADER*)((nint)e + 29), (WaveBankFormat.BANKDATA*)((nint)e + 81));
 			uint duration = *(uint*)(&metadata);
 			uint loopLength = *(uint*)((nint)(&metadata) + 8);
@@ -430,7 +430,7 @@ internal unsafe partial class Module1
 	/// gives E_FAIL, as does a streaming bank (its data stays in the file); wave data not read yet
 	/// gives ERROR_IO_INCOMPLETE, and a region past the wave data segment ERROR_HANDLE_EOF.
 	/// </summary>
-	internal static int afi(WaveBankReader.Impl* e, uint index, byte** pData, uint* dataSize)
+	internal static int GetImplWaveData(WaveBankReader.Impl* e, uint index, byte** pData, uint* dataSize)
 	{
 		if (pData == null || dataSize == null)
 		{
@@ -479,7 +479,7 @@ internal unsafe partial class Module1
 	/// play region. A compact entry has no loop region; its place comes from ComputePacketLayout
 	/// and its duration from ComputeSampleCount with its seek table.
 	/// </summary>
-	internal static int afk(WaveBankReader.Impl* e, uint index, WaveBankReader.Metadata* metadata)
+	internal static int GetImplMetadata(WaveBankReader.Impl* e, uint index, WaveBankReader.Metadata* metadata)
 	{
 		if (metadata == null)
 		{
@@ -525,7 +525,7 @@ internal unsafe partial class Module1
 	/// (field + 22) * channels for ADPCM, and for xWMA the table entry its low 5 bits pick (0 past
 	/// the table).
 	/// </summary>
-	internal static uint aeu(WaveBankFormat.MINIWAVEFORMAT* e)
+	internal static uint GetBlockAlign(WaveBankFormat.MINIWAVEFORMAT* e)
 	{
 		uint tmp = *(uint*)e;
 		uint num = tmp >> 23 & 255u;

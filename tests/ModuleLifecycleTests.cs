@@ -23,7 +23,7 @@ public unsafe class ModuleLifecycleTests
 			delegate*<void> func = (i % 4) switch { 0 => &F0, 1 => &F1, 2 => &F2, _ => &F3 };
 			Assert.Equal(0, Module1._atexit_m(func));
 		}
-		Assert.Equal(64u, Module1.sl);
+		Assert.Equal(64u, Module1.__exit_list_size);
 		Module1._exit_callback();
 		Assert.Equal(Enumerable.Range(0, 40).Reverse().Select(i => i % 4), calls);
 		// The list is freed and its scope left: a second run does nothing, and adding is refused.
@@ -61,16 +61,16 @@ public unsafe class ModuleLifecycleTests
 	public void StartupScopesNestAndFreeTheStateAtDepthZero()
 	{
 		Module1.EnterStartupScope();
-		object state = Module1.apo();
+		object state = Module1.GetStateObjectTarget();
 		Assert.NotNull(state);
 		Module1.EnterStartupScope();
-		Assert.Same(state, Module1.apo());
+		Assert.Same(state, Module1.GetStateObjectTarget());
 		Module1.ExitStartupScope();
-		Assert.Same(state, Module1.apo());
+		Assert.Same(state, Module1.GetStateObjectTarget());
 		Assert.True(Module1.TryLockState());
 		Assert.True(Module1.TryUnlockState());
 		Module1.ExitStartupScope();
-		Assert.Null(Module1.apo());
+		Assert.Null(Module1.GetStateObjectTarget());
 		Assert.True(Module1.StateHandle == null);
 		Assert.False(Module1.TryLockState());
 	}
@@ -94,23 +94,23 @@ public unsafe class ModuleLifecycleTests
 			Module1.OnAppDomainUnload(null, EventArgs.Empty);
 			Assert.Empty(calls);
 			Module1.ExitCount = 1;
-			Module1.rr = 1;
-			Module1.rq = true;
+			Module1.DomainCount = 1;
+			Module1.IsPerProcessStarted = true;
 			for (int i = 0; i < 3; i++)
 			{
 				Module1.OnAppDomainUnload(null, EventArgs.Empty);
 			}
 			// The app-domain list, then (the last domain) the process list through OnProcessExit.
 			Assert.Equal(new[] { 1, 0 }, calls);
-			Assert.Equal(0, Module1.rr);
-			Assert.False(Module1.rq);
+			Assert.Equal(0, Module1.DomainCount);
+			Assert.False(Module1.IsPerProcessStarted);
 			Assert.False(Module1.HasStateObject());
 		}
 		finally
 		{
 			Module1.ResetExitCount();
 			Module1.ResetUnloadGuard();
-			Module1.ro = false;
+			Module1.IsDefaultDomainExiting = false;
 		}
 	}
 
@@ -126,15 +126,15 @@ public unsafe class ModuleLifecycleTests
 			ModuleLoadException ex = Assert.Throws<ModuleLoadException>(() => Module1.ThrowModuleLoadFailure(e));
 			Assert.Equal("The C++ module failed to load during native initialization.\n", ex.Message);
 			Assert.Equal(Progress.Native, Module1.InitProgress);
-			Assert.Equal(0, Module1.rr);
-			Assert.False(Module1.ru);
+			Assert.Equal(0, Module1.DomainCount);
+			Assert.False(Module1.IsNativeStartBegun);
 			Assert.Equal(__scrt_native_startup_state.__scrt_uninitialized, Module1.__scrt_current_native_startup_state);
 		}
 		finally
 		{
 			Module1.__scrt_native_dllmain_reason = uint.MaxValue;
 			Module1.ResetInitProgress();
-			Module1.ro = false;
+			Module1.IsDefaultDomainExiting = false;
 			Module1.DestroyLanguageSupport(e);
 		}
 	}

@@ -52,14 +52,14 @@ public unsafe class StdTests
 		Assert.Equal(111, *(int*)((byte*)s + 20));
 		Assert.Equal("abc", Text(s));
 
-		Assert.Equal(0, Module1.agw(s, NewString("abc")));
-		Assert.True(Module1.agw(NewString("ab"), s) < 0);
-		Assert.True(Module1.agw(NewString("abd"), s) > 0);
-		Assert.True(Module1.agw(s, NewString(big)) < 0);
+		Assert.Equal(0, Module1.CompareStrings(s, NewString("abc")));
+		Assert.True(Module1.CompareStrings(NewString("ab"), s) < 0);
+		Assert.True(Module1.CompareStrings(NewString("abd"), s) > 0);
+		Assert.True(Module1.CompareStrings(s, NewString(big)) < 0);
 
 		// A part of the string itself, and a move that leaves the source empty and inline.
 		var t = NewString("abcdefgh");
-		Module1.wn(t, Chars(t) + 2, 3u);
+		Module1.AssignString(t, Chars(t) + 2, 3u);
 		Assert.Equal("cde", Text(t));
 		heap = *(int*)s;
 		var u = NewString("");
@@ -73,12 +73,12 @@ public unsafe class StdTests
 		// Only a string said to be built has its heap buffer freed (its leftovers kept inline).
 		var v = NewString(big);
 		heap = *(int*)v;
-		Module1.wj(v, false, 0u);
+		Module1.TidyString(v, false, 0u);
 		Assert.False(IsFree(heap));
 		Assert.Equal("", Text(v));
 		Assign(v, big);
 		heap = *(int*)v;
-		Module1.wj(v, true, 2u);
+		Module1.TidyString(v, true, 2u);
 		Assert.True(IsFree(heap));
 		Assert.Equal("xx", Text(v));
 	}
@@ -95,7 +95,7 @@ public unsafe class StdTests
 		for (int i = 0; i < 3; i++)
 		{
 			int prev = *(int*)(head + 4);
-			int node = (int)Module1.acy((std.hu*)list, (std.hs*)head, (std.hs*)prev);
+			int node = (int)Module1.CreateSampleNode((std.hu*)list, (std.hs*)head, (std.hs*)prev);
 			Assert.Equal(head, *(int*)node);
 			Assert.Equal(prev, *(int*)(node + 4));
 			*(int*)prev = node;
@@ -103,7 +103,7 @@ public unsafe class StdTests
 			*(int*)((byte*)list + 4) += 1;
 			nodes.Add(node);
 		}
-		Module1.aar(list);
+		Module1.TidySampleList(list);
 		Assert.Equal(0, *(int*)((byte*)list + 4));
 		Assert.True(nodes.All(IsFree) && IsFree(head));
 	}
