@@ -967,16 +967,16 @@ internal unsafe partial class Module1
 		return (void*)e;
 	}
 
-	internal static void ResetStreamBuffer(std.bv* e)
+	internal static void ResetStreamBuffer(std.StringStream* e)
 	{
-		std.bv* ptr = (std.bv*)((nint)e + 104);
+		std.StringStream* ptr = (std.StringStream*)((nint)e + 104);
 		TeardownStringStream(ptr);
 		DestroyStreamBufferWrapper((std.StreamBufferWrapper*)ptr);
 	}
 
-	internal static void ResetStreamBufferD(std.bw* e)
+	internal static void ResetStreamBufferD(std.OutputFileStream* e)
 	{
-		std.bw* ptr = (std.bw*)((nint)e + 104);
+		std.OutputFileStream* ptr = (std.OutputFileStream*)((nint)e + 104);
 		TeardownOutputFileStream(ptr);
 		DestroyStreamBufferWrapper((std.StreamBufferWrapper*)ptr);
 	}
@@ -1116,7 +1116,7 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static void AssignStringBuffer(std.bv* e, std.StringBlock* _Newstr)
+	internal static void AssignStringBuffer(std.StringStream* e, std.StringBlock* _Newstr)
 	{
 		AssignStreamString((std.InputStream*)((nint)e + 24), _Newstr);
 	}
@@ -1187,15 +1187,15 @@ internal unsafe partial class Module1
 		return -1;
 	}
 
-	internal static void DestroyStringValue(std.de* e)
+	internal static void DestroyStringValue(std.StringValue* e)
 	{
 	}
 
-	internal static void DestroyStringStorage(std.di* e)
+	internal static void DestroyStringStorage(std.StringStorage* e)
 	{
 	}
 
-	internal static void DestroyStringData(std.dm* e)
+	internal static void DestroyStringData(std.StringData* e)
 	{
 	}
 
@@ -1205,33 +1205,33 @@ internal unsafe partial class Module1
 		return (*(byte*)((nint)e + 4) != 0) ? true : false;
 	}
 
-	internal static void DestroyStringBox(std.dm._Bxty* e)
+	internal static void DestroyStringBox(std.StringData._Bxty* e)
 	{
 	}
 
-	internal static sbyte* GetIteratorPointer(std.dn* e)
+	internal static sbyte* GetIteratorPointer(std.StringIterator* e)
 	{
 		return (sbyte*)(*(int*)e);
 	}
 
-	internal static std.dp* SelectAllocator(std.dp* e, std.dp* h, std._Nil A_0)
+	internal static std.StringAllocator* SelectAllocator(std.StringAllocator* e, std.StringAllocator* h, std._Nil A_0)
 	{
 		return h;
 	}
 
-	internal static uint* GetStringSizeRef(std.de* e)
+	internal static uint* GetStringSizeRef(std.StringValue* e)
 	{
 		return (uint*)((nint)e + 16);
 	}
 
-	internal static std.dp* GetStringAllocator(std.de* e)
+	internal static std.StringAllocator* GetStringAllocator(std.StringValue* e)
 	{
-		return (std.dp*)(e);
+		return (std.StringAllocator*)(e);
 	}
 
-	internal static std.dp* GetStringAllocatorConst(std.de* e)
+	internal static std.StringAllocator* GetStringAllocatorConst(std.StringValue* e)
 	{
-		return (std.dp*)(e);
+		return (std.StringAllocator*)(e);
 	}
 
 	internal static uint GetStringLength(std.StringBlock* e)
@@ -1243,7 +1243,7 @@ internal unsafe partial class Module1
 	/// Strings shorter than 16 bytes live inline in the first 16 bytes. Once the capacity at +20
 	/// reaches 16, those bytes hold a heap pointer instead. The size is at +16.
 	/// </summary>
-	internal static std.dn* GetStringBegin(std.StringBlock* e, std.dn* h)
+	internal static std.StringIterator* GetStringBegin(std.StringBlock* e, std.StringIterator* h)
 	{
 		sbyte* ptr;
 		if (((uint)(*(int*)((nint)e + 20))) >= 16u)
@@ -1375,12 +1375,12 @@ internal unsafe partial class Module1
 		InitStringBuffer(e, ptr2, ptr, *(int*)((nint)e + 60));
 	}
 
-	internal static sbyte* AllocateCharBuffer(std.dt* e, uint _Count)
+	internal static sbyte* AllocateCharBuffer(std.CharAllocator* e, uint _Count)
 	{
 		return (sbyte*)AllocateAligned(_Count, 1u, true);
 	}
 
-	internal static void FreeCharBuffer(std.dt* e, sbyte* _Ptr, uint _Count)
+	internal static void FreeCharBuffer(std.CharAllocator* e, sbyte* _Ptr, uint _Count)
 	{
 		FreeAligned((void*)_Ptr, _Count, 1u);
 	}
@@ -1395,65 +1395,65 @@ internal unsafe partial class Module1
 		return *(long*)((nint)e + 8);
 	}
 
-	internal static std.dp* GetStringValueAllocator(std.di* e)
+	internal static std.StringAllocator* GetStringValueAllocator(std.StringStorage* e)
 	{
-		return (std.dp*)(e);
+		return (std.StringAllocator*)(e);
 	}
 
-	internal static std.dp* GetStringValueAllocatorConst(std.di* e)
+	internal static std.StringAllocator* GetStringValueAllocatorConst(std.StringStorage* e)
 	{
-		return (std.dp*)(e);
+		return (std.StringAllocator*)(e);
 	}
 
-	internal static sbyte* GetConstIteratorPointer(std.ea* e)
+	internal static sbyte* GetConstIteratorPointer(std.ConstStringIterator* e)
 	{
 		return (sbyte*)(*(int*)(e));
 	}
 
-	internal static std.dn* InitStringIterator(std.dn* e, sbyte* _Parg, std._Container_base0* _Pstring)
+	internal static std.StringIterator* InitStringIterator(std.StringIterator* e, sbyte* _Parg, std._Container_base0* _Pstring)
 	{
 		*(int*)(e) = (int)_Parg;
 		return e;
 	}
 
-	internal static std.dt* CopyCharAllocator(std.dt* e, std.dt* _Al)
+	internal static std.CharAllocator* CopyCharAllocator(std.CharAllocator* e, std.CharAllocator* _Al)
 	{
 		return e;
 	}
 
-	internal static void DeallocateChars(std.dp* e, sbyte* _Ptr, uint _Count)
+	internal static void DeallocateChars(std.StringAllocator* e, sbyte* _Ptr, uint _Count)
 	{
 		FreeAligned((void*)_Ptr, _Count, 1u);
 	}
 
-	internal static sbyte* IdentityChar(std.dp* e, sbyte* _Val)
+	internal static sbyte* IdentityChar(std.StringAllocator* e, sbyte* _Val)
 	{
 		return _Val;
 	}
 
-	internal static uint* GetStringCapacityRef(std.de* e)
+	internal static uint* GetStringCapacityRef(std.StringValue* e)
 	{
 		return (uint*)((nint)e + 20);
 	}
 
-	internal static uint* GetStringSizeRefConst(std.de* e)
+	internal static uint* GetStringSizeRefConst(std.StringValue* e)
 	{
 		return (uint*)((nint)e + 16);
 	}
 
-	internal static std.dm._Bxty* GetStringBox(std.de* e)
+	internal static std.StringData._Bxty* GetStringBox(std.StringValue* e)
 	{
-		return (std.dm._Bxty*)(e);
+		return (std.StringData._Bxty*)(e);
 	}
 
-	internal static std.dm* GetStringData(std.de* e)
+	internal static std.StringData* GetStringData(std.StringValue* e)
 	{
-		return (std.dm*)(e);
+		return (std.StringData*)(e);
 	}
 
-	internal static std.dm* GetStringDataConst(std.de* e)
+	internal static std.StringData* GetStringDataConst(std.StringValue* e)
 	{
-		return (std.dm*)(e);
+		return (std.StringData*)(e);
 	}
 
 	/// <summary>
@@ -1546,7 +1546,7 @@ internal unsafe partial class Module1
 		return _Mask;
 	}
 
-	internal static std.dt* GetCharAllocator(std.dt* e)
+	internal static std.CharAllocator* GetCharAllocator(std.CharAllocator* e)
 	{
 		return e;
 	}
@@ -1556,17 +1556,17 @@ internal unsafe partial class Module1
 		return _Val;
 	}
 
-	internal static std.dm* GetStringValueData(std.di* e)
+	internal static std.StringData* GetStringValueData(std.StringStorage* e)
 	{
-		return (std.dm*)(e);
+		return (std.StringData*)(e);
 	}
 
-	internal static std.dm* GetStringValueDataConst(std.di* e)
+	internal static std.StringData* GetStringValueDataConst(std.StringStorage* e)
 	{
-		return (std.dm*)(e);
+		return (std.StringData*)(e);
 	}
 
-	internal static std.ea* InitConstStringIterator(std.ea* e, sbyte* _Parg, std._Container_base0* _Pstring)
+	internal static std.ConstStringIterator* InitConstStringIterator(std.ConstStringIterator* e, sbyte* _Parg, std._Container_base0* _Pstring)
 	{
 		*(int*)(e) = (int)_Parg;
 		return e;
@@ -1581,38 +1581,38 @@ internal unsafe partial class Module1
 	}
 
 	[SpecialName]
-	internal static std.ec* AssignIteratorBase(std.ec* e, std.ec* A_0)
+	internal static std.IteratorBase* AssignIteratorBase(std.IteratorBase* e, std.IteratorBase* A_0)
 	{
 		return e;
 	}
 
 	[SpecialName]
-	internal static std.dt* AssignCharAllocator(std.dt* e, std.dt* A_0)
+	internal static std.CharAllocator* AssignCharAllocator(std.CharAllocator* e, std.CharAllocator* A_0)
 	{
 		return e;
 	}
 
-	internal static uint GetAllocatorMaxSize(std.dp* e, std._Nil A_0)
+	internal static uint GetAllocatorMaxSize(std.StringAllocator* e, std._Nil A_0)
 	{
 		return uint.MaxValue;
 	}
 
-	internal static sbyte* AllocateChars(std.dp* e, uint _Count)
+	internal static sbyte* AllocateChars(std.StringAllocator* e, uint _Count)
 	{
 		return (sbyte*)AllocateAligned(_Count, 1u, true);
 	}
 
-	internal static uint GetCharAllocatorMaxSize(std.dt* _Al)
+	internal static uint GetCharAllocatorMaxSize(std.CharAllocator* _Al)
 	{
 		return uint.MaxValue;
 	}
 
-	internal static uint GetCharAllocatorMaxSizeD(std.dt* e)
+	internal static uint GetCharAllocatorMaxSizeD(std.CharAllocator* e)
 	{
 		return uint.MaxValue;
 	}
 
-	internal static std.dp* ForwardAllocator(std.dp* _Arg)
+	internal static std.StringAllocator* ForwardAllocator(std.StringAllocator* _Arg)
 	{
 		return _Arg;
 	}
@@ -1622,7 +1622,7 @@ internal unsafe partial class Module1
 		return _Arg;
 	}
 
-	internal static std.dp* ConvertAllocator(std.dp* e, std.dt* _Right)
+	internal static std.StringAllocator* ConvertAllocator(std.StringAllocator* e, std.CharAllocator* _Right)
 	{
 		return e;
 	}
@@ -1632,7 +1632,7 @@ internal unsafe partial class Module1
 		return _Val;
 	}
 
-	internal static void DestroyCharPointer(std.dp* e, sbyte** _Ptr)
+	internal static void DestroyCharPointer(std.StringAllocator* e, sbyte** _Ptr)
 	{
 	}
 
@@ -1641,7 +1641,7 @@ internal unsafe partial class Module1
 		return _Ptr;
 	}
 
-	internal static void ConstructCharPointer(std.dp* e, sbyte** _Ptr, sbyte** h)
+	internal static void ConstructCharPointer(std.StringAllocator* e, sbyte** _Ptr, sbyte** h)
 	{
 		if (_Ptr != null)
 		{
@@ -1654,27 +1654,27 @@ internal unsafe partial class Module1
 		return _Val;
 	}
 
-	internal static std.dp* GetAllocatorRef(std.dp* e)
+	internal static std.StringAllocator* GetAllocatorRef(std.StringAllocator* e)
 	{
 		return e;
 	}
 
-	internal static std.dm._Bxty* GetStringBoxRef(std.dm._Bxty* e)
+	internal static std.StringData._Bxty* GetStringBoxRef(std.StringData._Bxty* e)
 	{
 		return e;
 	}
 
-	internal static std.dp* ForwardAllocatorD(std.dp* _Arg)
+	internal static std.StringAllocator* ForwardAllocatorD(std.StringAllocator* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static std.dt* ForwardCharAllocator(std.dt* _Arg)
+	internal static std.CharAllocator* ForwardCharAllocator(std.CharAllocator* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static void DestroyCharPointerD(std.dt* _Al, sbyte** _Ptr)
+	internal static void DestroyCharPointerD(std.CharAllocator* _Al, sbyte** _Ptr)
 	{
 	}
 
@@ -1683,7 +1683,7 @@ internal unsafe partial class Module1
 		return _Arg;
 	}
 
-	internal static void ConstructCharPointerD(std.dt* _Al, sbyte** _Ptr, sbyte** e)
+	internal static void ConstructCharPointerD(std.CharAllocator* _Al, sbyte** _Ptr, sbyte** e)
 	{
 		if (_Ptr != null)
 		{
@@ -1691,16 +1691,16 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static std.dp* CopyAllocator(std.dp* e, std.dp* _Right)
+	internal static std.StringAllocator* CopyAllocator(std.StringAllocator* e, std.StringAllocator* _Right)
 	{
 		return e;
 	}
 
-	internal static void DestroyCharPointerE(std.dt* e, sbyte** _Ptr)
+	internal static void DestroyCharPointerE(std.CharAllocator* e, sbyte** _Ptr)
 	{
 	}
 
-	internal static void ConstructCharPointerE(std.dt* e, sbyte** _Ptr, sbyte** h)
+	internal static void ConstructCharPointerE(std.CharAllocator* e, sbyte** _Ptr, sbyte** h)
 	{
 		if (_Ptr != null)
 		{
@@ -1744,9 +1744,9 @@ internal unsafe partial class Module1
 		return 0u;
 	}
 
-	internal static void ResetDecoderState(std.hn* e)
+	internal static void ResetDecoderState(std.InputFileStream* e)
 	{
-		std.hn* ptr = (std.hn*)((nint)e + 112);
+		std.InputFileStream* ptr = (std.InputFileStream*)((nint)e + 112);
 		TeardownInputFileStream(ptr);
 		DestroyStreamBufferWrapper((std.StreamBufferWrapper*)ptr);
 	}
@@ -1760,51 +1760,51 @@ internal unsafe partial class Module1
 	/// A list node holds next at +0 and prev at +4, and the value starts at +8. Nodes are 32 bytes,
 	/// which is why the size limits here are uint.MaxValue / 32.
 	/// </summary>
-	internal static SampleEntry* GetSampleEntry(std.hj* e)
+	internal static SampleEntry* GetSampleEntry(std.SampleIterator* e)
 	{
 		return (SampleEntry*)(*(int*)(e) + 8);
 	}
 
-	internal static SampleEntry* GetSampleEntryConst(std.hj* e)
+	internal static SampleEntry* GetSampleEntryConst(std.SampleIterator* e)
 	{
 		return (SampleEntry*)(*(int*)(e) + 8);
 	}
 
-	internal static std.hj* InitSampleIterator(std.hj* e)
+	internal static std.SampleIterator* InitSampleIterator(std.SampleIterator* e)
 	{
 		*(int*)(e) = 0;
 		return e;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool SampleIteratorNotEqual(std.hk* e, std.hk* _Right)
+	internal static bool SampleIteratorNotEqual(std.ConstSampleIterator* e, std.ConstSampleIterator* _Right)
 	{
 		return ((*(int*)(e) == *(int*)(_Right)) ? false : true) ? true : false;
 	}
 
-	internal static uint GetSampleCount(std.ho* e)
+	internal static uint GetSampleCount(std.SampleList* e)
 	{
 		return (uint)(*(int*)((nint)e + 4));
 	}
 
-	internal static std.hj* GetSampleBegin(std.ho* e, std.hj* h)
+	internal static std.SampleIterator* GetSampleBegin(std.SampleList* e, std.SampleIterator* h)
 	{
 		*(int*)(h) = *(int*)e;
 		return h;
 	}
 
-	internal static std.ho* InitSampleList(std.ho* e)
+	internal static std.SampleList* InitSampleList(std.SampleList* e)
 	{
 		*(int*)(e) = 0;
 		*(int*)((nint)e + 4) = 0;
-		*(int*)(e) = (int)CreateSampleNode((std.hu*)e, null, null);
+		*(int*)(e) = (int)CreateSampleNode((std.SampleListData*)e, null, null);
 		return e;
 	}
 
 	/// <summary>
 	/// Null means no buffer. DeleteArray is called only for a stored pointer.
 	/// </summary>
-	internal static void FreeSampleData(std.hp* e)
+	internal static void FreeSampleData(std.UniqueBytes* e)
 	{
 		int tmp = *(int*)(e);
 		if (tmp != 0)
@@ -1813,14 +1813,14 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static std.hp* InitSampleData(std.hp* e)
+	internal static std.UniqueBytes* InitSampleData(std.UniqueBytes* e)
 	{
 		*(int*)(e) = 0;
 		return e;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsStringStreamOpen(std.bw* e)
+	internal static bool IsStringStreamOpen(std.OutputFileStream* e)
 	{
 		int num;
 		if (*(int*)((nint)e + 80) == 0)
@@ -1835,7 +1835,7 @@ internal unsafe partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsDecoderOpen(std.hn* e)
+	internal static bool IsDecoderOpen(std.InputFileStream* e)
 	{
 		int num;
 		if (*(int*)((nint)e + 92) == 0)
@@ -1849,7 +1849,7 @@ internal unsafe partial class Module1
 		return num != 0;
 	}
 
-	internal static void FreeSampleListHead(std.hq* e)
+	internal static void FreeSampleListHead(std.SampleListStorage* e)
 	{
 		FreeAligned((void*)(*(int*)(e)), 1u, 32u);
 	}
@@ -1859,95 +1859,95 @@ internal unsafe partial class Module1
 		return _Val;
 	}
 
-	internal static std.hj* InitSampleIterator(std.hj* e, std.hs* _Pnode, std.ht* _Plist)
+	internal static std.SampleIterator* InitSampleIterator(std.SampleIterator* e, std.SampleNode* _Pnode, std.SampleListValue* _Plist)
 	{
 		*(int*)(e) = (int)_Pnode;
 		return e;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool SampleIteratorEqual(std.hk* e, std.hk* _Right)
+	internal static bool SampleIteratorEqual(std.ConstSampleIterator* e, std.ConstSampleIterator* _Right)
 	{
 		return (*(int*)(e) == *(int*)(_Right)) ? true : false;
 	}
 
-	internal static SampleEntry* GetConstSampleEntry(std.hk* e)
+	internal static SampleEntry* GetConstSampleEntry(std.ConstSampleIterator* e)
 	{
 		return (SampleEntry*)(*(int*)(e) + 8);
 	}
 
-	internal static std.hl* ToConstSampleIterator(std.hk* e, std.hl* h)
+	internal static std.SampleNodeIterator* ToConstSampleIterator(std.ConstSampleIterator* e, std.SampleNodeIterator* h)
 	{
 		*(int*)(h) = *(int*)e;
 		return h;
 	}
 
-	internal static std.hk* InitConstSampleIterator(std.hk* e)
+	internal static std.ConstSampleIterator* InitConstSampleIterator(std.ConstSampleIterator* e)
 	{
 		*(int*)(e) = 0;
 		return e;
 	}
 
-	internal static uint* GetSampleListSizeRef(std.hu* e)
+	internal static uint* GetSampleListSizeRef(std.SampleListData* e)
 	{
 		return (uint*)((nint)e + 4);
 	}
 
-	internal static uint* GetSampleListSizeRefConst(std.hu* e)
+	internal static uint* GetSampleListSizeRefConst(std.SampleListData* e)
 	{
 		return (uint*)((nint)e + 4);
 	}
 
-	internal static std.hs** GetSampleListHeadRef(std.hu* e)
+	internal static std.SampleNode** GetSampleListHeadRef(std.SampleListData* e)
 	{
-		return (std.hs**)(e);
+		return (std.SampleNode**)(e);
 	}
 
-	internal static std.ht* GetSampleListData(std.hu* e)
+	internal static std.SampleListValue* GetSampleListData(std.SampleListData* e)
 	{
-		return (std.ht*)(e);
+		return (std.SampleListValue*)(e);
 	}
 
-	internal static void FreeSampleListStorage(std.hu* e)
+	internal static void FreeSampleListStorage(std.SampleListData* e)
 	{
 		FreeAligned((void*)(*(int*)(e)), 1u, 32u);
 	}
 
-	internal static std.hs** GetSampleNodePrev(std.hs* _Pnode)
+	internal static std.SampleNode** GetSampleNodePrev(std.SampleNode* _Pnode)
 	{
-		return (std.hs**)((nint)_Pnode + 4);
+		return (std.SampleNode**)((nint)_Pnode + 4);
 	}
 
-	internal static std.hs** GetSampleNodeNext(std.hs* _Pnode)
+	internal static std.SampleNode** GetSampleNodeNext(std.SampleNode* _Pnode)
 	{
-		return (std.hs**)(_Pnode);
+		return (std.SampleNode**)(_Pnode);
 	}
 
-	internal static void FreeSampleNode(std.hq* e, std.hs* _Pnode)
+	internal static void FreeSampleNode(std.SampleListStorage* e, std.SampleNode* _Pnode)
 	{
 		FreeAligned((void*)_Pnode, 1u, 32u);
 	}
 
-	internal static std.hq* InitSampleListStorage(std.hq* e)
+	internal static std.SampleListStorage* InitSampleListStorage(std.SampleListStorage* e)
 	{
 		*(int*)(e) = 0;
 		*(int*)((nint)e + 4) = 0;
-		*(int*)(e) = (int)CreateSampleNode((std.hu*)e, null, null);
+		*(int*)(e) = (int)CreateSampleNode((std.SampleListData*)e, null, null);
 		return e;
 	}
 
-	internal static void DestroySampleList(std.ho* e)
+	internal static void DestroySampleList(std.SampleList* e)
 	{
 		TidySampleList(e);
 	}
 
-	internal static std.hv* GetSampleListEnd(std.ho* e, std.hv* h)
+	internal static std.SampleListIterator* GetSampleListEnd(std.SampleList* e, std.SampleListIterator* h)
 	{
 		*(int*)(h) = *(int*)e;
 		return h;
 	}
 
-	internal static void FreeSampleBuffer(std.hp* e)
+	internal static void FreeSampleBuffer(std.UniqueBytes* e)
 	{
 		int tmp = *(int*)(e);
 		if (tmp != 0)
@@ -1991,81 +1991,81 @@ internal unsafe partial class Module1
 		return num != 0;
 	}
 
-	internal static std.hx* GetBufferDeleter(std.hw* e)
+	internal static std.BytesDeleter* GetBufferDeleter(std.UniqueBytesPointer* e)
 	{
-		return (std.hx*)(e);
+		return (std.BytesDeleter*)(e);
 	}
 
-	internal static std.ht* GetSampleListValue(std.hy* e)
+	internal static std.SampleListValue* GetSampleListValue(std.SampleListPair* e)
 	{
-		return (std.ht*)(e);
+		return (std.SampleListValue*)(e);
 	}
 
-	internal static std.hv* InitSampleListIterator(std.hv* e, std.hs* _Pnode, std.ht* _Plist)
-	{
-		*(int*)(e) = (int)_Pnode;
-		return e;
-	}
-
-	internal static std.hs* GetSampleNode(std.hl* e)
-	{
-		return (std.hs*)(*(int*)(e));
-	}
-
-	internal static std.hl* InitSampleNodeIterator(std.hl* e, std.hs* _Pnode, std.ht* _Plist)
+	internal static std.SampleListIterator* InitSampleListIterator(std.SampleListIterator* e, std.SampleNode* _Pnode, std.SampleListValue* _Plist)
 	{
 		*(int*)(e) = (int)_Pnode;
 		return e;
 	}
 
-	internal static std.hl* InitSampleNodeIterator(std.hl* e)
+	internal static std.SampleNode* GetSampleNode(std.SampleNodeIterator* e)
+	{
+		return (std.SampleNode*)(*(int*)(e));
+	}
+
+	internal static std.SampleNodeIterator* InitSampleNodeIterator(std.SampleNodeIterator* e, std.SampleNode* _Pnode, std.SampleListValue* _Plist)
+	{
+		*(int*)(e) = (int)_Pnode;
+		return e;
+	}
+
+	internal static std.SampleNodeIterator* InitSampleNodeIterator(std.SampleNodeIterator* e)
 	{
 		*(int*)(e) = 0;
 		return e;
 	}
 
-	internal static std.hk* InitConstSampleIterator(std.hk* e, std.hs* _Pnode, std.ht* _Plist)
+	internal static std.ConstSampleIterator* InitConstSampleIterator(std.ConstSampleIterator* e, std.SampleNode* _Pnode, std.SampleListValue* _Plist)
 	{
 		*(int*)(e) = (int)_Pnode;
 		return e;
 	}
 
-	internal static SampleEntry* GetSampleNodeValue(std.hs* _Pnode)
+	internal static SampleEntry* GetSampleNodeValue(std.SampleNode* _Pnode)
 	{
 		return (SampleEntry*)((nint)_Pnode + 8);
 	}
 
-	internal static std.hs** GetSampleNodePrevD(std.hs* _Pnode)
+	internal static std.SampleNode** GetSampleNodePrevD(std.SampleNode* _Pnode)
 	{
-		return (std.hs**)((nint)_Pnode + 4);
+		return (std.SampleNode**)((nint)_Pnode + 4);
 	}
 
-	internal static std.hs** GetSampleNodeNextD(std.hs* _Pnode)
+	internal static std.SampleNode** GetSampleNodeNextD(std.SampleNode* _Pnode)
 	{
-		return (std.hs**)(_Pnode);
+		return (std.SampleNode**)(_Pnode);
 	}
 
-	internal static void DeallocateSampleNodes(std.hz* e, std.hs* _Ptr, uint _Count)
+	internal static void DeallocateSampleNodes(std.SampleNodeAllocator* e, std.SampleNode* _Ptr, uint _Count)
 	{
 		FreeAligned((void*)_Ptr, _Count, 32u);
 	}
 
-	internal static std.ht* GetSampleListValueD(std.hu* e)
+	internal static std.SampleListValue* GetSampleListValueD(std.SampleListData* e)
 	{
-		return (std.ht*)(e);
+		return (std.SampleListValue*)(e);
 	}
 
-	internal static std.hz* GetSampleNodeAllocator(std.hu* e)
+	internal static std.SampleNodeAllocator* GetSampleNodeAllocator(std.SampleListData* e)
 	{
-		return (std.hz*)(e);
+		return (std.SampleNodeAllocator*)(e);
 	}
 
-	internal static void FreeSampleNodeD(std.hu* e, std.hs* _Pnode)
+	internal static void FreeSampleNodeD(std.SampleListData* e, std.SampleNode* _Pnode)
 	{
 		FreeAligned((void*)_Pnode, 1u, 32u);
 	}
 
-	internal static std.hu* InitSampleListData(std.hu* e)
+	internal static std.SampleListData* InitSampleListData(std.SampleListData* e)
 	{
 		*(int*)(e) = 0;
 		*(int*)((nint)e + 4) = 0;
@@ -2073,62 +2073,62 @@ internal unsafe partial class Module1
 		return e;
 	}
 
-	internal static SampleEntry* GetSampleNodeValueD(std.hs* _Pnode)
+	internal static SampleEntry* GetSampleNodeValueD(std.SampleNode* _Pnode)
 	{
 		return (SampleEntry*)((nint)_Pnode + 8);
 	}
 
-	internal static byte* GetSampleBuffer(std.hp* e)
+	internal static byte* GetSampleBuffer(std.UniqueBytes* e)
 	{
 		return (byte*)(*(int*)(e));
 	}
 
-	internal static std.hx* GetBufferDeleterD(std.ia* e)
+	internal static std.BytesDeleter* GetBufferDeleterD(std.UniqueBytesPair* e)
 	{
-		return (std.hx*)(e);
+		return (std.BytesDeleter*)(e);
 	}
 
-	internal static byte** GetBufferPointerRef(std.hw* e)
+	internal static byte** GetBufferPointerRef(std.UniqueBytesPointer* e)
 	{
 		return (byte**)(e);
 	}
 
-	internal static std.ht* GetSampleListValueE(std.hy* e)
+	internal static std.SampleListValue* GetSampleListValueE(std.SampleListPair* e)
 	{
-		return (std.ht*)(e);
+		return (std.SampleListValue*)(e);
 	}
 
-	internal static std.hz* GetSampleNodeAllocatorD(std.hy* e)
+	internal static std.SampleNodeAllocator* GetSampleNodeAllocatorD(std.SampleListPair* e)
 	{
-		return (std.hz*)(e);
+		return (std.SampleNodeAllocator*)(e);
 	}
 
-	internal static void DeallocateSampleNodesD(std.ib* e, std.hs* _Ptr, uint _Count)
+	internal static void DeallocateSampleNodesD(std.SampleAllocator* e, std.SampleNode* _Ptr, uint _Count)
 	{
 		FreeAligned((void*)_Ptr, _Count, 32u);
 	}
 
-	internal static std.hs* CreateSampleHead(std.hu* e)
+	internal static std.SampleNode* CreateSampleHead(std.SampleListData* e)
 	{
 		return CreateSampleNode(e, null, null);
 	}
 
-	internal static byte** GetBufferPointerRefD(std.ia* e)
+	internal static byte** GetBufferPointerRefD(std.UniqueBytesPair* e)
 	{
 		return (byte**)(e);
 	}
 
-	internal static std.hs* AllocateSampleNodes(std.hz* e, uint _Count)
+	internal static std.SampleNode* AllocateSampleNodes(std.SampleNodeAllocator* e, uint _Count)
 	{
-		return (std.hs*)AllocateAligned(_Count, 32u, true);
+		return (std.SampleNode*)AllocateAligned(_Count, 32u, true);
 	}
 
-	internal static std.hs* AllocateSampleNodesD(std.ib* e, uint _Count)
+	internal static std.SampleNode* AllocateSampleNodesD(std.SampleAllocator* e, uint _Count)
 	{
-		return (std.hs*)AllocateAligned(_Count, 32u, true);
+		return (std.SampleNode*)AllocateAligned(_Count, 32u, true);
 	}
 
-	internal static std.hw* InitBufferPointer(std.hw* e, byte* _Ptr)
+	internal static std.UniqueBytesPointer* InitBufferPointer(std.UniqueBytesPointer* e, byte* _Ptr)
 	{
 		*(int*)(e) = (int)_Ptr;
 		return e;
@@ -2139,32 +2139,32 @@ internal unsafe partial class Module1
 		return _Val;
 	}
 
-	internal static std.hs** ForwardSampleNodePointer(std.hs** _Val)
+	internal static std.SampleNode** ForwardSampleNodePointer(std.SampleNode** _Val)
 	{
 		return _Val;
 	}
 
-	internal static void DestroySampleNodePointer(std.hz* e, std.hs** _Ptr)
+	internal static void DestroySampleNodePointer(std.SampleNodeAllocator* e, std.SampleNode** _Ptr)
 	{
 	}
 
-	internal static void DestroySampleEntry(std.hz* e, SampleEntry* _Ptr)
+	internal static void DestroySampleEntry(std.SampleNodeAllocator* e, SampleEntry* _Ptr)
 	{
 	}
 
-	internal static void DeleteBuffer(std.hx* e, byte* _Ptr)
+	internal static void DeleteBuffer(std.BytesDeleter* e, byte* _Ptr)
 	{
 		DeleteArray((void*)_Ptr);
 	}
 
-	internal static std.hy* InitSampleListPair(std.hy* e, std._Zero_then_variadic_args_t A_0)
+	internal static std.SampleListPair* InitSampleListPair(std.SampleListPair* e, std._Zero_then_variadic_args_t A_0)
 	{
 		*(int*)(e) = 0;
 		*(int*)((nint)e + 4) = 0;
 		return e;
 	}
 
-	internal static void ConstructSampleNodePointer(std.hz* e, std.hs** _Ptr, std.hs** h)
+	internal static void ConstructSampleNodePointer(std.SampleNodeAllocator* e, std.SampleNode** _Ptr, std.SampleNode** h)
 	{
 		if (_Ptr != null)
 		{
@@ -2172,49 +2172,49 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static std.ht* InitSampleListValue(std.ht* e)
+	internal static std.SampleListValue* InitSampleListValue(std.SampleListValue* e)
 	{
 		*(int*)(e) = 0;
 		*(int*)((nint)e + 4) = 0;
 		return e;
 	}
 
-	internal static std.hz* GetSampleAllocator(std.hz* e)
+	internal static std.SampleNodeAllocator* GetSampleAllocator(std.SampleNodeAllocator* e)
 	{
 		return e;
 	}
 
-	internal static std.ib* GetSampleAllocatorD(std.ib* e)
+	internal static std.SampleAllocator* GetSampleAllocatorD(std.SampleAllocator* e)
 	{
 		return e;
 	}
 
-	internal static uint GetSampleListMaxSize(std.ho* e)
+	internal static uint GetSampleListMaxSize(std.SampleList* e)
 	{
 		return uint.MaxValue / 32u;
 	}
 
-	internal static uint GetSampleAllocatorMaxSize(std.hz* e, std._Nil A_0)
+	internal static uint GetSampleAllocatorMaxSize(std.SampleNodeAllocator* e, std._Nil A_0)
 	{
 		return uint.MaxValue / 32u;
 	}
 
-	internal static std.hz* GetSampleNodeAllocatorE(std.hu* e)
+	internal static std.SampleNodeAllocator* GetSampleNodeAllocatorE(std.SampleListData* e)
 	{
-		return (std.hz*)(e);
+		return (std.SampleNodeAllocator*)(e);
 	}
 
-	internal static std.hz* GetSampleNodeAllocatorF(std.hy* e)
+	internal static std.SampleNodeAllocator* GetSampleNodeAllocatorF(std.SampleListPair* e)
 	{
-		return (std.hz*)(e);
+		return (std.SampleNodeAllocator*)(e);
 	}
 
-	internal static uint GetSampleNodeMaxSize(std.ib* _Al)
+	internal static uint GetSampleNodeMaxSize(std.SampleAllocator* _Al)
 	{
 		return uint.MaxValue / 32u;
 	}
 
-	internal static uint GetSampleNodeMaxSizeD(std.ib* e)
+	internal static uint GetSampleNodeMaxSizeD(std.SampleAllocator* e)
 	{
 		return uint.MaxValue / 32u;
 	}
@@ -2229,26 +2229,26 @@ internal unsafe partial class Module1
 		return _Arg;
 	}
 
-	internal static std.ia* InitBufferPair(std.ia* e, std._Zero_then_variadic_args_t __unnamed000, byte** h)
+	internal static std.UniqueBytesPair* InitBufferPair(std.UniqueBytesPair* e, std._Zero_then_variadic_args_t __unnamed000, byte** h)
 	{
 		*(int*)(e) = *(int*)(h);
 		return e;
 	}
 
-	internal static void DestroySampleNodePointerD(std.ib* _Al, std.hs** _Ptr)
+	internal static void DestroySampleNodePointerD(std.SampleAllocator* _Al, std.SampleNode** _Ptr)
 	{
 	}
 
-	internal static void DestroySampleEntryD(std.ib* _Al, SampleEntry* _Ptr)
+	internal static void DestroySampleEntryD(std.SampleAllocator* _Al, SampleEntry* _Ptr)
 	{
 	}
 
-	internal static std.hs** ForwardSampleNodePointerD(std.hs** _Arg)
+	internal static std.SampleNode** ForwardSampleNodePointerD(std.SampleNode** _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static void ConstructSampleNodePointerD(std.ib* _Al, std.hs** _Ptr, std.hs** e)
+	internal static void ConstructSampleNodePointerD(std.SampleAllocator* _Al, std.SampleNode** _Ptr, std.SampleNode** e)
 	{
 		if (_Ptr != null)
 		{
@@ -2261,15 +2261,15 @@ internal unsafe partial class Module1
 		return _Arg;
 	}
 
-	internal static void DestroySampleNodePointerE(std.ib* e, std.hs** _Ptr)
+	internal static void DestroySampleNodePointerE(std.SampleAllocator* e, std.SampleNode** _Ptr)
 	{
 	}
 
-	internal static void DestroySampleEntryE(std.ib* e, SampleEntry* _Ptr)
+	internal static void DestroySampleEntryE(std.SampleAllocator* e, SampleEntry* _Ptr)
 	{
 	}
 
-	internal static void ConstructSampleNodePointerE(std.ib* e, std.hs** _Ptr, std.hs** h)
+	internal static void ConstructSampleNodePointerE(std.SampleAllocator* e, std.SampleNode** _Ptr, std.SampleNode** h)
 	{
 		if (_Ptr != null)
 		{
@@ -2667,7 +2667,7 @@ internal unsafe partial class Module1
 
 	internal static void DisposeWaveBankReader(WaveBankReader* e)
 	{
-		DestroyImpl((std.ji*)e);
+		DestroyImpl((std.UniqueImpl*)e);
 	}
 
 	internal static int OpenWaveBank(WaveBankReader* e, char* szFileName)
@@ -2701,7 +2701,7 @@ internal unsafe partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool HasString(std.jd* e)
+	internal static bool HasString(std.UniqueChars* e)
 	{
 		int num;
 		if (*(int*)(e) == 0)
@@ -2715,12 +2715,12 @@ internal unsafe partial class Module1
 		return num != 0;
 	}
 
-	internal static sbyte* GetStringPointer(std.jd* e)
+	internal static sbyte* GetStringPointer(std.UniqueChars* e)
 	{
 		return (sbyte*)(*(int*)(e));
 	}
 
-	internal static void FreeString(std.jd* e)
+	internal static void FreeString(std.UniqueChars* e)
 	{
 		int tmp = *(int*)(e);
 		if (tmp != 0)
@@ -2730,7 +2730,7 @@ internal unsafe partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool HasBuffer(std.hp* e)
+	internal static bool HasBuffer(std.UniqueBytes* e)
 	{
 		int num;
 		if (*(int*)(e) == 0)
@@ -2748,7 +2748,7 @@ internal unsafe partial class Module1
 	/// The slot is cleared before the old buffer is deleted, so nothing sees a pointer to freed
 	/// memory during the delete.
 	/// </summary>
-	internal static void ResetBuffer(std.hp* e, void* A_0)
+	internal static void ResetBuffer(std.UniqueBytes* e, void* A_0)
 	{
 		byte* tmp = (byte*)(*(int*)(e));
 		*(int*)(e) = 0;
@@ -2758,9 +2758,9 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static std.jf* GetMapValue(std.je* e)
+	internal static std.MapValue* GetMapValue(std.MapEntryIterator* e)
 	{
-		return (std.jf*)(*(int*)(e) + 16);
+		return (std.MapValue*)(*(int*)(e) + 16);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -2770,22 +2770,22 @@ internal unsafe partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsMapEmpty(std.jg* e)
+	internal static bool IsMapEmpty(std.NameTree* e)
 	{
 		return *(int*)((nint)e + 4) == 0;
 	}
 
-	internal static std.MapIterator* GetMapEnd(std.jg* e, std.MapIterator* h)
+	internal static std.MapIterator* GetMapEnd(std.NameTree* e, std.MapIterator* h)
 	{
 		GetMapBegin(e, h);
 		return h;
 	}
 
-	internal static std.jc* InitMap(std.jc* e)
+	internal static std.NameMap* InitMap(std.NameMap* e)
 	{
 		*(int*)(e) = 0;
 		*(int*)((nint)e + 4) = 0;
-		*(int*)(e) = (int)CreateMapHead((std.jp*)e);
+		*(int*)(e) = (int)CreateMapHead((std.MapStorage*)e);
 		return e;
 	}
 
@@ -2793,7 +2793,7 @@ internal unsafe partial class Module1
 	/// The new handle is stored before the old one is closed. Passing the same handle twice would
 	/// close the handle that is still stored.
 	/// </summary>
-	internal static void ResetHandle(std.jh* e, void* _Ptr)
+	internal static void ResetHandle(std.ScopedHandle* e, void* _Ptr)
 	{
 		void* tmp = (void*)(*(int*)(e));
 		*(int*)(e) = (int)_Ptr;
@@ -2806,7 +2806,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Hands the handle to the caller and clears the slot, so it will not be closed here.
 	/// </summary>
-	internal static void* ReleaseHandle(std.jh* e)
+	internal static void* ReleaseHandle(std.ScopedHandle* e)
 	{
 		int tmp = *(int*)(e);
 		*(int*)(e) = 0;
@@ -2814,7 +2814,7 @@ internal unsafe partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool HasHandle(std.jh* e)
+	internal static bool HasHandle(std.ScopedHandle* e)
 	{
 		int num;
 		if (*(int*)(e) == 0)
@@ -2828,12 +2828,12 @@ internal unsafe partial class Module1
 		return num != 0;
 	}
 
-	internal static void* GetHandle(std.jh* e)
+	internal static void* GetHandle(std.ScopedHandle* e)
 	{
 		return (void*)(*(int*)(e));
 	}
 
-	internal static void CloseOwnedHandle(std.jh* e)
+	internal static void CloseOwnedHandle(std.ScopedHandle* e)
 	{
 		int tmp = *(int*)(e);
 		if (tmp != 0)
@@ -2842,13 +2842,13 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static std.jh* InitHandle(std.jh* e, void* _Ptr)
+	internal static std.ScopedHandle* InitHandle(std.ScopedHandle* e, void* _Ptr)
 	{
 		*(int*)(e) = (int)_Ptr;
 		return e;
 	}
 
-	internal static WaveBankReader.Impl* GetImpl(std.ji* e)
+	internal static WaveBankReader.Impl* GetImpl(std.UniqueImpl* e)
 	{
 		return (WaveBankReader.Impl*)(*(int*)(e));
 	}
@@ -2857,7 +2857,7 @@ internal unsafe partial class Module1
 	/// Pairs with the 200-byte allocation in CreateWaveBankReader. The teardown runs before the
 	/// memory is released.
 	/// </summary>
-	internal static void DestroyImpl(std.ji* e)
+	internal static void DestroyImpl(std.UniqueImpl* e)
 	{
 		int tmp = *(int*)(e);
 		if (tmp != 0)
@@ -2868,7 +2868,7 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static std.ji* InitImplPointer(std.ji* e, WaveBankReader.Impl* _Ptr)
+	internal static std.UniqueImpl* InitImplPointer(std.UniqueImpl* e, WaveBankReader.Impl* _Ptr)
 	{
 		*(int*)(e) = (int)_Ptr;
 		return e;
@@ -2879,22 +2879,22 @@ internal unsafe partial class Module1
 		return _Val;
 	}
 
-	internal static std.jf* ForwardMapValue(std.jf* _Val)
+	internal static std.MapValue* ForwardMapValue(std.MapValue* _Val)
 	{
 		return _Val;
 	}
 
-	internal static std.MapNode* GetMapNode(std.jl* e)
+	internal static std.MapNode* GetMapNode(std.MapNodeIterator* e)
 	{
 		return (std.MapNode*)(*(int*)(e));
 	}
 
-	internal static sbyte** GetStringPointerRef(std.jn* e)
+	internal static sbyte** GetStringPointerRef(std.UniqueCharsPointer* e)
 	{
 		return (sbyte**)(e);
 	}
 
-	internal static void FreeStringD(std.jd* e)
+	internal static void FreeStringD(std.UniqueChars* e)
 	{
 		int tmp = *(int*)(e);
 		if (tmp != 0)
@@ -2903,24 +2903,24 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static void** GetHandleRef(std.jo* e)
+	internal static void** GetHandleRef(std.ScopedHandlePointer* e)
 	{
 		return (void**)(e);
 	}
 
-	internal static void** GetHandleRefConst(std.jo* e)
+	internal static void** GetHandleRefConst(std.ScopedHandlePointer* e)
 	{
 		return (void**)(e);
 	}
 
-	internal static WaveBankFormat.handle_closer* GetHandleCloser(std.jo* e)
+	internal static WaveBankFormat.handle_closer* GetHandleCloser(std.ScopedHandlePointer* e)
 	{
 		return (WaveBankFormat.handle_closer*)(e);
 	}
 
-	internal static std.jf* GetMapValueD(std.je* e)
+	internal static std.MapValue* GetMapValueD(std.MapEntryIterator* e)
 	{
-		return (std.jf*)(*(int*)(e) + 16);
+		return (std.MapValue*)(*(int*)(e) + 16);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -2929,79 +2929,79 @@ internal unsafe partial class Module1
 		return (*(int*)(e) == *(int*)(_Right)) ? true : false;
 	}
 
-	internal static uint* GetMapSizeRef(std.jp* e)
+	internal static uint* GetMapSizeRef(std.MapStorage* e)
 	{
 		return (uint*)((nint)e + 4);
 	}
 
-	internal static std.MapNode** GetMapHeadRef(std.jp* e)
+	internal static std.MapNode** GetMapHeadRef(std.MapStorage* e)
 	{
 		return (std.MapNode**)(e);
 	}
 
-	internal static std.jq* GetMapCompare(std.jp* e)
+	internal static std.MapKeyCompare* GetMapCompare(std.MapStorage* e)
 	{
-		return (std.jq*)(e);
+		return (std.MapKeyCompare*)(e);
 	}
 
-	internal static void FreeMapHead(std.jp* e)
+	internal static void FreeMapHead(std.MapStorage* e)
 	{
 		FreeAligned((void*)(*(int*)(e)), 1u, 44u);
 	}
 
-	internal static std.StringBlock* GetMapKey(std.jg* e, std.MapNode* _Pnode)
+	internal static std.StringBlock* GetMapKey(std.NameTree* e, std.MapNode* _Pnode)
 	{
 		return (std.StringBlock*)((nint)_Pnode + 16);
 	}
 
-	internal static std.MapNode** GetMapRoot(std.jg* e)
+	internal static std.MapNode** GetMapRoot(std.NameTree* e)
 	{
 		return (std.MapNode**)((*(int*)(e)) + 4);
 	}
 
-	internal static std.MapNode** GetMapRightmost(std.jg* e)
+	internal static std.MapNode** GetMapRightmost(std.NameTree* e)
 	{
 		return (std.MapNode**)((*(int*)(e)) + 8);
 	}
 
-	internal static std.MapNode** GetMapLeftmost(std.jg* e)
+	internal static std.MapNode** GetMapLeftmost(std.NameTree* e)
 	{
 		return (std.MapNode**)(*(int*)(e));
 	}
 
-	internal static std.je* FindMapLowerBound(std.jg* e, std.je* h, std.StringBlock* _Keyval)
+	internal static std.MapEntryIterator* FindMapLowerBound(std.NameTree* e, std.MapEntryIterator* h, std.StringBlock* _Keyval)
 	{
 		*(int*)(h) = (int)FindMapLowerBoundNode(e, _Keyval);
 		return h;
 	}
 
-	internal static uint GetMapCount(std.jg* e)
+	internal static uint GetMapCount(std.NameTree* e)
 	{
 		return (uint)(*(int*)((nint)e + 4));
 	}
 
-	internal static std.MapIterator* GetMapBegin(std.jg* e, std.MapIterator* h)
+	internal static std.MapIterator* GetMapBegin(std.NameTree* e, std.MapIterator* h)
 	{
 		*(int*)(h) = *(int*)e;
 		return h;
 	}
 
-	internal static std.je* GetMapBegin(std.jg* e, std.je* h)
+	internal static std.MapEntryIterator* GetMapBegin(std.NameTree* e, std.MapEntryIterator* h)
 	{
 		*(int*)(h) = *(int*)e;
 		return h;
 	}
 
-	internal static std.jg* InitMapWithCompare(std.jg* e, std.jq* _Parg)
+	internal static std.NameTree* InitMapWithCompare(std.NameTree* e, std.MapKeyCompare* _Parg)
 	{
 		*(int*)(e) = 0;
 		*(int*)((nint)e + 4) = 0;
-		*(int*)(e) = (int)CreateMapHead((std.jp*)e);
+		*(int*)(e) = (int)CreateMapHead((std.MapStorage*)e);
 		return e;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool CompareKeys(std.jq* e, std.StringBlock* _Left, std.StringBlock* _Right)
+	internal static bool CompareKeys(std.MapKeyCompare* e, std.StringBlock* _Left, std.StringBlock* _Right)
 	{
 		return (CompareStrings(_Left, _Right) < 0) ? true : false;
 	}
@@ -3069,22 +3069,22 @@ internal unsafe partial class Module1
 		return result;
 	}
 
-	internal static std.js* GetImplDeleter(std.jr* e)
+	internal static std.ImplDeleter* GetImplDeleter(std.UniqueImplPointer* e)
 	{
-		return (std.js*)(e);
+		return (std.ImplDeleter*)(e);
 	}
 
-	internal static WaveBankReader.Impl* GetImplD(std.ji* e)
-	{
-		return (WaveBankReader.Impl*)(*(int*)(e));
-	}
-
-	internal static WaveBankReader.Impl* GetImplE(std.ji* e)
+	internal static WaveBankReader.Impl* GetImplD(std.UniqueImpl* e)
 	{
 		return (WaveBankReader.Impl*)(*(int*)(e));
 	}
 
-	internal static void DeleteImpl(std.js* e, WaveBankReader.Impl* _Ptr)
+	internal static WaveBankReader.Impl* GetImplE(std.UniqueImpl* e)
+	{
+		return (WaveBankReader.Impl*)(*(int*)(e));
+	}
+
+	internal static void DeleteImpl(std.ImplDeleter* e, WaveBankReader.Impl* _Ptr)
 	{
 		if (_Ptr != null)
 		{
@@ -3106,45 +3106,45 @@ internal unsafe partial class Module1
 		return (void*)e;
 	}
 
-	internal static sbyte** GetStringPointerRefD(std.jt* e)
+	internal static sbyte** GetStringPointerRefD(std.UniqueCharsPair* e)
 	{
 		return (sbyte**)(e);
 	}
 
-	internal static std.ju* GetStringDeleter(std.jn* e)
+	internal static std.CharsDeleter* GetStringDeleter(std.UniqueCharsPointer* e)
 	{
-		return (std.ju*)(e);
+		return (std.CharsDeleter*)(e);
 	}
 
-	internal static void** GetHandleRefD(std.jv* e)
-	{
-		return (void**)(e);
-	}
-
-	internal static void** GetHandleRefE(std.jv* e)
+	internal static void** GetHandleRefD(std.ScopedHandlePair* e)
 	{
 		return (void**)(e);
 	}
 
-	internal static WaveBankFormat.handle_closer* GetHandleCloserD(std.jv* e)
+	internal static void** GetHandleRefE(std.ScopedHandlePair* e)
+	{
+		return (void**)(e);
+	}
+
+	internal static WaveBankFormat.handle_closer* GetHandleCloserD(std.ScopedHandlePair* e)
 	{
 		return (WaveBankFormat.handle_closer*)(e);
 	}
 
-	internal static std.jq* GetMapCompareD(std.jw* e)
+	internal static std.MapKeyCompare* GetMapCompareD(std.MapPair* e)
 	{
-		return (std.jq*)(e);
+		return (std.MapKeyCompare*)(e);
 	}
 
-	internal static std.je* InitMapIterator(std.je* e, std.MapNode* _Pnode, std.MapListHead* _Plist)
+	internal static std.MapEntryIterator* InitMapIterator(std.MapEntryIterator* e, std.MapNode* _Pnode, std.MapListHead* _Plist)
 	{
 		*(int*)(e) = (int)_Pnode;
 		return e;
 	}
 
-	internal static std.jf* GetMapIteratorValue(std.MapIterator* e)
+	internal static std.MapValue* GetMapIteratorValue(std.MapIterator* e)
 	{
-		return (std.jf*)(*(int*)(e) + 16);
+		return (std.MapValue*)(*(int*)(e) + 16);
 	}
 
 	internal static std.MapIterator* InitMapIteratorD(std.MapIterator* e, std.MapNode* _Pnode, std.MapListHead* _Plist)
@@ -3153,42 +3153,42 @@ internal unsafe partial class Module1
 		return e;
 	}
 
-	internal static void DeallocateMapNodes(std.jy* e, std.MapNode* _Ptr, uint _Count)
+	internal static void DeallocateMapNodes(std.MapNodeAllocator* e, std.MapNode* _Ptr, uint _Count)
 	{
 		FreeAligned((void*)_Ptr, _Count, 44u);
 	}
 
-	internal static uint* GetMapSizeRefD(std.jp* e)
+	internal static uint* GetMapSizeRefD(std.MapStorage* e)
 	{
 		return (uint*)((nint)e + 4);
 	}
 
-	internal static std.MapNode** GetMapHeadRefD(std.jp* e)
+	internal static std.MapNode** GetMapHeadRefD(std.MapStorage* e)
 	{
 		return (std.MapNode**)(e);
 	}
 
-	internal static std.MapListHead* GetMapListHead(std.jp* e)
+	internal static std.MapListHead* GetMapListHead(std.MapStorage* e)
 	{
 		return (std.MapListHead*)(e);
 	}
 
-	internal static std.MapListHead* GetMapListHeadD(std.jp* e)
+	internal static std.MapListHead* GetMapListHeadD(std.MapStorage* e)
 	{
 		return (std.MapListHead*)(e);
 	}
 
-	internal static std.jy* GetMapNodeAllocator(std.jp* e)
+	internal static std.MapNodeAllocator* GetMapNodeAllocator(std.MapStorage* e)
 	{
-		return (std.jy*)(e);
+		return (std.MapNodeAllocator*)(e);
 	}
 
-	internal static void FreeMapNode(std.jp* e, std.MapNode* _Pnode)
+	internal static void FreeMapNode(std.MapStorage* e, std.MapNode* _Pnode)
 	{
 		FreeAligned((void*)_Pnode, 1u, 44u);
 	}
 
-	internal static std.jp* InitMapStorage(std.jp* e, std.jq* _Parg)
+	internal static std.MapStorage* InitMapStorage(std.MapStorage* e, std.MapKeyCompare* _Parg)
 	{
 		*(int*)(e) = 0;
 		*(int*)((nint)e + 4) = 0;
@@ -3200,9 +3200,9 @@ internal unsafe partial class Module1
 	/// A tree node holds left at +0, parent at +4, right at +8, a color byte at +12, a nil flag at
 	/// +13 and the value from +16. Nodes are 44 bytes each.
 	/// </summary>
-	internal static std.jf* GetMapNodeValue(std.MapNode* _Pnode)
+	internal static std.MapValue* GetMapNodeValue(std.MapNode* _Pnode)
 	{
-		return (std.jf*)((nint)_Pnode + 16);
+		return (std.MapValue*)((nint)_Pnode + 16);
 	}
 
 	internal static std.MapNode** GetMapNodeRight(std.MapNode* _Pnode)
@@ -3225,60 +3225,60 @@ internal unsafe partial class Module1
 		return (sbyte*)((nint)_Pnode + 13);
 	}
 
-	internal static std.StringBlock* GetMapValueKey(std.jg* e, std.jf* _Val)
+	internal static std.StringBlock* GetMapValueKey(std.NameTree* e, std.MapValue* _Val)
 	{
 		return (std.StringBlock*)(_Val);
 	}
 
-	internal static std.js* GetImplDeleterD(std.jz* e)
+	internal static std.ImplDeleter* GetImplDeleterD(std.UniqueImplPair* e)
 	{
-		return (std.js*)(e);
+		return (std.ImplDeleter*)(e);
 	}
 
-	internal static WaveBankReader.Impl** GetImplPointerRef(std.jr* e)
+	internal static WaveBankReader.Impl** GetImplPointerRef(std.UniqueImplPointer* e)
 	{
 		return (WaveBankReader.Impl**)(e);
 	}
 
-	internal static std.jl* InitMapNodeIterator(std.jl* e, std.MapNode* _Pnode, std.MapListHead* _Plist)
+	internal static std.MapNodeIterator* InitMapNodeIterator(std.MapNodeIterator* e, std.MapNode* _Pnode, std.MapListHead* _Plist)
 	{
 		*(int*)(e) = (int)_Pnode;
 		return e;
 	}
 
-	internal static std.ju* GetStringDeleterD(std.jt* e)
+	internal static std.CharsDeleter* GetStringDeleterD(std.UniqueCharsPair* e)
 	{
-		return (std.ju*)(e);
+		return (std.CharsDeleter*)(e);
 	}
 
-	internal static std.ka* GetMapStorage(std.jw* e)
+	internal static std.MapStoragePair* GetMapStorage(std.MapPair* e)
 	{
-		return (std.ka*)(e);
+		return (std.MapStoragePair*)(e);
 	}
 
-	internal static std.ka* GetMapStorageD(std.jw* e)
+	internal static std.MapStoragePair* GetMapStorageD(std.MapPair* e)
 	{
-		return (std.ka*)(e);
+		return (std.MapStoragePair*)(e);
 	}
 
-	internal static std.MapListHead* GetMapListHeadE(std.ka* e)
+	internal static std.MapListHead* GetMapListHeadE(std.MapStoragePair* e)
 	{
 		return (std.MapListHead*)(e);
 	}
 
-	internal static std.MapListHead* GetMapListHeadF(std.ka* e)
+	internal static std.MapListHead* GetMapListHeadF(std.MapStoragePair* e)
 	{
 		return (std.MapListHead*)(e);
 	}
 
-	internal static std.jy* GetMapNodeAllocatorD(std.ka* e)
+	internal static std.MapNodeAllocator* GetMapNodeAllocatorD(std.MapStoragePair* e)
 	{
-		return (std.jy*)(e);
+		return (std.MapNodeAllocator*)(e);
 	}
 
-	internal static std.jf* GetMapNodeValueD(std.MapNode* _Pnode)
+	internal static std.MapValue* GetMapNodeValueD(std.MapNode* _Pnode)
 	{
-		return (std.jf*)((nint)_Pnode + 16);
+		return (std.MapValue*)((nint)_Pnode + 16);
 	}
 
 	internal static std.MapNode** GetMapNodeRightD(std.MapNode* _Pnode)
@@ -3301,24 +3301,24 @@ internal unsafe partial class Module1
 		return (sbyte*)((nint)_Pnode + 13);
 	}
 
-	internal static void DeallocateMapNodesD(std.kb* e, std.MapNode* _Ptr, uint _Count)
+	internal static void DeallocateMapNodesD(std.MapAllocator* e, std.MapNode* _Ptr, uint _Count)
 	{
 		FreeAligned((void*)_Ptr, _Count, 44u);
 	}
 
-	internal static void InitMapHead(std.jp* e)
+	internal static void InitMapHead(std.MapStorage* e)
 	{
 		*(int*)(e) = (int)CreateMapHead(e);
 	}
 
-	internal static WaveBankReader.Impl** GetImplPointerRefD(std.jz* e)
+	internal static WaveBankReader.Impl** GetImplPointerRefD(std.UniqueImplPair* e)
 	{
 		return (WaveBankReader.Impl**)(e);
 	}
 
 	internal static std.MapIterator* AdvanceMapIterator(std.MapIterator* e)
 	{
-		AdvanceMapNodeIterator((std.jl*)e);
+		AdvanceMapNodeIterator((std.MapNodeIterator*)e);
 		return e;
 	}
 
@@ -3332,17 +3332,17 @@ internal unsafe partial class Module1
 		return (sbyte*)((nint)_Pnode + 12);
 	}
 
-	internal static std.MapNode* AllocateMapNodes(std.jy* e, uint _Count)
+	internal static std.MapNode* AllocateMapNodes(std.MapNodeAllocator* e, uint _Count)
 	{
 		return (std.MapNode*)AllocateAligned(_Count, 44u, true);
 	}
 
-	internal static std.MapNode* AllocateMapNodesD(std.kb* e, uint _Count)
+	internal static std.MapNode* AllocateMapNodesD(std.MapAllocator* e, uint _Count)
 	{
 		return (std.MapNode*)AllocateAligned(_Count, 44u, true);
 	}
 
-	internal static std.jd* InitStringPointer(std.jd* e, sbyte* _Ptr)
+	internal static std.UniqueChars* InitStringPointer(std.UniqueChars* e, sbyte* _Ptr)
 	{
 		*(int*)(e) = (int)_Ptr;
 		return e;
@@ -3351,7 +3351,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The destination is treated as a 64-byte buffer. strncpy_s checks the copy against that size.
 	/// </summary>
-	internal static int CopyName(a.ClosableHandleBuffer* _Destination, sbyte* _Source, uint _Count)
+	internal static int CopyName(ClosableHandleBuffer* _Destination, sbyte* _Source, uint _Count)
 	{
 		return strncpy_s((sbyte*)(_Destination), 64u, _Source, _Count);
 	}
@@ -3360,7 +3360,7 @@ internal unsafe partial class Module1
 	/// Same order as ResetBuffer: store the new pointer first, then delete the old one if there was
 	/// one.
 	/// </summary>
-	internal static void ResetBufferPointer(std.hp* e, byte* _Ptr)
+	internal static void ResetBufferPointer(std.UniqueBytes* e, byte* _Ptr)
 	{
 		byte* tmp = (byte*)(*(int*)(e));
 		*(int*)(e) = (int)_Ptr;
@@ -3375,19 +3375,19 @@ internal unsafe partial class Module1
 		return _Arg;
 	}
 
-	internal static std.kc* FindMapEntry(std.jc* e, std.kc* h, std.StringBlock* _Keyval)
+	internal static std.ConstMapIterator* FindMapEntry(std.NameMap* e, std.ConstMapIterator* h, std.StringBlock* _Keyval)
 	{
 		FindMapNode(e, h, _Keyval);
 		return h;
 	}
 
-	internal static std.jo* InitHandleRef(std.jo* e, void* _Ptr)
+	internal static std.ScopedHandlePointer* InitHandleRef(std.ScopedHandlePointer* e, void* _Ptr)
 	{
 		*(int*)(e) = (int)_Ptr;
 		return e;
 	}
 
-	internal static std.jr* InitImplRef(std.jr* e, WaveBankReader.Impl* _Ptr)
+	internal static std.UniqueImplPointer* InitImplRef(std.UniqueImplPointer* e, WaveBankReader.Impl* _Ptr)
 	{
 		*(int*)(e) = (int)_Ptr;
 		return e;
@@ -3398,12 +3398,12 @@ internal unsafe partial class Module1
 		return _Val;
 	}
 
-	internal static std.jf* ForwardMapValueD(std.jf* _Val)
+	internal static std.MapValue* ForwardMapValueD(std.MapValue* _Val)
 	{
 		return _Val;
 	}
 
-	internal static void DeleteString(std.ju* e, sbyte* _Ptr)
+	internal static void DeleteString(std.CharsDeleter* e, sbyte* _Ptr)
 	{
 		DeleteArray((void*)_Ptr);
 	}
@@ -3419,11 +3419,11 @@ internal unsafe partial class Module1
 		return _Val;
 	}
 
-	internal static void DestroyMapNodePointer(std.jy* e, std.MapNode** _Ptr)
+	internal static void DestroyMapNodePointer(std.MapNodeAllocator* e, std.MapNode** _Ptr)
 	{
 	}
 
-	internal static std.jw* InitMapPair(std.jw* e, std._One_then_variadic_args_t __unnamed000, std.jq* _Val1, std._Zero_then_variadic_args_t* h)
+	internal static std.MapPair* InitMapPair(std.MapPair* e, std._One_then_variadic_args_t __unnamed000, std.MapKeyCompare* _Val1, std._Zero_then_variadic_args_t* h)
 	{
 		std._Zero_then_variadic_args_t tmp = *h;
 		*(int*)(e) = 0;
@@ -3431,7 +3431,7 @@ internal unsafe partial class Module1
 		return e;
 	}
 
-	internal static std.StringBlock* GetMapValueKeyD(std.jf* _Val)
+	internal static std.StringBlock* GetMapValueKeyD(std.MapValue* _Val)
 	{
 		return (std.StringBlock*)(_Val);
 	}
@@ -3443,7 +3443,7 @@ internal unsafe partial class Module1
 		*_Right = tmp;
 	}
 
-	internal static void ConstructMapNodePointer(std.jy* e, std.MapNode** _Ptr, std.MapNode** h)
+	internal static void ConstructMapNodePointer(std.MapNodeAllocator* e, std.MapNode** _Ptr, std.MapNode** h)
 	{
 		if (_Ptr != null)
 		{
@@ -3451,55 +3451,55 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static byte** GetBufferPointerRefE(std.hw* e)
+	internal static byte** GetBufferPointerRefE(std.UniqueBytesPointer* e)
 	{
 		return (byte**)(e);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool CompareMapKeys(std.jg* e, std.StringBlock* _Left, std.StringBlock* _Right)
+	internal static bool CompareMapKeys(std.NameTree* e, std.StringBlock* _Left, std.StringBlock* _Right)
 	{
 		return (CompareStrings(_Left, _Right) < 0) ? true : false;
 	}
 
-	internal static byte** GetBufferPointerRefF(std.ia* e)
+	internal static byte** GetBufferPointerRefF(std.UniqueBytesPair* e)
 	{
 		return (byte**)(e);
 	}
 
-	internal static std.jq* GetMapCompareE(std.jp* e)
+	internal static std.MapKeyCompare* GetMapCompareE(std.MapStorage* e)
 	{
-		return (std.jq*)(e);
+		return (std.MapKeyCompare*)(e);
 	}
 
-	internal static std.jq* GetMapCompareF(std.jw* e)
+	internal static std.MapKeyCompare* GetMapCompareF(std.MapPair* e)
 	{
-		return (std.jq*)(e);
+		return (std.MapKeyCompare*)(e);
 	}
 
-	internal static std.jn* InitStringDeleterPointer(std.jn* e, sbyte* _Ptr)
+	internal static std.UniqueCharsPointer* InitStringDeleterPointer(std.UniqueCharsPointer* e, sbyte* _Ptr)
 	{
 		*(int*)(e) = (int)_Ptr;
 		return e;
 	}
 
-	internal static std.jv* InitHandlePair(std.jv* e, std._Zero_then_variadic_args_t __unnamed000, void** h)
+	internal static std.ScopedHandlePair* InitHandlePair(std.ScopedHandlePair* e, std._Zero_then_variadic_args_t __unnamed000, void** h)
 	{
 		*(int*)(e) = *(int*)(h);
 		return e;
 	}
 
-	internal static std.jz* InitImplPair(std.jz* e, std._Zero_then_variadic_args_t __unnamed000, WaveBankReader.Impl** h)
+	internal static std.UniqueImplPair* InitImplPair(std.UniqueImplPair* e, std._Zero_then_variadic_args_t __unnamed000, WaveBankReader.Impl** h)
 	{
 		*(int*)(e) = *(int*)(h);
 		return e;
 	}
 
-	internal static void DestroyMapNodePointerD(std.kb* _Al, std.MapNode** _Ptr)
+	internal static void DestroyMapNodePointerD(std.MapAllocator* _Al, std.MapNode** _Ptr)
 	{
 	}
 
-	internal static std.jq* ForwardMapCompare(std.jq* _Arg)
+	internal static std.MapKeyCompare* ForwardMapCompare(std.MapKeyCompare* _Arg)
 	{
 		return _Arg;
 	}
@@ -3509,7 +3509,7 @@ internal unsafe partial class Module1
 		return _Arg;
 	}
 
-	internal static std.ka* InitMapStoragePair(std.ka* e, std._Zero_then_variadic_args_t A_0)
+	internal static std.MapStoragePair* InitMapStoragePair(std.MapStoragePair* e, std._Zero_then_variadic_args_t A_0)
 	{
 		*(int*)(e) = 0;
 		*(int*)((nint)e + 4) = 0;
@@ -3526,7 +3526,7 @@ internal unsafe partial class Module1
 		return _Arg;
 	}
 
-	internal static void ConstructMapNodePointerD(std.kb* _Al, std.MapNode** _Ptr, std.MapNode** e)
+	internal static void ConstructMapNodePointerD(std.MapAllocator* _Al, std.MapNode** _Ptr, std.MapNode** e)
 	{
 		if (_Ptr != null)
 		{
@@ -3541,23 +3541,23 @@ internal unsafe partial class Module1
 		return e;
 	}
 
-	internal static std.jy* GetMapNodeAllocatorE(std.jy* e)
+	internal static std.MapNodeAllocator* GetMapNodeAllocatorE(std.MapNodeAllocator* e)
 	{
 		return e;
 	}
 
-	internal static std.kb* GetMapNodeAllocatorF(std.kb* e)
+	internal static std.MapAllocator* GetMapNodeAllocatorF(std.MapAllocator* e)
 	{
 		return e;
 	}
 
-	internal static std.jt* InitStringPair(std.jt* e, std._Zero_then_variadic_args_t __unnamed000, sbyte** h)
+	internal static std.UniqueCharsPair* InitStringPair(std.UniqueCharsPair* e, std._Zero_then_variadic_args_t __unnamed000, sbyte** h)
 	{
 		*(int*)(e) = *(int*)(h);
 		return e;
 	}
 
-	internal static std.kf* InitKeyTuple(std.kf* e, std.StringBlock* h)
+	internal static std.KeyTuple* InitKeyTuple(std.KeyTuple* e, std.StringBlock* h)
 	{
 		*(int*)(e) = (int)h;
 		return e;
@@ -3568,10 +3568,10 @@ internal unsafe partial class Module1
 		return e;
 	}
 
-	internal static std.je* EmplaceMapHint(std.jg* e, std.je* h, std.MapIterator _Where, std.piecewise_construct_t* t, std.kf* x, std.NativeValue* @as)
+	internal static std.MapEntryIterator* EmplaceMapHint(std.NameTree* e, std.MapEntryIterator* h, std.MapIterator _Where, std.piecewise_construct_t* t, std.KeyTuple* x, std.NativeValue* @as)
 	{
-		std.MapNode* ptr = CreateMapNode((std.jp*)e, t, x, @as);
-		InsertMapNode(e, h, _Where, (std.jf*)((nint)ptr + 16), ptr);
+		std.MapNode* ptr = CreateMapNode((std.MapStorage*)e, t, x, @as);
+		InsertMapNode(e, h, _Where, (std.MapValue*)((nint)ptr + 16), ptr);
 		return h;
 	}
 
@@ -3585,11 +3585,11 @@ internal unsafe partial class Module1
 		return _Arg;
 	}
 
-	internal static void DestroyMapNodePointerE(std.kb* e, std.MapNode** _Ptr)
+	internal static void DestroyMapNodePointerE(std.MapAllocator* e, std.MapNode** _Ptr)
 	{
 	}
 
-	internal static void ConstructMapNodePointerE(std.kb* e, std.MapNode** _Ptr, std.MapNode** h)
+	internal static void ConstructMapNodePointerE(std.MapAllocator* e, std.MapNode** _Ptr, std.MapNode** h)
 	{
 		if (_Ptr != null)
 		{
@@ -3597,7 +3597,7 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static std.kf* InitKeyTupleD(std.kf* e, std.StringBlock* _This_arg)
+	internal static std.KeyTuple* InitKeyTupleD(std.KeyTuple* e, std.StringBlock* _This_arg)
 	{
 		*(int*)(e) = (int)_This_arg;
 		return e;
@@ -3608,7 +3608,7 @@ internal unsafe partial class Module1
 		return _Arg;
 	}
 
-	internal static std.kf* ForwardKeyTuple(std.kf* _Arg)
+	internal static std.KeyTuple* ForwardKeyTuple(std.KeyTuple* _Arg)
 	{
 		return _Arg;
 	}
@@ -3618,7 +3618,7 @@ internal unsafe partial class Module1
 		return _Arg;
 	}
 
-	internal static std.je* ForwardMapIterator(std.je* _Arg)
+	internal static std.MapEntryIterator* ForwardMapIterator(std.MapEntryIterator* _Arg)
 	{
 		return _Arg;
 	}
@@ -3628,14 +3628,14 @@ internal unsafe partial class Module1
 		return _Arg;
 	}
 
-	internal static std.je* ForwardMapIteratorD(std.je* _Arg)
+	internal static std.MapEntryIterator* ForwardMapIteratorD(std.MapEntryIterator* _Arg)
 	{
 		return _Arg;
 	}
 
 	internal static std.MapIterator* RetreatMapIterator(std.MapIterator* e)
 	{
-		RetreatMapNodeIterator((std.jl*)e);
+		RetreatMapNodeIterator((std.MapNodeIterator*)e);
 		return e;
 	}
 
@@ -3645,12 +3645,12 @@ internal unsafe partial class Module1
 		return e;
 	}
 
-	internal static void FreeMapNodeD(std.jp* e, std.MapNode* _Pnode)
+	internal static void FreeMapNodeD(std.MapStorage* e, std.MapNode* _Pnode)
 	{
 		FreeAligned((void*)_Pnode, 1u, 44u);
 	}
 
-	internal static std.jl* InitMapNodeIterator(std.jl* e)
+	internal static std.MapNodeIterator* InitMapNodeIterator(std.MapNodeIterator* e)
 	{
 		*(int*)(e) = 0;
 		return e;
@@ -3661,74 +3661,74 @@ internal unsafe partial class Module1
 		return e;
 	}
 
-	internal static std.kg* InitKeyReference(std.kg* e, std.StringBlock* _Arg)
+	internal static std.KeyReference* InitKeyReference(std.KeyReference* e, std.StringBlock* _Arg)
 	{
 		*(int*)(e) = (int)_Arg;
 		return e;
 	}
 
-	internal static void ConstructMapValue(std.jy* e, std.jf* _Ptr, std.piecewise_construct_t* h, std.kf* t, std.NativeValue* x)
+	internal static void ConstructMapValue(std.MapNodeAllocator* e, std.MapValue* _Ptr, std.piecewise_construct_t* h, std.KeyTuple* t, std.NativeValue* x)
 	{
-		ConstructMapPair((std.kb*)e, _Ptr, h, t, x);
+		ConstructMapPair((std.MapAllocator*)e, _Ptr, h, t, x);
 	}
 
-	internal static std.jf* ForwardMapValueE(std.jf* _Arg)
+	internal static std.MapValue* ForwardMapValueE(std.MapValue* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static std.je* RetreatMapEntry(std.je* e)
+	internal static std.MapEntryIterator* RetreatMapEntry(std.MapEntryIterator* e)
 	{
-		RetreatMapNodeIterator((std.jl*)e);
+		RetreatMapNodeIterator((std.MapNodeIterator*)e);
 		return e;
 	}
 
-	internal static uint GetMapMaxSize(std.jg* e)
+	internal static uint GetMapMaxSize(std.NameTree* e)
 	{
 		return 97612893u;
 	}
 
-	internal static uint GetMapNodeMaxSize(std.jy* e, std._Nil A_0)
+	internal static uint GetMapNodeMaxSize(std.MapNodeAllocator* e, std._Nil A_0)
 	{
 		return 97612893u;
 	}
 
-	internal static std.jy* GetMapNodeAllocatorG(std.jp* e)
+	internal static std.MapNodeAllocator* GetMapNodeAllocatorG(std.MapStorage* e)
 	{
-		return (std.jy*)(e);
+		return (std.MapNodeAllocator*)(e);
 	}
 
-	internal static std.jy* GetMapNodeAllocatorH(std.ka* e)
+	internal static std.MapNodeAllocator* GetMapNodeAllocatorH(std.MapStoragePair* e)
 	{
-		return (std.jy*)(e);
+		return (std.MapNodeAllocator*)(e);
 	}
 
-	internal static uint GetMapNodeMaxSizeD(std.kb* _Al)
-	{
-		return 97612893u;
-	}
-
-	internal static uint GetMapNodeMaxSizeE(std.kb* e)
+	internal static uint GetMapNodeMaxSizeD(std.MapAllocator* _Al)
 	{
 		return 97612893u;
 	}
 
-	internal static void ConstructMapValueD(std.kb* _Al, std.jf* _Ptr, std.piecewise_construct_t* e, std.kf* h, std.NativeValue* t)
+	internal static uint GetMapNodeMaxSizeE(std.MapAllocator* e)
+	{
+		return 97612893u;
+	}
+
+	internal static void ConstructMapValueD(std.MapAllocator* _Al, std.MapValue* _Ptr, std.piecewise_construct_t* e, std.KeyTuple* h, std.NativeValue* t)
 	{
 		ConstructMapPair(_Al, _Ptr, e, h, t);
 	}
 
-	internal static std.MapNode* ReturnMapNode(std.jg* e, std.MapNode* _Node, std.jf* __unnamed001)
+	internal static std.MapNode* ReturnMapNode(std.NameTree* e, std.MapNode* _Node, std.MapValue* __unnamed001)
 	{
 		return _Node;
 	}
 
-	internal static std.kf* ForwardKeyTupleD(std.kf* _Arg)
+	internal static std.KeyTuple* ForwardKeyTupleD(std.KeyTuple* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static std.StringBlock* GetTupleKey(std.kf* _Tuple)
+	internal static std.StringBlock* GetTupleKey(std.KeyTuple* _Tuple)
 	{
 		return (std.StringBlock*)(*(int*)(_Tuple));
 	}
@@ -4006,12 +4006,12 @@ internal unsafe partial class Module1
 		return 0;
 	}
 
-	internal static WavFileFormat.handle_closer* GetHandleCloserE(std.jo* e)
+	internal static WavFileFormat.handle_closer* GetHandleCloserE(std.ScopedHandlePointer* e)
 	{
 		return (WavFileFormat.handle_closer*)(e);
 	}
 
-	internal static WavFileFormat.handle_closer* GetHandleCloserF(std.jv* e)
+	internal static WavFileFormat.handle_closer* GetHandleCloserF(std.ScopedHandlePair* e)
 	{
 		return (WavFileFormat.handle_closer*)(e);
 	}
@@ -4132,7 +4132,7 @@ internal unsafe partial class Module1
 	[SecuritySafeCritical]
 	internal static void InitializeDefaultDomain(LanguageSupport* e)
 	{
-		SetHandleTarget((lk*)(void*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+		SetHandleTarget((MessageHandle*)(void*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
 		StartDefaultDomain();
 	}
 
@@ -4140,7 +4140,7 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static void RegisterUnload(LanguageSupport* e)
 	{
-		SetHandleTarget((lk*)(void*)e, "The C++ module failed to load during registration for the unload events.\n");
+		SetHandleTarget((MessageHandle*)(void*)e, "The C++ module failed to load during registration for the unload events.\n");
 		RegisterUnloadHandler(new EventHandler(OnAppDomainUnload));
 	}
 
@@ -4222,14 +4222,14 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static LanguageSupport* CreateLanguageSupport(LanguageSupport* e)
 	{
-		AllocateHandle((lk*)(void*)e);
+		AllocateHandle((MessageHandle*)(void*)e);
 		return e;
 	}
 
 	[SecurityCritical]
 	internal static void DestroyLanguageSupport(LanguageSupport* e)
 	{
-		FreeHandle((lk*)(void*)e);
+		FreeHandle((MessageHandle*)(void*)e);
 	}
 
 	/// <summary>
@@ -4247,7 +4247,7 @@ internal unsafe partial class Module1
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
-			SetHandleTarget((lk*)(void*)e, "The C++ module failed to load.\n");
+			SetHandleTarget((MessageHandle*)(void*)e, "The C++ module failed to load.\n");
 			RuntimeHelpers.PrepareConstrainedRegions();
 			try
 			{
@@ -4265,7 +4265,7 @@ internal unsafe partial class Module1
 			{
 				ReleaseHandleOnError(e, innerException);
 			}
-			ThrowModuleLoadException(GetHandleMessage((lk*)(void*)e), innerException);
+			ThrowModuleLoadException(GetHandleMessage((MessageHandle*)(void*)e), innerException);
 		}
 		catch
 		{
@@ -4273,7 +4273,7 @@ internal unsafe partial class Module1
 			{
 				ReleaseHandleOnError(e, null);
 			}
-			ThrowModuleLoadException(GetHandleMessage((lk*)(void*)e), null);
+			ThrowModuleLoadException(GetHandleMessage((MessageHandle*)(void*)e), null);
 		}
 	}
 
@@ -4282,7 +4282,7 @@ internal unsafe partial class Module1
 	/// SetHandleTarget.
 	/// </summary>
 	[SecuritySafeCritical]
-	internal static string GetHandleMessage(lk* e)
+	internal static string GetHandleMessage(MessageHandle* e)
 	{
 		IntPtr ptr = new IntPtr(*(int*)(e));
 		GCHandle expr_0D = (GCHandle)ptr;
@@ -4291,7 +4291,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static lk* SetHandleTarget(lk* e, string t)
+	internal static MessageHandle* SetHandleTarget(MessageHandle* e, string t)
 	{
 		IntPtr ptr = new IntPtr(*(int*)(e));
 		GCHandle expr_0D = (GCHandle)ptr;
@@ -4304,7 +4304,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static void FreeHandle(lk* e)
+	internal static void FreeHandle(MessageHandle* e)
 	{
 		IntPtr ptr = new IntPtr(*(int*)(e));
 		GCHandle expr_0D = (GCHandle)ptr;
@@ -4317,7 +4317,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static lk* AllocateHandle(lk* e)
+	internal static MessageHandle* AllocateHandle(MessageHandle* e)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(int*)(e) = (int)intPtr.ToPointer();

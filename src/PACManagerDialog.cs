@@ -193,9 +193,9 @@ namespace PACManager
 			int head = *(int*)pac;
 			int index = 0;
 			listSamples.BeginUpdate();
-			for (int node = *(int*)head; node != head; node = *(int*)Module1.GetSampleNodeNext((std.hs*)node), index++)
+			for (int node = *(int*)head; node != head; node = *(int*)Module1.GetSampleNodeNext((std.SampleNode*)node), index++)
 			{
-				SampleEntry* entry = Module1.GetSampleNodeValue((std.hs*)node);
+				SampleEntry* entry = Module1.GetSampleNodeValue((std.SampleNode*)node);
 				uint rate = *(uint*)((nint)entry + 4);
 				ListViewItem item = new ListViewItem(new string[] {
 					SampleName(entry) ?? index.ToString(),
@@ -249,7 +249,7 @@ namespace PACManager
 			{
 				return null;
 			}
-			std.dn begin;
+			std.StringIterator begin;
 			Module1.GetStringBegin(name, &begin);
 			return new string(Module1.GetIteratorPointer(&begin), 0, (int)Module1.GetStringLength(name));
 		}

@@ -15,8 +15,8 @@ internal unsafe partial class Module1
 {
 	internal static pacfile* InitPacFile(pacfile* e)
 	{
-		InitSampleList((std.ho*)e);
-		InitSampleData((std.hp*)((nint)e + 8));
+		InitSampleList((std.SampleList*)e);
+		InitSampleData((std.UniqueBytes*)((nint)e + 8));
 		*(int*)((nint)e + 12) = 0;
 		*(int*)((nint)e + 16) = 0;
 		*(int*)((nint)e + 52) = 0;
@@ -37,7 +37,7 @@ internal unsafe partial class Module1
 		{
 			return hr;
 		}
-		byte* data = GetSampleBuffer((std.hp*)((nint)e + 8));
+		byte* data = GetSampleBuffer((std.UniqueBytes*)((nint)e + 8));
 		uint size = (uint)(*(int*)((nint)e + 12));
 		uint pos = 0u;
 		while (pos + 52u <= size)
@@ -78,7 +78,7 @@ internal unsafe partial class Module1
 			}
 			pos++;
 		}
-		if (GetSampleCount((std.ho*)e) == 0u)
+		if (GetSampleCount((std.SampleList*)e) == 0u)
 		{
 			return HRESULT_FROM_WIN32(11u);
 		}
@@ -106,7 +106,7 @@ internal unsafe partial class Module1
 				CloseHandle(file);
 				return -2147024882;
 			}
-			ResetBufferPointer((std.hp*)((nint)e + 8), data);
+			ResetBufferPointer((std.UniqueBytes*)((nint)e + 8), data);
 			*(int*)((nint)e + 12) = (int)size;
 			ok = ReadFile(file, data, size, &read, (_OVERLAPPED*)overlapped);
 			if (ok == 0 && GetLastError() == 997u)
@@ -234,12 +234,12 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static SampleEntry* AddSampleEntry(pacfile* e)
 	{
-		std.hs* head = (std.hs*)(*(int*)e);
-		std.hs* last = (std.hs*)(*(int*)GetSampleNodePrev(head));
-		std.hs* node = CreateSampleNode((std.hu*)e, head, last);
+		std.SampleNode* head = (std.SampleNode*)(*(int*)e);
+		std.SampleNode* last = (std.SampleNode*)(*(int*)GetSampleNodePrev(head));
+		std.SampleNode* node = CreateSampleNode((std.SampleListData*)e, head, last);
 		*(int*)GetSampleNodePrev(head) = (int)node;
 		*(int*)GetSampleNodeNext(last) = (int)node;
-		(*GetSampleListSizeRef((std.hu*)e))++;
+		(*GetSampleListSizeRef((std.SampleListData*)e))++;
 		return GetSampleNodeValue(node);
 	}
 
@@ -253,7 +253,7 @@ internal unsafe partial class Module1
 		uint source = (uint)(*(int*)((nint)entry + 20));
 		if ((source & 2147483648u) != 0u)
 		{
-			byte* riff = (byte*)((nint)GetSampleBuffer((std.hp*)((nint)e + 8)) + (int)(source & 2147483647u));
+			byte* riff = (byte*)((nint)GetSampleBuffer((std.UniqueBytes*)((nint)e + 8)) + (int)(source & 2147483647u));
 			return SaveBytes(fileName, riff, *(uint*)((nint)riff + 4) + 8u);
 		}
 		WaveBankReader* reader = (WaveBankReader*)((nint)e + 16);
@@ -332,7 +332,7 @@ internal unsafe partial class Module1
 		{
 			return null;
 		}
-		std.jg* names = (std.jg*)(nint)(impl + 180);
+		std.NameTree* names = (std.NameTree*)(nint)(impl + 180);
 		std.MapIterator it;
 		std.MapIterator end;
 		*(int*)&it = *(int*)GetMapLeftmost(names);
@@ -353,7 +353,7 @@ internal unsafe partial class Module1
 	internal static void FreePacFile(pacfile* e)
 	{
 		DisposeWaveBankReader((WaveBankReader*)((nint)e + 16));
-		FreeSampleBuffer((std.hp*)((nint)e + 8));
-		DestroySampleList((std.ho*)e);
+		FreeSampleBuffer((std.UniqueBytes*)((nint)e + 8));
+		DestroySampleList((std.SampleList*)e);
 	}
 }

@@ -31,7 +31,7 @@ internal unsafe partial class Module1
 			{
 				CopyChars((sbyte*)e, ptr, _Newsize);
 			}
-			DeallocateChars((std.dp*)e, ptr, (uint)(*(int*)((nint)e + 20)) + 1u);
+			DeallocateChars((std.StringAllocator*)e, ptr, (uint)(*(int*)((nint)e + 20)) + 1u);
 		}
 		*(int*)((nint)e + 20) = 15;
 		*(int*)((nint)e + 16) = (int)_Newsize;
@@ -71,9 +71,9 @@ internal unsafe partial class Module1
 				{
 					num = (res <= max - res / 2u) ? (res + res / 2u) : max;
 				}
-				sbyte* ptr = AllocateChars((std.dp*)e, num + 1u);
+				sbyte* ptr = AllocateChars((std.StringAllocator*)e, num + 1u);
 				TidyString(e, true, 0u);
-				ConstructCharPointer((std.dp*)e, (sbyte**)e, &ptr);
+				ConstructCharPointer((std.StringAllocator*)e, (sbyte**)e, &ptr);
 				*(int*)((nint)e + 20) = (int)num;
 			}
 		}
@@ -94,10 +94,10 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// A null _Next makes a node linked to itself both ways, as the list's head starts out.
 	/// </summary>
-	internal static std.hs* CreateSampleNode(std.hu* e, std.hs* _Next, std.hs* _Prev)
+	internal static std.SampleNode* CreateSampleNode(std.SampleListData* e, std.SampleNode* _Next, std.SampleNode* _Prev)
 	{
-		std.hz* al = GetSampleNodeAllocator(e);
-		std.hs* ptr = AllocateSampleNodes(al, 1u);
+		std.SampleNodeAllocator* al = GetSampleNodeAllocator(e);
+		std.SampleNode* ptr = AllocateSampleNodes(al, 1u);
 		if (_Next == null)
 		{
 			_Next = ptr;
@@ -112,29 +112,29 @@ internal unsafe partial class Module1
 	/// Empties the list (the head is relinked to itself and the size cleared before the nodes are
 	/// freed), then frees the head.
 	/// </summary>
-	internal static void TidySampleList(std.ho* e)
+	internal static void TidySampleList(std.SampleList* e)
 	{
-		std.hs* head = (std.hs*)(*(int*)e);
-		std.hs* ptr = (std.hs*)(*(int*)head);
+		std.SampleNode* head = (std.SampleNode*)(*(int*)e);
+		std.SampleNode* ptr = (std.SampleNode*)(*(int*)head);
 		*(int*)head = (int)head;
 		*(int*)((nint)head + 4) = (int)head;
 		*(int*)((nint)e + 4) = 0;
 		while (ptr != head)
 		{
-			std.hs* next = (std.hs*)(*(int*)ptr);
-			FreeSampleNode((std.hq*)e, ptr);
+			std.SampleNode* next = (std.SampleNode*)(*(int*)ptr);
+			FreeSampleNode((std.SampleListStorage*)e, ptr);
 			ptr = next;
 		}
-		FreeSampleListHead((std.hq*)e);
+		FreeSampleListHead((std.SampleListStorage*)e);
 	}
 
 	/// <summary>
 	/// The head node: black, isnil set, its left (leftmost), parent (root) and right (rightmost)
 	/// all pointing at itself while the map is empty. Every missing child link points at it too.
 	/// </summary>
-	internal static std.MapNode* CreateMapHead(std.jp* e)
+	internal static std.MapNode* CreateMapHead(std.MapStorage* e)
 	{
-		std.jy* al = GetMapNodeAllocator(e);
+		std.MapNodeAllocator* al = GetMapNodeAllocator(e);
 		std.MapNode* ptr = AllocateMapNodes(al, 1u);
 		ConstructMapNodePointer(al, GetMapNodeLeft(ptr), &ptr);
 		ConstructMapNodePointer(al, GetMapNodeParent(ptr), &ptr);
@@ -148,7 +148,7 @@ internal unsafe partial class Module1
 	/// Steps to the next key: the smallest of the right subtree, or else up to the first parent
 	/// reached from a left child (the head past the last key). The end iterator does not move.
 	/// </summary>
-	internal static void AdvanceMapNodeIterator(std.jl* e)
+	internal static void AdvanceMapNodeIterator(std.MapNodeIterator* e)
 	{
 		std.MapNode* ptr = GetMapNode(e);
 		if (*GetMapNodeIsNil(ptr) != 0)
@@ -178,7 +178,7 @@ internal unsafe partial class Module1
 	/// largest of the left subtree, or else up to the first parent reached from a right child. The
 	/// first key does not move.
 	/// </summary>
-	internal static void RetreatMapNodeIterator(std.jl* e)
+	internal static void RetreatMapNodeIterator(std.MapNodeIterator* e)
 	{
 		std.MapNode* ptr = GetMapNode(e);
 		std.MapNode* next;
@@ -210,7 +210,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The first node whose key is not less than _Keyval, or the head when there is none.
 	/// </summary>
-	internal static std.MapNode* FindMapLowerBoundNode(std.jg* e, std.StringBlock* _Keyval)
+	internal static std.MapNode* FindMapLowerBoundNode(std.NameTree* e, std.StringBlock* _Keyval)
 	{
 		std.MapNode* ptr = (std.MapNode*)(*(int*)GetMapRoot(e));
 		std.MapNode* result = (std.MapNode*)(*(int*)e);
@@ -229,14 +229,14 @@ internal unsafe partial class Module1
 		return result;
 	}
 
-	internal static std.kc* FindMapNode(std.jc* e, std.kc* h, std.StringBlock* _Keyval)
+	internal static std.ConstMapIterator* FindMapNode(std.NameMap* e, std.ConstMapIterator* h, std.StringBlock* _Keyval)
 	{
-		std.je it = default(std.je);
-		FindMapLowerBound((std.jg*)e, &it, _Keyval);
+		std.MapEntryIterator it = default(std.MapEntryIterator);
+		FindMapLowerBound((std.NameTree*)e, &it, _Keyval);
 		std.MapNode* ptr = (std.MapNode*)(*(int*)(&it));
-		if (*GetMapNodeIsNil(ptr) != 0 || CompareMapKeys((std.jg*)e, _Keyval, GetMapKey((std.jg*)e, ptr)))
+		if (*GetMapNodeIsNil(ptr) != 0 || CompareMapKeys((std.NameTree*)e, _Keyval, GetMapKey((std.NameTree*)e, ptr)))
 		{
-			GetMapEnd((std.jg*)e, (std.MapIterator*)h);
+			GetMapEnd((std.NameTree*)e, (std.MapIterator*)h);
 		}
 		else
 		{
@@ -249,9 +249,9 @@ internal unsafe partial class Module1
 	/// A red, non-nil node whose links all point at the head, holding the pair that ConstructMapPair
 	/// builds.
 	/// </summary>
-	internal static std.MapNode* CreateMapNode(std.jp* e, std.piecewise_construct_t* t, std.kf* x, std.NativeValue* @as)
+	internal static std.MapNode* CreateMapNode(std.MapStorage* e, std.piecewise_construct_t* t, std.KeyTuple* x, std.NativeValue* @as)
 	{
-		std.jy* al = GetMapNodeAllocator(e);
+		std.MapNodeAllocator* al = GetMapNodeAllocator(e);
 		std.MapNode* ptr = AllocateMapNodes(al, 1u);
 		ConstructMapNodePointer(al, GetMapNodeLeft(ptr), GetMapHeadRef(e));
 		ConstructMapNodePointer(al, GetMapNodeParent(ptr), GetMapHeadRef(e));
@@ -269,7 +269,7 @@ internal unsafe partial class Module1
 	/// the new node and yields the existing one. The red-black fix-up then recolors and rotates
 	/// upward. Red is 0 and black 1; the head is black, which stops it above the root.
 	/// </summary>
-	internal static std.je* InsertMapNode(std.jg* e, std.je* h, std.MapIterator _Where, std.jf* _Val, std.MapNode* _Newnode)
+	internal static std.MapEntryIterator* InsertMapNode(std.NameTree* e, std.MapEntryIterator* h, std.MapIterator _Where, std.MapValue* _Val, std.MapNode* _Newnode)
 	{
 		std.MapNode* head = (std.MapNode*)(*(int*)e);
 		std.StringBlock* key = GetMapValueKey(e, _Val);
@@ -315,7 +315,7 @@ internal unsafe partial class Module1
 				if (!CompareMapKeys(e, GetMapKey(e, ptr), key))
 				{
 					TidyString(key, true, 0u);
-					FreeMapNode((std.jp*)e, _Newnode);
+					FreeMapNode((std.MapStorage*)e, _Newnode);
 					*(int*)h = (int)ptr;
 					return h;
 				}
@@ -376,7 +376,7 @@ internal unsafe partial class Module1
 	/// Promotes the child of _Wherenode at link _Side (0 left, 8 right) into its place. _Wherenode
 	/// becomes that child's other child and takes over the child's inner subtree.
 	/// </summary>
-	internal static void RotateMapNode(std.jg* e, std.MapNode* _Wherenode, int _Side)
+	internal static void RotateMapNode(std.NameTree* e, std.MapNode* _Wherenode, int _Side)
 	{
 		std.MapNode* ptr = (std.MapNode*)(*(int*)((nint)_Wherenode + _Side));
 		int inner = *(int*)((nint)ptr + 8 - _Side);
@@ -402,7 +402,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Builds the pair in place: a copy of the key string, and the value 0.
 	/// </summary>
-	internal static void ConstructMapPair(std.kb* e, std.jf* _Ptr, std.piecewise_construct_t* h, std.kf* t, std.NativeValue* x)
+	internal static void ConstructMapPair(std.MapAllocator* e, std.MapValue* _Ptr, std.piecewise_construct_t* h, std.KeyTuple* t, std.NativeValue* x)
 	{
 		std.StringBlock* key = GetTupleKey(t);
 		TidyString((std.StringBlock*)_Ptr, false, 0u);
@@ -415,7 +415,7 @@ internal unsafe partial class Module1
 	/// The stringstream's teardown. e is its basic_ios part (+104); the stringbuf lies at +24, and
 	/// the basic_iostream teardown takes the same pointer as this one.
 	/// </summary>
-	internal static void TeardownStringStream(std.bv* e)
+	internal static void TeardownStringStream(std.StringStream* e)
 	{
 		std.InputStream* ptr = (std.InputStream*)((nint)e - 80);
 		ResetInputStream(ptr);
@@ -426,7 +426,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The ofstream's teardown. e is its basic_ios part (+104); the filebuf lies at +4.
 	/// </summary>
-	internal static void TeardownOutputFileStream(std.bw* e)
+	internal static void TeardownOutputFileStream(std.OutputFileStream* e)
 	{
 		DestroyFileBuffer((std.OutputStream*)((nint)e - 100));
 		ClearStreamBuffer((std.StreamBuffer*)e);
@@ -435,7 +435,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The ifstream's teardown. e is its basic_ios part (+112); the filebuf lies at +16.
 	/// </summary>
-	internal static void TeardownInputFileStream(std.hn* e)
+	internal static void TeardownInputFileStream(std.InputFileStream* e)
 	{
 		DestroyFileBuffer((std.OutputStream*)((nint)e - 96));
 		ResetStreamSource((std.StreamSource*)e);
@@ -550,7 +550,7 @@ internal unsafe partial class Module1
 		if (_Count != 0u && (_State & 6) != 6)
 		{
 			std.StreamBufferBase* sb = (std.StreamBufferBase*)e;
-			sbyte* ptr = AllocateCharBuffer((std.dt*)e, _Count);
+			sbyte* ptr = AllocateCharBuffer((std.CharAllocator*)e, _Count);
 			CopyChars(ptr, _Ptr, _Count);
 			sbyte* end = (sbyte*)((nint)ptr + (nint)_Count);
 			*(int*)((nint)e + 56) = (int)end;

@@ -7,65 +7,65 @@ using System.Runtime.InteropServices;
 namespace std
 {
 	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct StringBlock { }
-	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct de { }
-	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct di { }
+	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct StringValue { }
+	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct StringStorage { }
 	[StructLayout(LayoutKind.Sequential, Size = 24)]
-	internal struct dm
+	internal struct StringData
 	{
 		[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct _Bxty { }
 	}
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct dn { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ea { }
-	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct dp { }
-	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct dt { }
-	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ec { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct StringIterator { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ConstStringIterator { }
+	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct StringAllocator { }
+	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CharAllocator { }
+	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct IteratorBase { }
 
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ho { }
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct hu { }
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ht { }
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct hy { }
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct hq { }
-	[StructLayout(LayoutKind.Sequential, Size = 32)] internal struct hs { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct hj { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct hk { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct hl { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct hv { }
-	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct hz { }
-	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ib { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct SampleList { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct SampleListData { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct SampleListValue { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct SampleListPair { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct SampleListStorage { }
+	[StructLayout(LayoutKind.Sequential, Size = 32)] internal struct SampleNode { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct SampleIterator { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ConstSampleIterator { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct SampleNodeIterator { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct SampleListIterator { }
+	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SampleNodeAllocator { }
+	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SampleAllocator { }
 
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct hp { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct hw { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ia { }
-	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct hx { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jd { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jn { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jt { }
-	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ju { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jh { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jo { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jv { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ji { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jr { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jz { }
-	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct js { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct UniqueBytes { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct UniqueBytesPointer { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct UniqueBytesPair { }
+	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct BytesDeleter { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct UniqueChars { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct UniqueCharsPointer { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct UniqueCharsPair { }
+	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CharsDeleter { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ScopedHandle { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ScopedHandlePointer { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ScopedHandlePair { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct UniqueImpl { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct UniqueImplPointer { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct UniqueImplPair { }
+	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ImplDeleter { }
 
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct jc { }
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct jg { }
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct jp { }
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct jw { }
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ka { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NameMap { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NameTree { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MapStorage { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MapPair { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MapStoragePair { }
 	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MapListHead { }
 	[StructLayout(LayoutKind.Sequential, Size = 44)] internal struct MapNode { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct je { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct MapEntryIterator { }
 	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct MapIterator { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jl { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct kc { }
-	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct jy { }
-	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct kb { }
-	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct jq { }
-	[StructLayout(LayoutKind.Sequential, Size = 28)] internal struct jf { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct kf { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct kg { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct MapNodeIterator { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ConstMapIterator { }
+	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct MapNodeAllocator { }
+	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct MapAllocator { }
+	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct MapKeyCompare { }
+	[StructLayout(LayoutKind.Sequential, Size = 28)] internal struct MapValue { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct KeyTuple { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct KeyReference { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct NativeValue { }
 
 	[StructLayout(LayoutKind.Sequential, Size = 56)] internal struct StreamBufferBase { }
@@ -83,9 +83,9 @@ namespace std
 	}
 	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct StreamSource { }
 	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct StreamPosition { }
-	[StructLayout(LayoutKind.Sequential, Size = 176)] internal struct bv { }
-	[StructLayout(LayoutKind.Sequential, Size = 176)] internal struct bw { }
-	[StructLayout(LayoutKind.Sequential, Size = 184)] internal struct hn { }
+	[StructLayout(LayoutKind.Sequential, Size = 176)] internal struct StringStream { }
+	[StructLayout(LayoutKind.Sequential, Size = 176)] internal struct OutputFileStream { }
+	[StructLayout(LayoutKind.Sequential, Size = 184)] internal struct InputFileStream { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct bj { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CharTraits { }
 	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CodeConverter { }
@@ -141,15 +141,11 @@ namespace WavFileFormat
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct handle_closer { }
 }
 
-namespace a
-{
-	[StructLayout(LayoutKind.Sequential, Size = 64)] internal struct ClosableHandleBuffer { }
-}
-
 [StructLayout(LayoutKind.Sequential, Size = 56)] internal struct pacfile { }
 [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct SampleEntry { }
 [StructLayout(LayoutKind.Sequential, Size = 18, Pack = 1)] internal struct tWAVEFORMATEX { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct WindowHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 64)] internal struct ClosableHandleBuffer { }
 [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct _iobuf { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct _Mbstatet { }
 [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct _GUID { }

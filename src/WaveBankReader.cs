@@ -33,13 +33,13 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static WaveBankReader.Impl* InitImpl(WaveBankReader.Impl* e)
 	{
-		InitHandle((std.jh*)e, null);
-		InitHandle((std.jh*)((nint)e + 4), null);
+		InitHandle((std.ScopedHandle*)e, null);
+		InitHandle((std.ScopedHandle*)((nint)e + 4), null);
 		for (int i = 8; i < 180; i++)
 		{
 			*(byte*)((nint)e + i) = 0;
 		}
-		InitMap((std.jc*)((nint)e + 180));
+		InitMap((std.NameMap*)((nint)e + 180));
 		*(int*)((nint)e + 188) = 0;
 		*(int*)((nint)e + 192) = 0;
 		*(int*)((nint)e + 196) = 0;
@@ -54,10 +54,10 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static void FreeImpl(WaveBankReader.Impl* e)
 	{
-		ResetBuffer((std.hp*)((nint)e + 196), null);
-		ResetBuffer((std.hp*)((nint)e + 192), null);
-		ResetBuffer((std.hp*)((nint)e + 188), null);
-		std.jg* ptr = (std.jg*)((nint)e + 180);
+		ResetBuffer((std.UniqueBytes*)((nint)e + 196), null);
+		ResetBuffer((std.UniqueBytes*)((nint)e + 192), null);
+		ResetBuffer((std.UniqueBytes*)((nint)e + 188), null);
+		std.NameTree* ptr = (std.NameTree*)((nint)e + 180);
 		std.MapNode* ptr2 = (std.MapNode*)(*(int*)GetMapRoot(ptr));
 		while (*GetMapNodeIsNil(ptr2) == 0)
 		{
@@ -72,13 +72,13 @@ internal unsafe partial class Module1
 			{
 				std.MapNode* ptr4 = (std.MapNode*)(*(int*)GetMapNodeRight(ptr2));
 				TidyString(GetMapKey(ptr, ptr2), true, 0u);
-				FreeMapNode((std.jp*)ptr, ptr2);
+				FreeMapNode((std.MapStorage*)ptr, ptr2);
 				ptr2 = ptr4;
 			}
 		}
-		FreeMapHead((std.jp*)ptr);
-		CloseOwnedHandle((std.jh*)((nint)e + 4));
-		CloseOwnedHandle((std.jh*)e);
+		FreeMapHead((std.MapStorage*)ptr);
+		CloseOwnedHandle((std.ScopedHandle*)((nint)e + 4));
+		CloseOwnedHandle((std.ScopedHandle*)e);
 	}
 
 	/// <summary>
@@ -138,7 +138,7 @@ internal unsafe partial class Module1
 		{
 			return HRESULT_FROM_WIN32(GetLastError());
 		}
-		ResetHandle((std.jh*)((nint)e + 4), ptr);
+		ResetHandle((std.ScopedHandle*)((nint)e + 4), ptr);
 		// GENERIC_READ, FILE_SHARE_READ, OPEN_EXISTING, FILE_ATTRIBUTE_NORMAL |
 		// FILE_FLAG_OVERLAPPED | FILE_FLAG_SEQUENTIAL_SCAN.
 		void* ptr2 = CreateFileW(szFileName, 2147483648u, 1u, null, 3u, 1207959680u, null);
@@ -146,7 +146,7 @@ internal unsafe partial class Module1
 		{
 			return HRESULT_FROM_WIN32(GetLastError());
 		}
-		std.jh hFile;
+		std.ScopedHandle hFile;
 		InitHandle(&hFile, ptr2);
 		try
 		{
@@ -192,7 +192,7 @@ internal unsafe partial class Module1
 			{
 				return -2147024882;
 			}
-			ResetBufferPointer((std.hp*)((nint)e + 188), ptr6);
+			ResetBufferPointer((std.UniqueBytes*)((nint)e + 188), ptr6);
 			num = ReadWaveBankSegment(e, ptr2, ptr6, *(uint*)((nint)ptr3 + 20), num4);
 			if (num < 0)
 			{
@@ -206,7 +206,7 @@ internal unsafe partial class Module1
 				{
 					return -2147024882;
 				}
-				ResetBufferPointer((std.hp*)((nint)e + 192), ptr7);
+				ResetBufferPointer((std.UniqueBytes*)((nint)e + 192), ptr7);
 				num = ReadWaveBankSegment(e, ptr2, ptr7, *(uint*)((nint)ptr3 + 28), num5);
 				if (num < 0)
 				{
@@ -229,7 +229,7 @@ internal unsafe partial class Module1
 			}
 			if ((tmp & 1) != 0)
 			{
-				ResetHandle((std.jh*)e, ReleaseHandle(&hFile));
+				ResetHandle((std.ScopedHandle*)e, ReleaseHandle(&hFile));
 				*(byte*)((nint)e + 28) = 1;
 				return 0;
 			}
@@ -239,8 +239,8 @@ internal unsafe partial class Module1
 			{
 				return -2147024882;
 			}
-			ResetBufferPointer((std.hp*)((nint)e + 196), ptr8);
-			ResetHandle((std.jh*)e, ReleaseHandle(&hFile));
+			ResetBufferPointer((std.UniqueBytes*)((nint)e + 196), ptr8);
+			ResetHandle((std.ScopedHandle*)e, ReleaseHandle(&hFile));
 			num = ReadWaveBankSegment(e, (void*)(*(int*)e), ptr8, *(uint*)((nint)ptr3 + 44), num8);
 			if (num < 0)
 			{
@@ -285,23 +285,23 @@ internal unsafe partial class Module1
 			*(int*)((nint)ptr2 + 16) = 0;
 			*(int*)((nint)ptr2 + 20) = 15;
 			sbyte* ptr3 = stackalloc sbyte[64];
-			std.jg* ptr4 = (std.jg*)((nint)e + 180);
+			std.NameTree* ptr4 = (std.NameTree*)((nint)e + 180);
 			uint num2 = (nameSize < 64u) ? nameSize : 63u;
 			for (uint num3 = 0u; num3 < count; num3++)
 			{
-				CopyName((a.ClosableHandleBuffer*)ptr3, (sbyte*)((nint)ptr + (int)(num3 * nameSize)), num2);
+				CopyName((ClosableHandleBuffer*)ptr3, (sbyte*)((nint)ptr + (int)(num3 * nameSize)), num2);
 				AssignCString(ptr2, ptr3);
-				std.je je;
-				FindMapLowerBound(ptr4, &je, ptr2);
-				if (*(int*)(&je) == *(int*)ptr4 || CompareMapKeys(ptr4, ptr2, GetMapKey(ptr4, (std.MapNode*)(*(int*)(&je)))))
+				std.MapEntryIterator where;
+				FindMapLowerBound(ptr4, &where, ptr2);
+				if (*(int*)(&where) == *(int*)ptr4 || CompareMapKeys(ptr4, ptr2, GetMapKey(ptr4, (std.MapNode*)(*(int*)(&where)))))
 				{
-					std.kf kf;
-					InitKeyTuple(&kf, ptr2);
+					std.KeyTuple keyTuple;
+					InitKeyTuple(&keyTuple, ptr2);
 					std.piecewise_construct_t piecewise_construct_t;
 					std.NativeValue nativeValue;
-					EmplaceMapHint(ptr4, &je, *(std.MapIterator*)(&je), &piecewise_construct_t, &kf, &nativeValue);
+					EmplaceMapHint(ptr4, &where, *(std.MapIterator*)(&where), &piecewise_construct_t, &keyTuple, &nativeValue);
 				}
-				*(int*)(*(int*)(&je) + 40) = (int)num3;
+				*(int*)(*(int*)(&where) + 40) = (int)num3;
 			}
 			return 0;
 		}

@@ -77,7 +77,7 @@ public unsafe class PacFileTests
 		Assert.Equal(0, hr);
 		Assert.Equal(37u, Module1.GetBankOffset(pac));
 		Assert.Empty(Directory.GetFiles(Path.GetTempPath(), "pac*.xwb"));
-		Assert.Equal(4u, Module1.GetSampleCount((std.ho*)pac));
+		Assert.Equal(4u, Module1.GetSampleCount((std.SampleList*)pac));
 		int head = *(int*)pac;
 		var entries = new SampleEntry*[4];
 		int node = *(int*)head;

@@ -86,7 +86,7 @@ public unsafe class StdTests
 	[Fact]
 	public void ListBuiltAndFreed()
 	{
-		var list = (std.ho*)Module1.@new(8u);
+		var list = (std.SampleList*)Module1.@new(8u);
 		Module1.InitSampleList(list);
 		int head = *(int*)list;
 		Assert.Equal(head, *(int*)head);
@@ -95,7 +95,7 @@ public unsafe class StdTests
 		for (int i = 0; i < 3; i++)
 		{
 			int prev = *(int*)(head + 4);
-			int node = (int)Module1.CreateSampleNode((std.hu*)list, (std.hs*)head, (std.hs*)prev);
+			int node = (int)Module1.CreateSampleNode((std.SampleListData*)list, (std.SampleNode*)head, (std.SampleNode*)prev);
 			Assert.Equal(head, *(int*)node);
 			Assert.Equal(prev, *(int*)(node + 4));
 			*(int*)prev = node;
@@ -109,21 +109,21 @@ public unsafe class StdTests
 	}
 
 	// operator[]: the lower bound, and a new node placed there when the key is absent.
-	static int Index(std.jc* map, string name, int hint = -1)
+	static int Index(std.NameMap* map, string name, int hint = -1)
 	{
 		var key = NewString(name);
-		std.je where;
-		Module1.FindMapLowerBound((std.jg*)map, &where, key);
+		std.MapEntryIterator where;
+		Module1.FindMapLowerBound((std.NameTree*)map, &where, key);
 		int node = *(int*)&where;
-		if (hint != -1 || node == *(int*)map || Module1.CompareMapKeys((std.jg*)map, key, (std.StringBlock*)(node + 16)))
+		if (hint != -1 || node == *(int*)map || Module1.CompareMapKeys((std.NameTree*)map, key, (std.StringBlock*)(node + 16)))
 		{
-			std.kf tuple;
+			std.KeyTuple tuple;
 			std.piecewise_construct_t pc;
 			std.NativeValue none;
 			std.MapIterator at;
 			*(int*)&at = hint != -1 ? hint : node;
 			Module1.InitKeyTuple(&tuple, key);
-			Module1.EmplaceMapHint((std.jg*)map, &where, at, &pc, &tuple, &none);
+			Module1.EmplaceMapHint((std.NameTree*)map, &where, at, &pc, &tuple, &none);
 		}
 		return *(int*)&where;
 	}
@@ -147,7 +147,7 @@ public unsafe class StdTests
 	[Fact]
 	public void MapInsertFindAndIterate()
 	{
-		var map = (std.jc*)Module1.@new(8u);
+		var map = (std.NameMap*)Module1.@new(8u);
 		Module1.InitMap(map);
 		int head = *(int*)map;
 		var names = Enumerable.Range(0, 40).Select(i => (i * 17 % 40).ToString("D2") + (i % 3 == 0 ? " a name past fifteen chars" : "")).ToList();
@@ -161,12 +161,12 @@ public unsafe class StdTests
 
 		foreach (var name in names)
 		{
-			std.kc found;
+			std.ConstMapIterator found;
 			Module1.FindMapEntry(map, &found, NewString(name));
 			Assert.Equal(name, Text((std.StringBlock*)(*(int*)&found + 16)));
 			Assert.Equal(name.Length, *(int*)(*(int*)&found + 40));
 		}
-		std.kc missing;
+		std.ConstMapIterator missing;
 		Module1.FindMapEntry(map, &missing, NewString("05x"));
 		Assert.Equal(head, *(int*)&missing);
 
