@@ -14,7 +14,7 @@ internal unsafe partial class Module1
 		CreateLanguageSupport(&languageSupport);
 		try
 		{
-			ThrowModuleLoadFailure(&languageSupport);
+			InitializeLanguageSupport(&languageSupport);
 		}
 		finally
 		{

@@ -426,10 +426,10 @@ internal unsafe partial class Module1
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void FreeRawString(sbyte* p0);
 
-	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "AllocateFileBuffer", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
+	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "_Fiopen", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern _iobuf* AllocateFileBuffer(sbyte* p0, int p1, int p2);
+	internal static extern _iobuf* _Fiopen(sbyte* p0, int p1, int p2);
 
 	[DllImport("winapi", CallingConvention = CallingConvention.Cdecl, EntryPoint = "FreeStringBuffer", ExactSpelling = false, PreserveSig = true, SetLastError = true, BestFitMapping = false)]
 	[SuppressUnmanagedCodeSecurity]
@@ -967,14 +967,14 @@ internal unsafe partial class Module1
 		return (void*)e;
 	}
 
-	internal static void ResetStreamBuffer(std.StringStream* e)
+	internal static void DestroyStringStream(std.StringStream* e)
 	{
 		std.StringStream* ptr = (std.StringStream*)((nint)e + 104);
 		TeardownStringStream(ptr);
 		DestroyStreamBufferWrapper((std.StreamBufferWrapper*)ptr);
 	}
 
-	internal static void ResetStreamBufferD(std.OutputFileStream* e)
+	internal static void DestroyOutputFileStream(std.OutputFileStream* e)
 	{
 		std.OutputFileStream* ptr = (std.OutputFileStream*)((nint)e + 104);
 		TeardownOutputFileStream(ptr);
@@ -1718,7 +1718,7 @@ internal unsafe partial class Module1
 		return MessageBoxW(hWnd, lpText, lpCaption, uType);
 	}
 
-	internal static uint GetWaveTagOffset(pacfile* e, sbyte* @in)
+	internal static uint GetNextChunkSize(pacfile* e, sbyte* @in)
 	{
 		return (uint)(*(int*)((nint)@in + 28));
 	}
@@ -1744,7 +1744,7 @@ internal unsafe partial class Module1
 		return 0u;
 	}
 
-	internal static void ResetDecoderState(std.InputFileStream* e)
+	internal static void DestroyInputFileStream(std.InputFileStream* e)
 	{
 		std.InputFileStream* ptr = (std.InputFileStream*)((nint)e + 112);
 		TeardownInputFileStream(ptr);
@@ -1820,7 +1820,7 @@ internal unsafe partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsStringStreamOpen(std.OutputFileStream* e)
+	internal static bool IsOutputFileStreamOpen(std.OutputFileStream* e)
 	{
 		int num;
 		if (*(int*)((nint)e + 80) == 0)
@@ -1835,7 +1835,7 @@ internal unsafe partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsDecoderOpen(std.InputFileStream* e)
+	internal static bool IsInputFileStreamOpen(std.InputFileStream* e)
 	{
 		int num;
 		if (*(int*)((nint)e + 92) == 0)
@@ -2394,7 +2394,7 @@ internal unsafe partial class Module1
 	/// field 14 with 2 channels gives ((36*2)&lt;&lt;1)/2 - 12 = 60. A channel count of 0 divides
 	/// by zero.
 	/// </summary>
-	internal static uint GetAvgBytesPerSec(WaveBankFormat.MINIWAVEFORMAT* e)
+	internal static uint GetAdpcmSamplesPerBlock(WaveBankFormat.MINIWAVEFORMAT* e)
 	{
 		uint tmp = *(uint*)e;
 		uint num = tmp >> 2 & 7u;
@@ -2542,7 +2542,7 @@ internal unsafe partial class Module1
 	/// found. A missing entry table or an out-of-range index fails. A bank with no seek table, or a
 	/// format kind other than 1 or 3, returns success with empty outputs.
 	/// </summary>
-	internal static int GetWaveBankEntry(WaveBankReader.Impl* e, uint index, uint** pData, uint* dataCount, uint* tag)
+	internal static int GetImplSeekTable(WaveBankReader.Impl* e, uint index, uint** pData, uint* dataCount, uint* tag)
 	{
 		if (pData == null)
 		{
@@ -2639,24 +2639,24 @@ internal unsafe partial class Module1
 	internal static WaveBankReader* CreateWaveBankReader(WaveBankReader* e)
 	{
 		WaveBankReader.Impl* ptr = (WaveBankReader.Impl*)@new(200u);
-		bool smth_clean_up = false;
+		bool done = false;
 		WaveBankReader.Impl* result;
 		try
 		{
 			if (ptr != null)
 			{
 				result = InitImpl(ptr);
-				smth_clean_up = true;
+				done = true;
 			}
 			else
 			{
 				result = null;
-				smth_clean_up = true;
+				done = true;
 			}
 		}
 		finally
 		{
-			if (!smth_clean_up)
+			if (!done)
 			{
 				delete((void*)ptr, 200u);
 			}
@@ -2692,7 +2692,7 @@ internal unsafe partial class Module1
 
 	internal static int GetSeekTable(WaveBankReader* e, uint index, uint** pData, uint* dataCount, uint* tag)
 	{
-		return GetWaveBankEntry((WaveBankReader.Impl*)(*(int*)e), index, pData, dataCount, tag);
+		return GetImplSeekTable((WaveBankReader.Impl*)(*(int*)e), index, pData, dataCount, tag);
 	}
 
 	internal static int GetWaveMetadata(WaveBankReader* e, uint index, WaveBankReader.Metadata* metadata)
@@ -4074,7 +4074,7 @@ internal unsafe partial class Module1
 
 	[SecuritySafeCritical]
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool ShouldRunExitHandlers()
+	internal static bool IsDefaultDomainStartDue()
 	{
 		int num;
 		if ((HasPerProcessStart() && !IsPerProcessStarted) || (HasNativeStart() && !IsNativeStarted && __scrt_current_native_startup_state == __scrt_native_startup_state.__scrt_uninitialized))
@@ -4198,7 +4198,7 @@ internal unsafe partial class Module1
 	[DebuggerStepThrough]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[SecurityCritical]
-	internal static void ReleaseHandleOnError(LanguageSupport* e, Exception innerException)
+	internal static void UndoStartOnError(LanguageSupport* e, Exception innerException)
 	{
 		try
 		{
@@ -4241,9 +4241,9 @@ internal unsafe partial class Module1
 	[DebuggerStepThrough]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[SecurityCritical]
-	internal static void ThrowModuleLoadFailure(LanguageSupport* e)
+	internal static void InitializeLanguageSupport(LanguageSupport* e)
 	{
-		bool smth_clean_up = false;
+		bool done = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
@@ -4255,23 +4255,23 @@ internal unsafe partial class Module1
 			finally
 			{
 				Interlocked.Increment(ref DomainCount);
-				smth_clean_up = true;
+				done = true;
 			}
 			StartModule(e);
 		}
 		catch (Exception innerException)
 		{
-			if (smth_clean_up)
+			if (done)
 			{
-				ReleaseHandleOnError(e, innerException);
+				UndoStartOnError(e, innerException);
 			}
 			ThrowModuleLoadException(GetHandleMessage((MessageHandle*)(void*)e), innerException);
 		}
 		catch
 		{
-			if (smth_clean_up)
+			if (done)
 			{
-				ReleaseHandleOnError(e, null);
+				UndoStartOnError(e, null);
 			}
 			ThrowModuleLoadException(GetHandleMessage((MessageHandle*)(void*)e), null);
 		}
@@ -4285,8 +4285,8 @@ internal unsafe partial class Module1
 	internal static string GetHandleMessage(MessageHandle* e)
 	{
 		IntPtr ptr = new IntPtr(*(int*)(e));
-		GCHandle expr_0D = (GCHandle)ptr;
-		return (string)expr_0D.Target;
+		GCHandle handle = (GCHandle)ptr;
+		return (string)handle.Target;
 	}
 
 	[DebuggerStepThrough]
@@ -4294,8 +4294,8 @@ internal unsafe partial class Module1
 	internal static MessageHandle* SetHandleTarget(MessageHandle* e, string t)
 	{
 		IntPtr ptr = new IntPtr(*(int*)(e));
-		GCHandle expr_0D = (GCHandle)ptr;
-		expr_0D.Target = t;
+		GCHandle handle = (GCHandle)ptr;
+		handle.Target = t;
 		return e;
 	}
 
@@ -4307,8 +4307,8 @@ internal unsafe partial class Module1
 	internal static void FreeHandle(MessageHandle* e)
 	{
 		IntPtr ptr = new IntPtr(*(int*)(e));
-		GCHandle expr_0D = (GCHandle)ptr;
-		expr_0D.Free();
+		GCHandle handle = (GCHandle)ptr;
+		handle.Free();
 		*(int*)(e) = 0;
 	}
 
@@ -4376,7 +4376,7 @@ internal unsafe partial class Module1
 	internal static void RegisterFacet(std._Facet_base* _This)
 	{
 		std._Fac_node* ptr = (std._Fac_node*)@new(8u);
-		bool smth_clean_up = false;
+		bool done = false;
 		std._Fac_node* result;
 		try
 		{
@@ -4385,17 +4385,17 @@ internal unsafe partial class Module1
 				*(int*)ptr = (int)FacetList;
 				*(int*)((nint)ptr + 4) = (int)_This;
 				result = ptr;
-				smth_clean_up = true;
+				done = true;
 			}
 			else
 			{
 				result = null;
-				smth_clean_up = true;
+				done = true;
 			}
 		}
 		finally
 		{
-			if (!smth_clean_up)
+			if (!done)
 			{
 				delete((void*)ptr, 8u);
 			}

@@ -110,12 +110,12 @@ internal unsafe partial class Module1
 	/// The staged start. Each stage names itself through SetHandleTarget before it runs, so a
 	/// failure reports the stage that was running, and InitProgress records the stage reached.
 	/// The default domain, the native start and the process exit list are started once, while
-	/// ShouldRunExitHandlers says they are due; the app-domain exit list and the unload
+	/// IsDefaultDomainStartDue says they are due; the app-domain exit list and the unload
 	/// registration follow. ExitCount is set once the lists exist, so OnAppDomainUnload runs them.
 	/// </summary>
 	internal static void StartModule(LanguageSupport* e)
 	{
-		if (ShouldRunExitHandlers())
+		if (IsDefaultDomainStartDue())
 		{
 			InitProgress = Progress.DefaultDomain;
 			InitializeDefaultDomain(e);

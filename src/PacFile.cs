@@ -193,7 +193,7 @@ internal unsafe partial class Module1
 		uint dataSize;
 		if (tag == 1635017060u)
 		{
-			dataSize = GetWaveTagOffset(e, next);
+			dataSize = GetNextChunkSize(e, next);
 		}
 		else
 		{
@@ -308,7 +308,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static int SaveBytes(sbyte* fileName, byte* data, uint size)
 	{
-		_iobuf* file = AllocateFileBuffer(fileName, 50, 64);
+		_iobuf* file = _Fiopen(fileName, 50, 64);
 		if (file == null)
 		{
 			return -2147467259;

@@ -362,10 +362,9 @@ internal unsafe partial class Module1
 			avgBytesPerSec = rate * blockAlign;
 			break;
 		case 2u:
-			// GetAvgBytesPerSec gives the ADPCM samples per block.
 			size = 50u;
 			tag = 2;
-			avgBytesPerSec = blockAlign * rate / GetAvgBytesPerSec(ptr);
+			avgBytesPerSec = blockAlign * rate / GetAdpcmSamplesPerBlock(ptr);
 			break;
 		case 3u:
 		{
@@ -394,7 +393,7 @@ internal unsafe partial class Module1
 		*(short*)((nint)pFormat + 16) = (short)(size - 18u);
 		if (tag == 2)
 		{
-			*(short*)((nint)pFormat + 18) = (short)GetAvgBytesPerSec(ptr);
+			*(short*)((nint)pFormat + 18) = (short)GetAdpcmSamplesPerBlock(ptr);
 			*(short*)((nint)pFormat + 20) = 7;
 			for (int i = 0; i < 14; i++)
 			{

@@ -1,6 +1,6 @@
 /*
  * Stand-in for the Visual C++ runtime's FILE calls that PAC Manager writes files with:
- * _Fiopen (the module's AllocateFileBuffer), fwrite, fclose and remove, part of libwinapi.so.
+ * _Fiopen, fwrite, fclose and remove, part of libwinapi.so.
  * A FILE here is a block from the arena that holds the file descriptor.
  */
 #include <fcntl.h>
@@ -13,7 +13,7 @@ void delete2(void *ptr);
 typedef struct { int fd; } stub_file;
 
 /* mode: the ios_base open mode (in 1, out 2, app 8, trunc 0x10, binary 0x20); prot: sharing. */
-void *AllocateFileBuffer(const char *name, int32_t mode, int32_t prot)
+void *_Fiopen(const char *name, int32_t mode, int32_t prot)
 {
 	int flags = (mode & 1) ? ((mode & 2) ? O_RDWR : O_RDONLY) : O_WRONLY;
 	if (mode & 2)

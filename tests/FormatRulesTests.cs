@@ -45,7 +45,7 @@ public unsafe class FormatRulesTests
 		Assert.Equal(16, Module1.GetBitsPerSample((WaveBankFormat.MINIWAVEFORMAT*)&pcm16));
 		Assert.Equal(16, Module1.GetBitsPerSample((WaveBankFormat.MINIWAVEFORMAT*)&xma));
 		Assert.Equal(4, Module1.GetBitsPerSample((WaveBankFormat.MINIWAVEFORMAT*)&adpcm));
-		Assert.Equal(60u, Module1.GetAvgBytesPerSec((WaveBankFormat.MINIWAVEFORMAT*)&adpcm));
+		Assert.Equal(60u, Module1.GetAdpcmSamplesPerBlock((WaveBankFormat.MINIWAVEFORMAT*)&adpcm));
 	}
 
 	[Fact]

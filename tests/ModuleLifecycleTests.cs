@@ -123,7 +123,7 @@ public unsafe class ModuleLifecycleTests
 		Module1.__scrt_native_dllmain_reason = 1u;
 		try
 		{
-			ModuleLoadException ex = Assert.Throws<ModuleLoadException>(() => Module1.ThrowModuleLoadFailure(e));
+			ModuleLoadException ex = Assert.Throws<ModuleLoadException>(() => Module1.InitializeLanguageSupport(e));
 			Assert.Equal("The C++ module failed to load during native initialization.\n", ex.Message);
 			Assert.Equal(Progress.Native, Module1.InitProgress);
 			Assert.Equal(0, Module1.DomainCount);
