@@ -675,19 +675,19 @@ internal unsafe partial class Module1
 
 	internal static void ReleaseExceptionPtr(std.exception_ptr* e)
 	{
-		__ExceptionPtrDestroy((void*)e);
+		__ExceptionPtrDestroy(e);
 	}
 
 	[SpecialName]
 	internal static std.exception_ptr* CopyExceptionPtr(std.exception_ptr* e, std.exception_ptr* _Rhs)
 	{
-		__ExceptionPtrCopy((void*)e, (void*)_Rhs);
+		__ExceptionPtrCopy(e, _Rhs);
 		return e;
 	}
 
 	internal static void* @new(uint _Size, void* _Where)
 	{
-		return (void*)_Where;
+		return _Where;
 	}
 
 	/// <summary>
@@ -727,7 +727,7 @@ internal unsafe partial class Module1
 		}
 		else
 		{
-			result = (sbyte*)memmove((void*)_First1, (void*)_First2, _Count);
+			result = (sbyte*)memmove(_First1, _First2, _Count);
 		}
 		return result;
 	}
@@ -740,7 +740,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool EqualChars(sbyte* _Left, sbyte* _Right)
 	{
-		return ((int)(*_Left) == (int)(*_Right)) ? true : false;
+		return *_Left == *_Right;
 	}
 
 	internal static sbyte ToNarrowChar(int* _Meta)
@@ -760,7 +760,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool EqualMeta(int* _Left, int* _Right)
 	{
-		return (*_Left == *_Right) ? true : false;
+		return *_Left == *_Right;
 	}
 
 	/// <summary>
@@ -901,7 +901,7 @@ internal unsafe partial class Module1
 	[SpecialName]
 	internal static std.bj* CopyLocale(std.bj* e, std.bj* A_0)
 	{
-		return (std.bj*)e;
+		return e;
 	}
 
 	/// <summary>
@@ -922,16 +922,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool WriteByte(sbyte _Byte, _iobuf* _File)
 	{
-		int num;
-		if (WriteFileByte((int)_Byte, _File) == -1)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 1;
-		}
-		return num != 0;
+		return WriteFileByte((int)_Byte, _File) != -1;
 	}
 
 	/// <summary>
@@ -941,16 +932,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool UngetByte(sbyte* _Byte, _iobuf* _File)
 	{
-		int num;
-		if (ungetc((byte)(*_Byte), _File) == -1)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 1;
-		}
-		return num != 0;
+		return ungetc((byte)(*_Byte), _File) != -1;
 	}
 
 	/// <summary>
@@ -962,9 +944,9 @@ internal unsafe partial class Module1
 		FreePacFile(e);
 		if ((A_0 & 1u) != 0)
 		{
-			delete((void*)e, 56u);
+			delete(e, 56u);
 		}
-		return (void*)e;
+		return e;
 	}
 
 	internal static void DestroyStringStream(std.StringStream* e)
@@ -1202,7 +1184,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsSentryOk(std.StreamBuffer.sentry* e)
 	{
-		return (*(byte*)((nint)e + 4) != 0) ? true : false;
+		return *(byte*)((nint)e + 4) != 0;
 	}
 
 	internal static void DestroyStringBox(std.StringData._Bxty* e)
@@ -1271,7 +1253,7 @@ internal unsafe partial class Module1
 			uint tmp = (uint)(*(int*)((nint)_Right + 16)) + 1;
 			if (tmp != 0u)
 			{
-				memmove((void*)e, (void*)_Right, tmp);
+				memmove(e, _Right, tmp);
 			}
 		}
 		else
@@ -1347,7 +1329,7 @@ internal unsafe partial class Module1
 				ptr = GetReadEnd((std.StreamBufferBase*)e);
 			}
 			uint ptr2 = (uint)((nint)ptr - (nint)GetStreamBufferNext((std.StreamBufferBase*)e));
-			FreeAligned((void*)GetStreamBufferNext((std.StreamBufferBase*)e), ptr2, 1u);
+			FreeAligned(GetStreamBufferNext((std.StreamBufferBase*)e), ptr2, 1u);
 		}
 		SetStreamPointers((std.StreamBufferBase*)e, null, null, null);
 		SetPutPointers((std.StreamBufferBase*)e, null, null);
@@ -1382,7 +1364,7 @@ internal unsafe partial class Module1
 
 	internal static void FreeCharBuffer(std.CharAllocator* e, sbyte* _Ptr, uint _Count)
 	{
-		FreeAligned((void*)_Ptr, _Count, 1u);
+		FreeAligned(_Ptr, _Count, 1u);
 	}
 
 	internal static long StreamEndPosition(std.StreamPosition* e)
@@ -1423,7 +1405,7 @@ internal unsafe partial class Module1
 
 	internal static void DeallocateChars(std.StringAllocator* e, sbyte* _Ptr, uint _Count)
 	{
-		FreeAligned((void*)_Ptr, _Count, 1u);
+		FreeAligned(_Ptr, _Count, 1u);
 	}
 
 	internal static sbyte* IdentityChar(std.StringAllocator* e, sbyte* _Val)
@@ -1577,7 +1559,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static uint GetStringMaxSize(std.StringBlock* e)
 	{
-		return 4294967294u;
+		return uint.MaxValue - 1u;
 	}
 
 	[SpecialName]
@@ -1779,7 +1761,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool SampleIteratorNotEqual(std.ConstSampleIterator* e, std.ConstSampleIterator* _Right)
 	{
-		return ((*(int*)(e) == *(int*)(_Right)) ? false : true) ? true : false;
+		return *(int*)e != *(int*)_Right;
 	}
 
 	internal static uint GetSampleCount(std.SampleList* e)
@@ -1822,31 +1804,13 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsOutputFileStreamOpen(std.OutputFileStream* e)
 	{
-		int num;
-		if (*(int*)((nint)e + 80) == 0)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 1;
-		}
-		return num != 0;
+		return *(int*)((nint)e + 80) != 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsInputFileStreamOpen(std.InputFileStream* e)
 	{
-		int num;
-		if (*(int*)((nint)e + 92) == 0)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 1;
-		}
-		return num != 0;
+		return *(int*)((nint)e + 92) != 0;
 	}
 
 	internal static void FreeSampleListHead(std.SampleListStorage* e)
@@ -1868,7 +1832,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool SampleIteratorEqual(std.ConstSampleIterator* e, std.ConstSampleIterator* _Right)
 	{
-		return (*(int*)(e) == *(int*)(_Right)) ? true : false;
+		return *(int*)e == *(int*)_Right;
 	}
 
 	internal static SampleEntry* GetConstSampleEntry(std.ConstSampleIterator* e)
@@ -1925,7 +1889,7 @@ internal unsafe partial class Module1
 
 	internal static void FreeSampleNode(std.SampleListStorage* e, std.SampleNode* _Pnode)
 	{
-		FreeAligned((void*)_Pnode, 1u, 32u);
+		FreeAligned(_Pnode, 1u, 32u);
 	}
 
 	internal static std.SampleListStorage* InitSampleListStorage(std.SampleListStorage* e)
@@ -1979,16 +1943,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsFileStreamOpen(std.OutputStream* e)
 	{
-		int num;
-		if (*(int*)((nint)e + 76) == 0)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 1;
-		}
-		return num != 0;
+		return *(int*)((nint)e + 76) != 0;
 	}
 
 	internal static std.BytesDeleter* GetBufferDeleter(std.UniqueBytesPointer* e)
@@ -2047,7 +2002,7 @@ internal unsafe partial class Module1
 
 	internal static void DeallocateSampleNodes(std.SampleNodeAllocator* e, std.SampleNode* _Ptr, uint _Count)
 	{
-		FreeAligned((void*)_Ptr, _Count, 32u);
+		FreeAligned(_Ptr, _Count, 32u);
 	}
 
 	internal static std.SampleListValue* GetSampleListValueD(std.SampleListData* e)
@@ -2062,7 +2017,7 @@ internal unsafe partial class Module1
 
 	internal static void FreeSampleNodeD(std.SampleListData* e, std.SampleNode* _Pnode)
 	{
-		FreeAligned((void*)_Pnode, 1u, 32u);
+		FreeAligned(_Pnode, 1u, 32u);
 	}
 
 	internal static std.SampleListData* InitSampleListData(std.SampleListData* e)
@@ -2105,7 +2060,7 @@ internal unsafe partial class Module1
 
 	internal static void DeallocateSampleNodesD(std.SampleAllocator* e, std.SampleNode* _Ptr, uint _Count)
 	{
-		FreeAligned((void*)_Ptr, _Count, 32u);
+		FreeAligned(_Ptr, _Count, 32u);
 	}
 
 	internal static std.SampleNode* CreateSampleHead(std.SampleListData* e)
@@ -2154,7 +2109,7 @@ internal unsafe partial class Module1
 
 	internal static void DeleteBuffer(std.BytesDeleter* e, byte* _Ptr)
 	{
-		DeleteArray((void*)_Ptr);
+		DeleteArray(_Ptr);
 	}
 
 	internal static std.SampleListPair* InitSampleListPair(std.SampleListPair* e, std._Zero_then_variadic_args_t A_0)
@@ -2522,7 +2477,7 @@ internal unsafe partial class Module1
 					return null;
 				}
 				uint num2 = *(uint*)((nint)seekTable + (int)num);
-				if (num2 == 4294967295u)
+				if (num2 == uint.MaxValue)
 				{
 					return null;
 				}
@@ -2612,7 +2567,7 @@ internal unsafe partial class Module1
 				if (num6 <= tmp3)
 				{
 					uint tmp4 = *(uint*)((nint)ptr + (int)num6);
-					if (tmp4 != 4294967295u)
+					if (tmp4 != uint.MaxValue)
 					{
 						tmp4 = tmp2 * 4u + tmp4;
 						if (tmp4 <= tmp3)
@@ -2658,7 +2613,7 @@ internal unsafe partial class Module1
 		{
 			if (!done)
 			{
-				delete((void*)ptr, 200u);
+				delete(ptr, 200u);
 			}
 		}
 		*(int*)e = (int)result;
@@ -2703,16 +2658,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool HasString(std.UniqueChars* e)
 	{
-		int num;
-		if (*(int*)(e) == 0)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 1;
-		}
-		return num != 0;
+		return *(int*)(e) != 0;
 	}
 
 	internal static sbyte* GetStringPointer(std.UniqueChars* e)
@@ -2732,16 +2678,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool HasBuffer(std.UniqueBytes* e)
 	{
-		int num;
-		if (*(int*)(e) == 0)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 1;
-		}
-		return num != 0;
+		return *(int*)(e) != 0;
 	}
 
 	/// <summary>
@@ -2766,7 +2703,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool MapIteratorNotEqual(std.MapIterator* e, std.MapIterator* _Right)
 	{
-		return (*(int*)(e) == *(int*)(_Right)) ? false : true;
+		return *(int*)e != *(int*)_Right;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -2816,16 +2753,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool HasHandle(std.ScopedHandle* e)
 	{
-		int num;
-		if (*(int*)(e) == 0)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 1;
-		}
-		return num != 0;
+		return *(int*)(e) != 0;
 	}
 
 	internal static void* GetHandle(std.ScopedHandle* e)
@@ -2864,7 +2792,7 @@ internal unsafe partial class Module1
 		{
 			WaveBankReader.Impl* ptr = (WaveBankReader.Impl*)tmp;
 			FreeImpl(ptr);
-			delete((void*)ptr, 200u);
+			delete(ptr, 200u);
 		}
 	}
 
@@ -2926,7 +2854,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool MapIteratorEqual(std.MapIterator* e, std.MapIterator* _Right)
 	{
-		return (*(int*)(e) == *(int*)(_Right)) ? true : false;
+		return *(int*)e == *(int*)_Right;
 	}
 
 	internal static uint* GetMapSizeRef(std.MapStorage* e)
@@ -3003,7 +2931,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool CompareKeys(std.MapKeyCompare* e, std.StringBlock* _Left, std.StringBlock* _Right)
 	{
-		return (CompareStrings(_Left, _Right) < 0) ? true : false;
+		return CompareStrings(_Left, _Right) < 0;
 	}
 
 	/// <summary>
@@ -3089,7 +3017,7 @@ internal unsafe partial class Module1
 		if (_Ptr != null)
 		{
 			FreeImpl(_Ptr);
-			delete((void*)_Ptr, 200u);
+			delete(_Ptr, 200u);
 		}
 	}
 
@@ -3101,9 +3029,9 @@ internal unsafe partial class Module1
 		FreeImpl(e);
 		if ((A_0 & 1u) != 0)
 		{
-			delete((void*)e, 200u);
+			delete(e, 200u);
 		}
-		return (void*)e;
+		return e;
 	}
 
 	internal static sbyte** GetStringPointerRefD(std.UniqueCharsPair* e)
@@ -3155,7 +3083,7 @@ internal unsafe partial class Module1
 
 	internal static void DeallocateMapNodes(std.MapNodeAllocator* e, std.MapNode* _Ptr, uint _Count)
 	{
-		FreeAligned((void*)_Ptr, _Count, 44u);
+		FreeAligned(_Ptr, _Count, 44u);
 	}
 
 	internal static uint* GetMapSizeRefD(std.MapStorage* e)
@@ -3185,7 +3113,7 @@ internal unsafe partial class Module1
 
 	internal static void FreeMapNode(std.MapStorage* e, std.MapNode* _Pnode)
 	{
-		FreeAligned((void*)_Pnode, 1u, 44u);
+		FreeAligned(_Pnode, 1u, 44u);
 	}
 
 	internal static std.MapStorage* InitMapStorage(std.MapStorage* e, std.MapKeyCompare* _Parg)
@@ -3303,7 +3231,7 @@ internal unsafe partial class Module1
 
 	internal static void DeallocateMapNodesD(std.MapAllocator* e, std.MapNode* _Ptr, uint _Count)
 	{
-		FreeAligned((void*)_Ptr, _Count, 44u);
+		FreeAligned(_Ptr, _Count, 44u);
 	}
 
 	internal static void InitMapHead(std.MapStorage* e)
@@ -3405,13 +3333,13 @@ internal unsafe partial class Module1
 
 	internal static void DeleteString(std.CharsDeleter* e, sbyte* _Ptr)
 	{
-		DeleteArray((void*)_Ptr);
+		DeleteArray(_Ptr);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool StringLess(std.StringBlock* _Left, std.StringBlock* _Right)
 	{
-		return (CompareStrings(_Left, _Right) < 0) ? true : false;
+		return CompareStrings(_Left, _Right) < 0;
 	}
 
 	internal static std.MapNode** ForwardMapNodePointer(std.MapNode** _Val)
@@ -3459,7 +3387,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool CompareMapKeys(std.NameTree* e, std.StringBlock* _Left, std.StringBlock* _Right)
 	{
-		return (CompareStrings(_Left, _Right) < 0) ? true : false;
+		return CompareStrings(_Left, _Right) < 0;
 	}
 
 	internal static byte** GetBufferPointerRefF(std.UniqueBytesPair* e)
@@ -3647,7 +3575,7 @@ internal unsafe partial class Module1
 
 	internal static void FreeMapNodeD(std.MapStorage* e, std.MapNode* _Pnode)
 	{
-		FreeAligned((void*)_Pnode, 1u, 44u);
+		FreeAligned(_Pnode, 1u, 44u);
 	}
 
 	internal static std.MapNodeIterator* InitMapNodeIterator(std.MapNodeIterator* e)
@@ -4053,16 +3981,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool __scrt_is_safe_for_managed_code()
 	{
-		int num;
-		if (__scrt_native_dllmain_reason > 1u)
-		{
-			num = 1;
-		}
-		else
-		{
-			num = 0;
-		}
-		return num != 0;
+		return __scrt_native_dllmain_reason > 1u;
 	}
 
 	[SecuritySafeCritical]
@@ -4076,16 +3995,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsDefaultDomainStartDue()
 	{
-		int num;
-		if ((HasPerProcessStart() && !IsPerProcessStarted) || (HasNativeStart() && !IsNativeStarted && __scrt_current_native_startup_state == __scrt_native_startup_state.__scrt_uninitialized))
-		{
-			num = 1;
-		}
-		else
-		{
-			num = 0;
-		}
-		return num != 0;
+		return (HasPerProcessStart() && !IsPerProcessStarted) || (HasNativeStart() && !IsNativeStarted && __scrt_current_native_startup_state == __scrt_native_startup_state.__scrt_uninitialized);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -4132,7 +4042,7 @@ internal unsafe partial class Module1
 	[SecuritySafeCritical]
 	internal static void InitializeDefaultDomain(LanguageSupport* e)
 	{
-		SetHandleTarget((MessageHandle*)(void*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+		SetHandleTarget((MessageHandle*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
 		StartDefaultDomain();
 	}
 
@@ -4140,7 +4050,7 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static void RegisterUnload(LanguageSupport* e)
 	{
-		SetHandleTarget((MessageHandle*)(void*)e, "The C++ module failed to load during registration for the unload events.\n");
+		SetHandleTarget((MessageHandle*)e, "The C++ module failed to load during registration for the unload events.\n");
 		RegisterUnloadHandler(new EventHandler(OnAppDomainUnload));
 	}
 
@@ -4222,14 +4132,14 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static LanguageSupport* CreateLanguageSupport(LanguageSupport* e)
 	{
-		AllocateHandle((MessageHandle*)(void*)e);
+		AllocateHandle((MessageHandle*)e);
 		return e;
 	}
 
 	[SecurityCritical]
 	internal static void DestroyLanguageSupport(LanguageSupport* e)
 	{
-		FreeHandle((MessageHandle*)(void*)e);
+		FreeHandle((MessageHandle*)e);
 	}
 
 	/// <summary>
@@ -4247,7 +4157,7 @@ internal unsafe partial class Module1
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
-			SetHandleTarget((MessageHandle*)(void*)e, "The C++ module failed to load.\n");
+			SetHandleTarget((MessageHandle*)e, "The C++ module failed to load.\n");
 			RuntimeHelpers.PrepareConstrainedRegions();
 			try
 			{
@@ -4265,7 +4175,7 @@ internal unsafe partial class Module1
 			{
 				UndoStartOnError(e, innerException);
 			}
-			ThrowModuleLoadException(GetHandleMessage((MessageHandle*)(void*)e), innerException);
+			ThrowModuleLoadException(GetHandleMessage((MessageHandle*)e), innerException);
 		}
 		catch
 		{
@@ -4273,7 +4183,7 @@ internal unsafe partial class Module1
 			{
 				UndoStartOnError(e, null);
 			}
-			ThrowModuleLoadException(GetHandleMessage((MessageHandle*)(void*)e), null);
+			ThrowModuleLoadException(GetHandleMessage((MessageHandle*)e), null);
 		}
 	}
 
@@ -4344,7 +4254,7 @@ internal unsafe partial class Module1
 				std._Fac_node* node = FacetList;
 				FacetList = (std._Fac_node*)(*(int*)FacetList);
 				DeleteFacet(node);
-				delete((void*)node, 8u);
+				delete(node, 8u);
 			}
 			while (FacetList != null);
 		}
@@ -4358,9 +4268,9 @@ internal unsafe partial class Module1
 		DeleteFacet(e);
 		if ((A_0 & 1u) != 0)
 		{
-			delete((void*)e, 8u);
+			delete(e, 8u);
 		}
-		return (void*)e;
+		return e;
 	}
 
 	internal static void RegisterAtexitFacets()
@@ -4397,7 +4307,7 @@ internal unsafe partial class Module1
 		{
 			if (!done)
 			{
-				delete((void*)ptr, 8u);
+				delete(ptr, 8u);
 			}
 		}
 		FacetList = result;
@@ -4442,16 +4352,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool HasStateObject()
 	{
-		int num;
-		if (GetStateObjectTarget() == null)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 1;
-		}
-		return num != 0;
+		return GetStateObjectTarget() != null;
 	}
 
 	/// <summary>

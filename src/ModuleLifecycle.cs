@@ -120,11 +120,11 @@ internal unsafe partial class Module1
 			InitProgress = Progress.DefaultDomain;
 			InitializeDefaultDomain(e);
 			InitProgress = Progress.Native;
-			SetHandleTarget((MessageHandle*)(void*)e, "The C++ module failed to load during native initialization.\n");
+			SetHandleTarget((MessageHandle*)e, "The C++ module failed to load during native initialization.\n");
 			IsNativeStartBegun = true;
 			if (!__scrt_is_safe_for_managed_code())
 			{
-				ThrowModuleLoadException(GetHandleMessage((MessageHandle*)(void*)e));
+				ThrowModuleLoadException(GetHandleMessage((MessageHandle*)e));
 			}
 			if (__scrt_current_native_startup_state == __scrt_native_startup_state.__scrt_uninitialized)
 			{
@@ -132,13 +132,13 @@ internal unsafe partial class Module1
 				IsNativeStarted = true;
 			}
 			InitProgress = Progress.PerProcess;
-			SetHandleTarget((MessageHandle*)(void*)e, "The C++ module failed to load during process initialization.\n");
+			SetHandleTarget((MessageHandle*)e, "The C++ module failed to load during process initialization.\n");
 			_initatexit_m();
 			RegisterAtexitFacets();
 			IsPerProcessStarted = true;
 		}
 		InitProgress = Progress.PerAppDomain;
-		SetHandleTarget((MessageHandle*)(void*)e, "The C++ module failed to load during appdomain initialization.\n");
+		SetHandleTarget((MessageHandle*)e, "The C++ module failed to load during appdomain initialization.\n");
 		_initatexit_app_domain();
 		ExitCount = 1;
 		InitProgress = Progress.UnloadEvents;

@@ -103,7 +103,7 @@ internal unsafe partial class Module1
 				return HRESULT_FROM_WIN32(lastError);
 			}
 		}
-		if (WaitForSingleObjectEx((void*)(*(int*)((nint)e + 4)), 4294967295u, 0) != 0)
+		if (WaitForSingleObjectEx((void*)(*(int*)((nint)e + 4)), uint.MaxValue, 0) != 0)
 		{
 			return HRESULT_FROM_WIN32(GetLastError());
 		}
