@@ -2385,18 +2385,18 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static uint ComputeSampleCount(uint length, WaveBankFormat.BANKDATA* data, uint* seekTable)
 	{
-		uint tmp = *(uint*)((nint)data + 84);
-		switch (tmp & 3u)
+		uint word = *(uint*)((nint)data + 84);
+		switch (word & 3u)
 		{
 		case 1u:
 			// The first word of the seek table is its entry count, and the result is the last
 			// entry. For example, {3, a, b, c} yields c. A null or empty table gives 0.
 			if (seekTable != null)
 			{
-				uint num9 = *seekTable;
-				if (num9 > 0u)
+				uint count = *seekTable;
+				if (count > 0u)
 				{
-					return *(uint*)((nint)seekTable + (int)(num9 * 4u));
+					return *(uint*)((nint)seekTable + (int)(count * 4u));
 				}
 			}
 			return 0u;
@@ -2405,56 +2405,56 @@ internal unsafe partial class Module1
 			uint format = *(uint*)((nint)data + 84);
 			uint channels = format >> 2 & 7u;
 			uint samplesPerBlock = (((format >> 23 & 255u) + 22u) * channels << 1) / channels - 12u;
-			uint num6 = length / GetBlockAlign((WaveBankFormat.MINIWAVEFORMAT*)((nint)data + 84)) * samplesPerBlock;
-			uint num7 = length % GetBlockAlign((WaveBankFormat.MINIWAVEFORMAT*)((nint)data + 84));
+			uint samples = length / GetBlockAlign((WaveBankFormat.MINIWAVEFORMAT*)((nint)data + 84)) * samplesPerBlock;
+			uint remainder = length % GetBlockAlign((WaveBankFormat.MINIWAVEFORMAT*)((nint)data + 84));
 			// A trailing partial block only counts when it holds at least 7 bytes per channel. It
 			// then adds (rem*2)/channels - 12 samples. For example, one channel with 70 leftover
 			// bytes adds 140 - 12 = 128.
-			if (num7 != 0u)
+			if (remainder != 0u)
 			{
-				uint num8 = *(uint*)((nint)data + 84) >> 2 & 7u;
-				if (num7 >= num8 * 7u)
+				uint channelCount = *(uint*)((nint)data + 84) >> 2 & 7u;
+				if (remainder >= channelCount * 7u)
 				{
-					num6 = (num7 << 1) / num8 + num6 - 12u;
+					samples = (remainder << 1) / channelCount + samples - 12u;
 				}
 			}
-			return num6;
+			return samples;
 		}
 		case 3u:
 			if (seekTable != null)
 			{
-				uint num11 = *seekTable;
-				if (num11 > 0u)
+				uint count = *seekTable;
+				if (count > 0u)
 				{
 					// Kind 3 divides the last seek value by channels*2. With 2 channels and a
 					// final value of 8000, this gives 2000.
-					return *(uint*)((nint)seekTable + (int)(num11 * 4u)) / ((tmp >> 2 & 7u) << 1);
+					return *(uint*)((nint)seekTable + (int)(count * 4u)) / ((word >> 2 & 7u) << 1);
 				}
 			}
 			return 0u;
 		}
-		uint tmp2 = *(uint*)((nint)data + 84);
-		uint num3 = tmp2 & 3u;
-		ushort num2;
-		if (num3 == 1u || num3 == 3u)
+		uint bitsWord = *(uint*)((nint)data + 84);
+		uint kind = bitsWord & 3u;
+		ushort bits;
+		if (kind == 1u || kind == 3u)
 		{
-			num2 = 16;
+			bits = 16;
 		}
-		else if (num3 == 2u)
+		else if (kind == 2u)
 		{
-			num2 = 4;
+			bits = 4;
 		}
-		else if ((tmp2 & 2147483648u) == 0u)
+		else if ((bitsWord & 2147483648u) == 0u)
 		{
-			num2 = 8;
+			bits = 8;
 		}
 		else
 		{
-			num2 = 16;
+			bits = 16;
 		}
 		// The multiplication by 8 is done in 64 bits so that large lengths do not wrap. Example:
 		// 4000 bytes, 2 channels, 16 bits gives 32000 / 32 = 1000 samples.
-		return (uint)(length * 8uL / ((tmp >> 2 & 7u) * num2));
+		return (uint)(length * 8uL / ((word >> 2 & 7u) * bits));
 	}
 
 	/// <summary>
@@ -2470,23 +2470,23 @@ internal unsafe partial class Module1
 			uint count = *(uint*)((nint)data + 4);
 			if (index < count)
 			{
-				uint tmp = *(uint*)((nint)header + 32);
-				uint num = index * 4u;
-				if (num > tmp)
+				uint tableSize = *(uint*)((nint)header + 32);
+				uint slot = index * 4u;
+				if (slot > tableSize)
 				{
 					return null;
 				}
-				uint num2 = *(uint*)((nint)seekTable + (int)num);
-				if (num2 == uint.MaxValue)
+				uint offset = *(uint*)((nint)seekTable + (int)slot);
+				if (offset == uint.MaxValue)
 				{
 					return null;
 				}
-				num2 = count * 4u + num2;
-				if (num2 > tmp)
+				offset = count * 4u + offset;
+				if (offset > tableSize)
 				{
 					return null;
 				}
-				return (uint*)((nint)seekTable + (int)num2);
+				return (uint*)((nint)seekTable + (int)offset);
 			}
 		}
 		return null;
@@ -2510,8 +2510,8 @@ internal unsafe partial class Module1
 		{
 			return -2147467259;
 		}
-		int num = *(int*)((nint)e + 188);
-		if (num == 0)
+		int entries = *(int*)((nint)e + 188);
+		if (entries == 0)
 		{
 			return -2147467259;
 		}
@@ -2519,64 +2519,64 @@ internal unsafe partial class Module1
 		{
 			return 0;
 		}
-		uint tmp;
+		uint format;
 		// When this bank flag is set, every entry shares the format word at +165. Otherwise each
 		// entry's format sits 4 bytes into its 24-byte record.
 		if ((*(int*)((nint)e + 81) & 131072) != 0)
 		{
-			tmp = *(uint*)((nint)e + 165);
+			format = *(uint*)((nint)e + 165);
 		}
 		else
 		{
-			tmp = *(uint*)((nint)num + (int)(index * 24u) + 4);
+			format = *(uint*)((nint)entries + (int)(index * 24u) + 4);
 		}
-		uint num4 = tmp & 3u;
-		if (num4 == 1u)
+		uint kind = format & 3u;
+		if (kind == 1u)
 		{
 			*(int*)tag = 358;
 		}
-		else if (num4 == 3u)
+		else if (kind == 3u)
 		{
-			int num5;
-			if ((tmp & 2147483648u) == 0u)
+			int wmaTag;
+			if ((format & 2147483648u) == 0u)
 			{
-				num5 = 353;
+				wmaTag = 353;
 			}
 			else
 			{
-				num5 = 354;
+				wmaTag = 354;
 			}
-			*(int*)tag = num5;
+			*(int*)tag = wmaTag;
 		}
 		else
 		{
 			return 0;
 		}
-		byte* ptr = (byte*)(*(int*)((nint)e + 192));
-		WaveBankFormat.BANKDATA* ptr2 = (WaveBankFormat.BANKDATA*)((nint)e + 81);
-		if (ptr != null)
+		byte* seekData = (byte*)(*(int*)((nint)e + 192));
+		WaveBankFormat.BANKDATA* bankData = (WaveBankFormat.BANKDATA*)((nint)e + 81);
+		if (seekData != null)
 		{
-			uint tmp2 = *(uint*)((nint)ptr2 + 4);
-			if (index < tmp2)
+			uint count = *(uint*)((nint)bankData + 4);
+			if (index < count)
 			{
 				// Same bounds rules as GetSeekTableEntry, applied to this reader's copy of the
 				// table. The result points past the leading count word, and dataCount receives
 				// that count.
-				uint tmp3 = *(uint*)((nint)e + 61);
-				uint num6 = index * 4u;
-				if (num6 <= tmp3)
+				uint tableSize = *(uint*)((nint)e + 61);
+				uint slot = index * 4u;
+				if (slot <= tableSize)
 				{
-					uint tmp4 = *(uint*)((nint)ptr + (int)num6);
-					if (tmp4 != uint.MaxValue)
+					uint offset = *(uint*)((nint)seekData + (int)slot);
+					if (offset != uint.MaxValue)
 					{
-						tmp4 = tmp2 * 4u + tmp4;
-						if (tmp4 <= tmp3)
+						offset = count * 4u + offset;
+						if (offset <= tableSize)
 						{
-							uint* ptr4 = (uint*)((nint)ptr + (int)tmp4);
-							if (ptr4 != null)
+							uint* table = (uint*)((nint)seekData + (int)offset);
+							if (table != null)
 							{
-								*(int*)dataCount = *(int*)ptr4;
-								*(int*)pData = (int)((nint)ptr4 + 4);
+								*(int*)dataCount = *(int*)table;
+								*(int*)pData = (int)((nint)table + 4);
 								return 0;
 							}
 						}
@@ -4466,44 +4466,44 @@ internal unsafe partial class Module1
 			{
 				try
 				{
-					void* ptr = DecodePointer(*__ponexitbegin_e);
-					void* value = DecodePointer(*__ponexitend_e);
-					int num = (int)((nint)value - (nint)ptr);
+					void* begin = DecodePointer(*__ponexitbegin_e);
+					void* end = DecodePointer(*__ponexitend_e);
+					int used = (int)((nint)end - (nint)begin);
 					// The list is full when the used count reaches the capacity. With a capacity
 					// of 0, the subtraction wraps and growth is skipped.
-					if (*__pexit_list_size - 1u < (uint)num / (uint)sizeof(delegate*<void>))
+					if (*__pexit_list_size - 1u < (uint)used / (uint)sizeof(delegate*<void>))
 					{
 						try
 						{
 							// Growth adds min(capacity, 512) entries of one pointer each. Example
 							// on 64-bit: 32 entries grow to 64 (512 bytes), and 1024 grow to 1536
 							// (12288 bytes).
-							uint num2 = *__pexit_list_size * (uint)sizeof(delegate*<void>);
-							uint num3 = (num2 < 512u * (uint)sizeof(delegate*<void>)) ? num2 : 512u * (uint)sizeof(delegate*<void>);
-							IntPtr intPtr2 = Marshal.ReAllocHGlobal(new IntPtr(ptr), new IntPtr((int)(num2 + num3)));
-							value = (void*)((nint)intPtr2.ToPointer() + num);
-							ptr = intPtr2.ToPointer();
-							uint num4 = *__pexit_list_size;
-							uint num5 = (512u < num4) ? 512u : num4;
-							*__pexit_list_size = num4 + num5;
+							uint bytes = *__pexit_list_size * (uint)sizeof(delegate*<void>);
+							uint growth = (bytes < 512u * (uint)sizeof(delegate*<void>)) ? bytes : 512u * (uint)sizeof(delegate*<void>);
+							IntPtr grown = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(bytes + growth)));
+							end = (void*)((nint)grown.ToPointer() + used);
+							begin = grown.ToPointer();
+							uint size = *__pexit_list_size;
+							uint added = (512u < size) ? 512u : size;
+							*__pexit_list_size = size + added;
 						}
 						catch (OutOfMemoryException)
 						{
 							// If the larger block cannot be had, a second attempt grows by 4
 							// entries. The end pointer is rebased onto the moved block.
-							IntPtr intPtr3 = Marshal.ReAllocHGlobal(new IntPtr(ptr), new IntPtr((int)((*__pexit_list_size + 4u) * (uint)sizeof(delegate*<void>))));
-							value = (void*)((nint)intPtr3.ToPointer() - (nint)ptr + (nint)value);
-							ptr = intPtr3.ToPointer();
+							IntPtr grown = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)((*__pexit_list_size + 4u) * (uint)sizeof(delegate*<void>))));
+							end = (void*)((nint)grown.ToPointer() - (nint)begin + (nint)end);
+							begin = grown.ToPointer();
 							*__pexit_list_size = *__pexit_list_size + 4u;
 						}
 					}
-					*(delegate*<void>*)value = func;
-					value = (void*)((nint)value + sizeof(delegate*<void>));
+					*(delegate*<void>*)end = func;
+					end = (void*)((nint)end + sizeof(delegate*<void>));
 					// The flag is set only after the entry is written, so an OutOfMemoryException
 					// from the second attempt still reports -1.
 					flag = true;
-					*__ponexitbegin_e = EncodePointer(ptr);
-					*__ponexitend_e = EncodePointer(value);
+					*__ponexitbegin_e = EncodePointer(begin);
+					*__ponexitend_e = EncodePointer(end);
 				}
 				catch (OutOfMemoryException)
 				{

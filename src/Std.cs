@@ -49,8 +49,8 @@ internal unsafe partial class Module1
 	{
 		if (IsInsideString(e, _Ptr))
 		{
-			sbyte* tmp = ((uint)(*(int*)((nint)e + 20)) >= 16u) ? (sbyte*)(*(int*)e) : (sbyte*)e;
-			_Count = ClampStringSize(e, (uint)((nint)_Ptr - (nint)tmp), _Count);
+			sbyte* begin = ((uint)(*(int*)((nint)e + 20)) >= 16u) ? (sbyte*)(*(int*)e) : (sbyte*)e;
+			_Count = ClampStringSize(e, (uint)((nint)_Ptr - (nint)begin), _Count);
 		}
 		else
 		{
@@ -59,22 +59,22 @@ internal unsafe partial class Module1
 			{
 				TerminateProcess();
 			}
-			uint res = (uint)(*(int*)((nint)e + 20));
-			if (res < _Count)
+			uint capacity = (uint)(*(int*)((nint)e + 20));
+			if (capacity < _Count)
 			{
-				uint num = _Count | 15u;
-				if (max < num)
+				uint newCapacity = _Count | 15u;
+				if (max < newCapacity)
 				{
-					num = _Count;
+					newCapacity = _Count;
 				}
-				else if (res / 2u > num / 3u)
+				else if (capacity / 2u > newCapacity / 3u)
 				{
-					num = (res <= max - res / 2u) ? (res + res / 2u) : max;
+					newCapacity = (capacity <= max - capacity / 2u) ? (capacity + capacity / 2u) : max;
 				}
-				sbyte* ptr = AllocateChars((std.StringAllocator*)e, num + 1u);
+				sbyte* buffer = AllocateChars((std.StringAllocator*)e, newCapacity + 1u);
 				TidyString(e, true, 0u);
-				ConstructCharPointer((std.StringAllocator*)e, (sbyte**)e, &ptr);
-				*(int*)((nint)e + 20) = (int)num;
+				ConstructCharPointer((std.StringAllocator*)e, (sbyte**)e, &buffer);
+				*(int*)((nint)e + 20) = (int)newCapacity;
 			}
 		}
 		sbyte* dst = ((uint)(*(int*)((nint)e + 20)) >= 16u) ? (sbyte*)(*(int*)e) : (sbyte*)e;

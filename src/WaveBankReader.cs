@@ -57,26 +57,26 @@ internal unsafe partial class Module1
 		ResetBuffer((std.UniqueBytes*)((nint)e + 196), null);
 		ResetBuffer((std.UniqueBytes*)((nint)e + 192), null);
 		ResetBuffer((std.UniqueBytes*)((nint)e + 188), null);
-		std.NameTree* ptr = (std.NameTree*)((nint)e + 180);
-		std.MapNode* ptr2 = (std.MapNode*)(*(int*)GetMapRoot(ptr));
-		while (*GetMapNodeIsNil(ptr2) == 0)
+		std.NameTree* names = (std.NameTree*)((nint)e + 180);
+		std.MapNode* node = (std.MapNode*)(*(int*)GetMapRoot(names));
+		while (*GetMapNodeIsNil(node) == 0)
 		{
-			std.MapNode* ptr3 = (std.MapNode*)(*(int*)GetMapNodeLeft(ptr2));
-			if (*GetMapNodeIsNil(ptr3) == 0)
+			std.MapNode* left = (std.MapNode*)(*(int*)GetMapNodeLeft(node));
+			if (*GetMapNodeIsNil(left) == 0)
 			{
-				*(int*)GetMapNodeLeft(ptr2) = *(int*)GetMapNodeRight(ptr3);
-				*(int*)GetMapNodeRight(ptr3) = (int)ptr2;
-				ptr2 = ptr3;
+				*(int*)GetMapNodeLeft(node) = *(int*)GetMapNodeRight(left);
+				*(int*)GetMapNodeRight(left) = (int)node;
+				node = left;
 			}
 			else
 			{
-				std.MapNode* ptr4 = (std.MapNode*)(*(int*)GetMapNodeRight(ptr2));
-				TidyString(GetMapKey(ptr, ptr2), true, 0u);
-				FreeMapNode((std.MapStorage*)ptr, ptr2);
-				ptr2 = ptr4;
+				std.MapNode* right = (std.MapNode*)(*(int*)GetMapNodeRight(node));
+				TidyString(GetMapKey(names, node), true, 0u);
+				FreeMapNode((std.MapStorage*)names, node);
+				node = right;
 			}
 		}
-		FreeMapHead((std.MapStorage*)ptr);
+		FreeMapHead((std.MapStorage*)names);
 		CloseOwnedHandle((std.ScopedHandle*)((nint)e + 4));
 		CloseOwnedHandle((std.ScopedHandle*)e);
 	}
@@ -89,13 +89,13 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static int ReadWaveBankSegment(WaveBankReader.Impl* e, void* hFile, void* buffer, uint offset, uint length)
 	{
-		_OVERLAPPED* ptr = (_OVERLAPPED*)((nint)e + 8);
-		*(int*)ptr = 0;
-		*(int*)((nint)ptr + 4) = 0;
-		*(int*)((nint)ptr + 8) = (int)offset;
-		*(int*)((nint)ptr + 12) = 0;
-		*(int*)((nint)ptr + 16) = *(int*)((nint)e + 4);
-		if (ReadFile(hFile, buffer, length, null, ptr) == 0)
+		_OVERLAPPED* overlapped = (_OVERLAPPED*)((nint)e + 8);
+		*(int*)overlapped = 0;
+		*(int*)((nint)overlapped + 4) = 0;
+		*(int*)((nint)overlapped + 8) = (int)offset;
+		*(int*)((nint)overlapped + 12) = 0;
+		*(int*)((nint)overlapped + 16) = *(int*)((nint)e + 4);
+		if (ReadFile(hFile, buffer, length, null, overlapped) == 0)
 		{
 			uint lastError = GetLastError();
 			if (lastError != 997u)
@@ -107,12 +107,12 @@ internal unsafe partial class Module1
 		{
 			return HRESULT_FROM_WIN32(GetLastError());
 		}
-		uint num = 0;
-		if (GetOverlappedResult(hFile, ptr, &num, 0) == 0)
+		uint transferred = 0;
+		if (GetOverlappedResult(hFile, overlapped, &transferred, 0) == 0)
 		{
 			return HRESULT_FROM_WIN32(GetLastError());
 		}
-		if (num != length)
+		if (transferred != length)
 		{
 			return -2147467259;
 		}
@@ -133,118 +133,118 @@ internal unsafe partial class Module1
 	{
 		*(byte*)((nint)e + 28) = 0;
 		// CREATE_EVENT_MANUAL_RESET, with EVENT_MODIFY_STATE | SYNCHRONIZE access.
-		void* ptr = CreateEventExW(null, null, 1u, 1048578u);
-		if (ptr == null)
+		void* evt = CreateEventExW(null, null, 1u, 1048578u);
+		if (evt == null)
 		{
 			return HRESULT_FROM_WIN32(GetLastError());
 		}
-		ResetHandle((std.ScopedHandle*)((nint)e + 4), ptr);
+		ResetHandle((std.ScopedHandle*)((nint)e + 4), evt);
 		// GENERIC_READ, FILE_SHARE_READ, OPEN_EXISTING, FILE_ATTRIBUTE_NORMAL |
 		// FILE_FLAG_OVERLAPPED | FILE_FLAG_SEQUENTIAL_SCAN.
-		void* ptr2 = CreateFileW(szFileName, 2147483648u, 1u, null, 3u, 1207959680u, null);
-		if ((nint)ptr2 == -1)
+		void* file = CreateFileW(szFileName, 2147483648u, 1u, null, 3u, 1207959680u, null);
+		if ((nint)file == -1)
 		{
 			return HRESULT_FROM_WIN32(GetLastError());
 		}
 		std.ScopedHandle hFile;
-		InitHandle(&hFile, ptr2);
+		InitHandle(&hFile, file);
 		try
 		{
-			WaveBankFormat.HEADER* ptr3 = (WaveBankFormat.HEADER*)((nint)e + 29);
-			int num = ReadWaveBankSegment(e, ptr2, ptr3, 0u, 52u);
-			if (num < 0)
+			WaveBankFormat.HEADER* header = (WaveBankFormat.HEADER*)((nint)e + 29);
+			int hr = ReadWaveBankSegment(e, file, header, 0u, 52u);
+			if (hr < 0)
 			{
-				return num;
+				return hr;
 			}
-			if (*(int*)ptr3 != 1145979479 || *(int*)((nint)ptr3 + 4) != 46 || *(int*)((nint)ptr3 + 8) != 44)
+			if (*(int*)header != 1145979479 || *(int*)((nint)header + 4) != 46 || *(int*)((nint)header + 8) != 44)
 			{
 				return -2147467259;
 			}
-			byte* ptr4 = stackalloc byte[24];
-			if (GetFileInformationByHandleEx(ptr2, _FILE_INFO_BY_HANDLE_CLASS.FileStandardInfo, ptr4, 24u) == 0)
+			byte* info = stackalloc byte[24];
+			if (GetFileInformationByHandleEx(file, _FILE_INFO_BY_HANDLE_CLASS.FileStandardInfo, info, 24u) == 0)
 			{
 				return HRESULT_FROM_WIN32(GetLastError());
 			}
-			long num2 = *(long*)((nint)ptr4 + 8);
+			long fileSize = *(long*)((nint)info + 8);
 			for (int i = 0; i < 5; i++)
 			{
-				if ((long)(*(uint*)((nint)ptr3 + 12 + i * 8)) + *(uint*)((nint)ptr3 + 16 + i * 8) > num2)
+				if ((long)(*(uint*)((nint)header + 12 + i * 8)) + *(uint*)((nint)header + 16 + i * 8) > fileSize)
 				{
 					return HRESULT_FROM_WIN32(38u);
 				}
 			}
-			WaveBankFormat.BANKDATA* ptr5 = (WaveBankFormat.BANKDATA*)((nint)e + 81);
-			num = ReadWaveBankSegment(e, ptr2, ptr5, *(uint*)((nint)ptr3 + 12), 96u);
-			if (num < 0)
+			WaveBankFormat.BANKDATA* bankData = (WaveBankFormat.BANKDATA*)((nint)e + 81);
+			hr = ReadWaveBankSegment(e, file, bankData, *(uint*)((nint)header + 12), 96u);
+			if (hr < 0)
 			{
-				return num;
+				return hr;
 			}
-			uint tmp = *(uint*)ptr5;
-			uint count = *(uint*)((nint)ptr5 + 4);
-			uint num3 = ((tmp & 131072) != 0) ? 4u : 24u;
-			uint num4 = *(uint*)((nint)ptr3 + 24);
-			if (*(uint*)((nint)ptr5 + 72) != num3 || (ulong)num3 * count != num4)
+			uint flags = *(uint*)bankData;
+			uint count = *(uint*)((nint)bankData + 4);
+			uint entrySize = ((flags & 131072) != 0) ? 4u : 24u;
+			uint entriesLength = *(uint*)((nint)header + 24);
+			if (*(uint*)((nint)bankData + 72) != entrySize || (ulong)entrySize * count != entriesLength)
 			{
 				return -2147467259;
 			}
-			byte* ptr6 = (byte*)@new(num4);
-			if (ptr6 == null)
+			byte* entries = (byte*)@new(entriesLength);
+			if (entries == null)
 			{
 				return -2147024882;
 			}
-			ResetBufferPointer((std.UniqueBytes*)((nint)e + 188), ptr6);
-			num = ReadWaveBankSegment(e, ptr2, ptr6, *(uint*)((nint)ptr3 + 20), num4);
-			if (num < 0)
+			ResetBufferPointer((std.UniqueBytes*)((nint)e + 188), entries);
+			hr = ReadWaveBankSegment(e, file, entries, *(uint*)((nint)header + 20), entriesLength);
+			if (hr < 0)
 			{
-				return num;
+				return hr;
 			}
-			uint num5 = *(uint*)((nint)ptr3 + 32);
-			if ((tmp & 524288) != 0 && num5 != 0)
+			uint seekLength = *(uint*)((nint)header + 32);
+			if ((flags & 524288) != 0 && seekLength != 0)
 			{
-				byte* ptr7 = (byte*)@new(num5);
-				if (ptr7 == null)
+				byte* seekData = (byte*)@new(seekLength);
+				if (seekData == null)
 				{
 					return -2147024882;
 				}
-				ResetBufferPointer((std.UniqueBytes*)((nint)e + 192), ptr7);
-				num = ReadWaveBankSegment(e, ptr2, ptr7, *(uint*)((nint)ptr3 + 28), num5);
-				if (num < 0)
+				ResetBufferPointer((std.UniqueBytes*)((nint)e + 192), seekData);
+				hr = ReadWaveBankSegment(e, file, seekData, *(uint*)((nint)header + 28), seekLength);
+				if (hr < 0)
 				{
-					return num;
+					return hr;
 				}
 			}
-			uint num6 = *(uint*)((nint)ptr3 + 40);
-			if ((tmp & 65536) != 0 && num6 != 0)
+			uint namesLength = *(uint*)((nint)header + 40);
+			if ((flags & 65536) != 0 && namesLength != 0)
 			{
-				uint num7 = *(uint*)((nint)ptr5 + 76);
-				if ((ulong)num7 * count > num6)
+				uint nameSize = *(uint*)((nint)bankData + 76);
+				if ((ulong)nameSize * count > namesLength)
 				{
 					return -2147467259;
 				}
-				num = ReadWaveBankNames(e, ptr2, count, num7, num6);
-				if (num < 0)
+				hr = ReadWaveBankNames(e, file, count, nameSize, namesLength);
+				if (hr < 0)
 				{
-					return num;
+					return hr;
 				}
 			}
-			if ((tmp & 1) != 0)
+			if ((flags & 1) != 0)
 			{
 				ResetHandle((std.ScopedHandle*)e, ReleaseHandle(&hFile));
 				*(byte*)((nint)e + 28) = 1;
 				return 0;
 			}
-			uint num8 = *(uint*)((nint)ptr3 + 48);
-			byte* ptr8 = (byte*)@new(num8);
-			if (ptr8 == null)
+			uint waveLength = *(uint*)((nint)header + 48);
+			byte* waveData = (byte*)@new(waveLength);
+			if (waveData == null)
 			{
 				return -2147024882;
 			}
-			ResetBufferPointer((std.UniqueBytes*)((nint)e + 196), ptr8);
+			ResetBufferPointer((std.UniqueBytes*)((nint)e + 196), waveData);
 			ResetHandle((std.ScopedHandle*)e, ReleaseHandle(&hFile));
-			num = ReadWaveBankSegment(e, (void*)(*(int*)e), ptr8, *(uint*)((nint)ptr3 + 44), num8);
-			if (num < 0)
+			hr = ReadWaveBankSegment(e, (void*)(*(int*)e), waveData, *(uint*)((nint)header + 44), waveLength);
+			if (hr < 0)
 			{
-				return num;
+				return hr;
 			}
 			*(byte*)((nint)e + 28) = 1;
 			return 0;
@@ -262,57 +262,57 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static int ReadWaveBankNames(WaveBankReader.Impl* e, void* hFile, uint count, uint nameSize, uint length)
 	{
-		sbyte* ptr = (sbyte*)@new(length);
-		if (ptr == null)
+		sbyte* buffer = (sbyte*)@new(length);
+		if (buffer == null)
 		{
 			return -2147024882;
 		}
-		std.StringBlock* ptr2 = null;
+		std.StringBlock* key = null;
 		try
 		{
-			int num = ReadWaveBankSegment(e, hFile, ptr, *(uint*)((nint)e + 65), length);
-			if (num < 0)
+			int hr = ReadWaveBankSegment(e, hFile, buffer, *(uint*)((nint)e + 65), length);
+			if (hr < 0)
 			{
-				return num;
+				return hr;
 			}
-			ptr2 = (std.StringBlock*)@new(24u);
-			if (ptr2 == null)
+			key = (std.StringBlock*)@new(24u);
+			if (key == null)
 			{
 				return -2147024882;
 			}
 			// An empty string: inline buffer, size 0, capacity 15.
-			*(byte*)ptr2 = 0;
-			*(int*)((nint)ptr2 + 16) = 0;
-			*(int*)((nint)ptr2 + 20) = 15;
-			sbyte* ptr3 = stackalloc sbyte[64];
-			std.NameTree* ptr4 = (std.NameTree*)((nint)e + 180);
-			uint num2 = (nameSize < 64u) ? nameSize : 63u;
-			for (uint num3 = 0u; num3 < count; num3++)
+			*(byte*)key = 0;
+			*(int*)((nint)key + 16) = 0;
+			*(int*)((nint)key + 20) = 15;
+			sbyte* name = stackalloc sbyte[64];
+			std.NameTree* names = (std.NameTree*)((nint)e + 180);
+			uint nameLength = (nameSize < 64u) ? nameSize : 63u;
+			for (uint i = 0u; i < count; i++)
 			{
-				CopyName((ClosableHandleBuffer*)ptr3, (sbyte*)((nint)ptr + (int)(num3 * nameSize)), num2);
-				AssignCString(ptr2, ptr3);
+				CopyName((ClosableHandleBuffer*)name, (sbyte*)((nint)buffer + (int)(i * nameSize)), nameLength);
+				AssignCString(key, name);
 				std.MapEntryIterator where;
-				FindMapLowerBound(ptr4, &where, ptr2);
-				if (*(int*)(&where) == *(int*)ptr4 || CompareMapKeys(ptr4, ptr2, GetMapKey(ptr4, (std.MapNode*)(*(int*)(&where)))))
+				FindMapLowerBound(names, &where, key);
+				if (*(int*)(&where) == *(int*)names || CompareMapKeys(names, key, GetMapKey(names, (std.MapNode*)(*(int*)(&where)))))
 				{
 					std.KeyTuple keyTuple;
-					InitKeyTuple(&keyTuple, ptr2);
+					InitKeyTuple(&keyTuple, key);
 					std.piecewise_construct_t piecewise_construct_t;
 					std.NativeValue nativeValue;
-					EmplaceMapHint(ptr4, &where, *(std.MapIterator*)(&where), &piecewise_construct_t, &keyTuple, &nativeValue);
+					EmplaceMapHint(names, &where, *(std.MapIterator*)(&where), &piecewise_construct_t, &keyTuple, &nativeValue);
 				}
-				*(int*)(*(int*)(&where) + 40) = (int)num3;
+				*(int*)(*(int*)(&where) + 40) = (int)i;
 			}
 			return 0;
 		}
 		finally
 		{
-			if (ptr2 != null)
+			if (key != null)
 			{
-				TidyString(ptr2, true, 0u);
-				delete(ptr2, 24u);
+				TidyString(key, true, 0u);
+				delete(key, 24u);
 			}
-			DeleteArray(ptr);
+			DeleteArray(buffer);
 		}
 	}
 
@@ -333,28 +333,28 @@ internal unsafe partial class Module1
 		{
 			return -2147467259;
 		}
-		int num = *(int*)((nint)e + 188);
-		if (num == 0)
+		int entries = *(int*)((nint)e + 188);
+		if (entries == 0)
 		{
 			return -2147467259;
 		}
-		WaveBankFormat.MINIWAVEFORMAT* ptr;
+		WaveBankFormat.MINIWAVEFORMAT* format;
 		if ((*(int*)((nint)e + 81) & 131072) != 0)
 		{
-			ptr = (WaveBankFormat.MINIWAVEFORMAT*)((nint)e + 165);
+			format = (WaveBankFormat.MINIWAVEFORMAT*)((nint)e + 165);
 		}
 		else
 		{
-			ptr = (WaveBankFormat.MINIWAVEFORMAT*)((nint)num + (int)(index * 24u) + 4);
+			format = (WaveBankFormat.MINIWAVEFORMAT*)((nint)entries + (int)(index * 24u) + 4);
 		}
-		uint tmp = *(uint*)ptr;
-		uint channels = tmp >> 2 & 7u;
-		uint rate = tmp >> 5 & 262143u;
-		uint blockAlign = GetBlockAlign(ptr);
+		uint word = *(uint*)format;
+		uint channels = word >> 2 & 7u;
+		uint rate = word >> 5 & 262143u;
+		uint blockAlign = GetBlockAlign(format);
 		uint size;
 		ushort tag;
 		uint avgBytesPerSec;
-		switch (tmp & 3u)
+		switch (word & 3u)
 		{
 		case 0u:
 			size = 18u;
@@ -364,14 +364,14 @@ internal unsafe partial class Module1
 		case 2u:
 			size = 50u;
 			tag = 2;
-			avgBytesPerSec = blockAlign * rate / GetAdpcmSamplesPerBlock(ptr);
+			avgBytesPerSec = blockAlign * rate / GetAdpcmSamplesPerBlock(format);
 			break;
 		case 3u:
 		{
 			size = 18u;
-			tag = (ushort)(((tmp & 2147483648u) == 0u) ? 353 : 354);
-			uint num2 = tmp >> 28 & 7u;
-			avgBytesPerSec = (num2 < 7u) ? WmaAvgBytesPerSec[num2] : 0u;
+			tag = (ushort)(((word & 2147483648u) == 0u) ? 353 : 354);
+			uint bytesIndex = word >> 28 & 7u;
+			avgBytesPerSec = (bytesIndex < 7u) ? WmaAvgBytesPerSec[bytesIndex] : 0u;
 			break;
 		}
 		default:
@@ -389,11 +389,11 @@ internal unsafe partial class Module1
 		*(int*)((nint)pFormat + 4) = (int)rate;
 		*(int*)((nint)pFormat + 8) = (int)avgBytesPerSec;
 		*(short*)((nint)pFormat + 12) = (short)blockAlign;
-		*(short*)((nint)pFormat + 14) = (short)GetBitsPerSample(ptr);
+		*(short*)((nint)pFormat + 14) = (short)GetBitsPerSample(format);
 		*(short*)((nint)pFormat + 16) = (short)(size - 18u);
 		if (tag == 2)
 		{
-			*(short*)((nint)pFormat + 18) = (short)GetAdpcmSamplesPerBlock(ptr);
+			*(short*)((nint)pFormat + 18) = (short)GetAdpcmSamplesPerBlock(format);
 			*(short*)((nint)pFormat + 20) = 7;
 			for (int i = 0; i < 14; i++)
 			{
@@ -404,7 +404,7 @@ internal unsafe partial class Module1
 		{
 			WaveBankReader.Metadata metadata;
 			GetImplMetadata(e, index, &metadata);
-			uint* ptr2 = GetSeekTableEntry(index, (byte*)(*(int*)((nint)e + 192)), (WaveBankFormat.HEADER*)((nint)e + 29), (WaveBankFormat.BANKDATA*)((nint)e + 81));
+			uint* seekTable = GetSeekTableEntry(index, (byte*)(*(int*)((nint)e + 192)), (WaveBankFormat.HEADER*)((nint)e + 29), (WaveBankFormat.BANKDATA*)((nint)e + 81));
 			uint duration = *(uint*)(&metadata);
 			uint loopLength = *(uint*)((nint)(&metadata) + 8);
 			*(short*)((nint)pFormat + 18) = (short)((channels + 1) / 2);
@@ -418,7 +418,7 @@ internal unsafe partial class Module1
 			*(int*)((nint)pFormat + 44) = (int)loopLength;
 			*(byte*)((nint)pFormat + 48) = (byte)((loopLength != 0) ? 255 : 0);
 			*(byte*)((nint)pFormat + 49) = 4;
-			*(short*)((nint)pFormat + 50) = (short)((ptr2 != null) ? (*ptr2) : 0u);
+			*(short*)((nint)pFormat + 50) = (short)((seekTable != null) ? (*seekTable) : 0u);
 		}
 		return 0;
 	}
@@ -439,8 +439,8 @@ internal unsafe partial class Module1
 		{
 			return -2147467259;
 		}
-		int num = *(int*)((nint)e + 188);
-		if (num == 0)
+		int entries = *(int*)((nint)e + 188);
+		if (entries == 0)
 		{
 			return -2147467259;
 		}
@@ -452,23 +452,23 @@ internal unsafe partial class Module1
 		{
 			return HRESULT_FROM_WIN32(996u);
 		}
-		uint num2;
-		uint num3;
+		uint offset;
+		uint length;
 		if ((*(int*)((nint)e + 81) & 131072) != 0)
 		{
-			ComputePacketLayout((WaveBankFormat.ENTRYCOMPACT*)((nint)num + (int)(index * 4u)), &num2, &num3, index, (WaveBankFormat.HEADER*)((nint)e + 29), (WaveBankFormat.BANKDATA*)((nint)e + 81), (WaveBankFormat.ENTRYCOMPACT*)num);
+			ComputePacketLayout((WaveBankFormat.ENTRYCOMPACT*)((nint)entries + (int)(index * 4u)), &offset, &length, index, (WaveBankFormat.HEADER*)((nint)e + 29), (WaveBankFormat.BANKDATA*)((nint)e + 81), (WaveBankFormat.ENTRYCOMPACT*)entries);
 		}
 		else
 		{
-			num2 = *(uint*)((nint)num + (int)(index * 24u) + 8);
-			num3 = *(uint*)((nint)num + (int)(index * 24u) + 12);
+			offset = *(uint*)((nint)entries + (int)(index * 24u) + 8);
+			length = *(uint*)((nint)entries + (int)(index * 24u) + 12);
 		}
-		if ((ulong)num2 + num3 > *(uint*)((nint)e + 77))
+		if ((ulong)offset + length > *(uint*)((nint)e + 77))
 		{
 			return HRESULT_FROM_WIN32(38u);
 		}
-		*(int*)pData = *(int*)((nint)e + 196) + (int)num2;
-		*(int*)dataSize = (int)num3;
+		*(int*)pData = *(int*)((nint)e + 196) + (int)offset;
+		*(int*)dataSize = (int)length;
 		return 0;
 	}
 
@@ -488,33 +488,33 @@ internal unsafe partial class Module1
 		{
 			return -2147467259;
 		}
-		int num = *(int*)((nint)e + 188);
-		if (num == 0)
+		int entries = *(int*)((nint)e + 188);
+		if (entries == 0)
 		{
 			return -2147467259;
 		}
 		if ((*(int*)((nint)e + 81) & 131072) != 0)
 		{
-			uint num2;
-			uint num3;
-			WaveBankFormat.HEADER* ptr = (WaveBankFormat.HEADER*)((nint)e + 29);
-			WaveBankFormat.BANKDATA* ptr2 = (WaveBankFormat.BANKDATA*)((nint)e + 81);
-			ComputePacketLayout((WaveBankFormat.ENTRYCOMPACT*)((nint)num + (int)(index * 4u)), &num2, &num3, index, ptr, ptr2, (WaveBankFormat.ENTRYCOMPACT*)num);
-			uint* seekTable = GetSeekTableEntry(index, (byte*)(*(int*)((nint)e + 192)), ptr, ptr2);
-			*(int*)metadata = (int)ComputeSampleCount(num3, ptr2, seekTable);
+			uint offset;
+			uint length;
+			WaveBankFormat.HEADER* header = (WaveBankFormat.HEADER*)((nint)e + 29);
+			WaveBankFormat.BANKDATA* bankData = (WaveBankFormat.BANKDATA*)((nint)e + 81);
+			ComputePacketLayout((WaveBankFormat.ENTRYCOMPACT*)((nint)entries + (int)(index * 4u)), &offset, &length, index, header, bankData, (WaveBankFormat.ENTRYCOMPACT*)entries);
+			uint* seekTable = GetSeekTableEntry(index, (byte*)(*(int*)((nint)e + 192)), header, bankData);
+			*(int*)metadata = (int)ComputeSampleCount(length, bankData, seekTable);
 			*(int*)((nint)metadata + 4) = 0;
 			*(int*)((nint)metadata + 8) = 0;
-			*(int*)((nint)metadata + 12) = (int)num2;
-			*(int*)((nint)metadata + 16) = (int)num3;
+			*(int*)((nint)metadata + 12) = (int)offset;
+			*(int*)((nint)metadata + 16) = (int)length;
 		}
 		else
 		{
-			nint num4 = (nint)num + (int)(index * 24u);
-			*(int*)metadata = (int)((uint)(*(int*)num4) >> 4);
-			*(int*)((nint)metadata + 4) = *(int*)(num4 + 16);
-			*(int*)((nint)metadata + 8) = *(int*)(num4 + 20);
-			*(int*)((nint)metadata + 12) = *(int*)(num4 + 8);
-			*(int*)((nint)metadata + 16) = *(int*)(num4 + 12);
+			nint entry = (nint)entries + (int)(index * 24u);
+			*(int*)metadata = (int)((uint)(*(int*)entry) >> 4);
+			*(int*)((nint)metadata + 4) = *(int*)(entry + 16);
+			*(int*)((nint)metadata + 8) = *(int*)(entry + 20);
+			*(int*)((nint)metadata + 12) = *(int*)(entry + 8);
+			*(int*)((nint)metadata + 16) = *(int*)(entry + 12);
 		}
 		return 0;
 	}
@@ -526,19 +526,19 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static uint GetBlockAlign(WaveBankFormat.MINIWAVEFORMAT* e)
 	{
-		uint tmp = *(uint*)e;
-		uint num = tmp >> 23 & 255u;
-		switch (tmp & 3u)
+		uint word = *(uint*)e;
+		uint field = word >> 23 & 255u;
+		switch (word & 3u)
 		{
 		case 1u:
-			return (tmp >> 2 & 7u) * GetBitsPerSample(e) / 8u;
+			return (word >> 2 & 7u) * GetBitsPerSample(e) / 8u;
 		case 2u:
-			return (num + 22u) * (tmp >> 2 & 7u);
+			return (field + 22u) * (word >> 2 & 7u);
 		case 3u:
-			num &= 31u;
-			return (num < 17u) ? WmaBlockAlign[num] : 0u;
+			field &= 31u;
+			return (field < 17u) ? WmaBlockAlign[field] : 0u;
 		default:
-			return num;
+			return field;
 		}
 	}
 }
